@@ -1,0 +1,42 @@
+using UnityEngine;
+
+public class QueerEnergy : MonoBehaviour
+{
+    public Rigidbody rigid;
+    public GameObject bumpEffect;
+
+    void Start()
+    {
+        // Rotation is frozen so bumps don't spin it. Update aims it along its velocity instead.
+        rigid.freezeRotation = true;
+        Vector3 dir = Random.onUnitSphere;
+        dir.y = Mathf.Clamp(dir.y, 0.1f, 0.5f);
+        rigid.AddForce(dir * 8f, ForceMode.VelocityChange);
+    }
+
+    void Update()
+    {
+        // Below 1 unit/s it is relaunched at 10 in a nearly flat direction.
+        if (rigid.linearVelocity.magnitude < 1f)
+        {
+            Vector3 dir = Random.onUnitSphere;
+            dir.y = Mathf.Clamp(dir.y, -0.1f, 0.1f);
+            rigid.linearVelocity = dir * 10f;
+        }
+        // Skips near-zero velocity so normalizing stays meaningful.
+        if (rigid.linearVelocity.sqrMagnitude > 0.1f)
+            transform.forward = rigid.linearVelocity.normalized;
+    }
+
+    void OnCollisionEnter(Collision collision)
+    {
+        float num = Random.Range(4f, 15f);
+        Vector3 vector = Vector3.Reflect(rigid.linearVelocity.normalized, collision.contacts[0].normal);
+        vector = (vector + Random.insideUnitSphere * 0.6f).normalized;
+        vector.y = Mathf.Clamp(vector.y, -0.1f, 0.1f);
+        // Speed is 4 × num, so it lands between 16 and 60.
+        rigid.linearVelocity = vector * 4f * num;
+        Instantiate(bumpEffect, transform.position, transform.rotation);
+        Random.Range(0, 100);
+    }
+}

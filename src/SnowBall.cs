@@ -1,0 +1,40 @@
+using UnityEngine;
+
+public class SnowBall : MonoBehaviour
+{
+    public GameObject SnowMan;
+    public GameObject SnowBallDestructEffect;
+    public AudioClip[] Clips;
+
+    private void Start()
+    {
+        SnowMan = GameObject.Find("SnowManAI");
+    }
+
+    private void OnTriggerEnter(Collider other)
+    {
+        // FreezeVolume rises 0.6 here and another 0.6 inside HitSnowBall, so each player hit adds
+        // 1.2.
+        if(other.gameObject.tag == "Player")
+        {
+            SnowManAI SMAI = SnowMan.GetComponent<SnowManAI>();
+            SMAI.ScreenEffects.FreezeVolume += 0.6f;
+            SMAI.HitSnowBall();
+        }
+
+        int Num = Random.Range(0, Clips.Length);
+        AudioSource A = SnowBallDestructEffect.GetComponent<AudioSource>();
+        // The snowball is only destroyed when the effect has an AudioSource.
+        if(A != null)
+        {
+            A.clip = Clips[Num];
+            SnowBallDestructEffect.SetActive(true);
+            A.Play();
+
+            // Unparenting first keeps the effect and its sound alive after the snowball is
+            // destroyed.
+            SnowBallDestructEffect.transform.parent = null;
+            Destroy(gameObject);
+        }
+    }
+}

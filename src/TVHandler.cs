@@ -1,0 +1,38 @@
+using UnityEngine;
+using UnityEngine.Video;
+
+public class TVHandler : MonoBehaviour
+{
+    public VideoPlayer videop;
+    public VideoClip[] videos;
+
+    public bool canEndProcess;
+
+    public Transform TV;
+
+    void Start()
+    {
+        if (canEndProcess)
+        {
+            return;
+        }
+        // The clip list must not be empty.
+        videop.clip = videos[Random.Range(0, videos.Length)];
+        videop.enabled = true;
+        videop.Play();
+        GameObject countertvs;
+        // Only one TV clone is kept. Find returns at most one match, so a single other clone is
+        // removed per call.
+        countertvs = GameObject.Find("TVWatch(Clone)");
+        if (countertvs != null && countertvs != TV.gameObject)
+        {
+            Destroy(countertvs);
+        }
+        canEndProcess = true;
+    }
+
+    void Update()
+    {
+
+    }
+}
