@@ -45,7 +45,7 @@ namespace UnityEngine
                 AwakePending();
                 foreach (var mb in Behaviours()) if (mb.awoken && !mb.started && mb.isActiveAndEnabled) { mb.started = true; CallMessage(mb, "Start", null); }
                 if (Time.timeScale > 0) CallAll("FixedUpdate");
-                Physics.Step();
+                if (Time.timeScale > 0) Physics.Step();
                 CallAll("Update");
                 foreach (var mb in Behaviours()) RunTimers(mb);
                 UnityEngine.AI.NavMeshAgent.StepAll(Time.deltaTime);
@@ -73,6 +73,7 @@ namespace UnityEngine
             Input.ResetAll();
             SceneManagement.SceneManager.ResetTo("Menu");
             Physics.ResetState();
+            Application.ResetState();
         }
 
         static IEnumerable<MonoBehaviour> Behaviours()
