@@ -1,9 +1,12 @@
+using System.Collections;
 using UnityEngine;
 using HighlightPlus;
 
 /// <summary>
 /// Moves the player through a window from inside its trigger. IsJumping picks FrontAreaPos,
-/// otherwise BackAreaPos; it is not shown in the Inspector.
+/// otherwise BackAreaPos; it is not shown in the Inspector. DoorRay jumps the player through the
+/// window: JumpOutside lands at FrontAreaPos, JumpInside at BackAreaPos, and IsJumping is set
+/// for the JumpTime the jump takes.
 /// </summary>
 public class WindowJumping : MonoBehaviour
 {
@@ -25,6 +28,45 @@ public class WindowJumping : MonoBehaviour
     public GameObject MainCam;
     public GameObject CanvasUI;
     [SerializeField] private KeyCode windowInteractKey = KeyCode.Q;
+    /// <summary>
+    /// True while the player is outside. BGManager writes it from the area the player is in, and
+    /// each jump sets it where it lands.
+    /// </summary>
+    [HideInInspector]
+    public bool WentOutside;
+    public float JumpTime = 1f;
+    #endregion
+
+    #region Jumping
+    /// <summary>
+    /// From outside back into the house, landing at BackAreaPos.
+    /// </summary>
+    public void JumpInside()
+    {
+        StartCoroutine(Jump(BackAreaPos, false));
+    }
+
+    /// <summary>
+    /// From the house out through the window, landing at FrontAreaPos.
+    /// </summary>
+    public void JumpOutside()
+    {
+        StartCoroutine(Jump(FrontAreaPos, true));
+    }
+
+    /// <summary>
+    /// The player lands once JumpTime has passed. Until then IsJumping holds, so the enemies do not
+    /// catch the player and the rays offer nothing to use.
+    /// </summary>
+    IEnumerator Jump(Transform landing, bool outside)
+    {
+        IsJumping = true;
+        if (JumpThroughSound) AudioSource.PlayClipAtPoint(JumpThroughSound, Player.position);
+        yield return new WaitForSeconds(JumpTime);
+        Player.position = new Vector3(landing.position.x, landing.position.y, landing.position.z);
+        WentOutside = outside;
+        IsJumping = false;
+    }
     #endregion
 
     #region Triggers
