@@ -27,14 +27,16 @@ public class ExtraTrapsLogic : MonoBehaviour
     public GameObject MomPlace;
 
     /// <summary>
-    /// Applies the harder setup once at scene start, but only when the GlitchesAndShit pref is
-    /// exactly 1. A missing key reads as 0 and leaves the scene as built.
+    /// Applies the harder setup once at scene start: the extra traps when the MoreTraps pref is 1,
+    /// the rest only when the GlitchesAndShit pref is exactly 1. A missing key reads as 0 and
+    /// leaves the scene as built.
     /// </summary>
     void Start()
     {
         StartCoroutine(StartFunction());
 
-        PlayerPrefs.GetInt("MoreTraps");
+        // The Extra Traps option turns the extra traps on.
+        if (PlayerPrefs.GetInt("MoreTraps") == 1) Traps.SetActive(true);
 
         int CheckGlitch = PlayerPrefs.GetInt("GlitchesAndShit");
 

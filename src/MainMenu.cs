@@ -245,8 +245,8 @@ public class MainMenu : MonoBehaviour
             PlayerPrefs.SetString("Crouch_KEY", "C");
             PlayerPrefs.SetString("WP_KEY", "Mouse0");
         }
-        // "RoboDesigns" and "SPE" are reset on every start, and the SP and Robot toggles are not
-        // in savedToggles, so these options never carry over between sessions.
+        // "RoboDesigns" and "SPE" are reset on every start, so the Robot and SP toggles, saved to
+        // them through savedToggles, start off and these options never carry over between sessions.
         PlayerPrefs.SetInt("RoboDesigns", 0);
         PlayerPrefs.SetInt("SPE", 0);
         // NightmareFogToggle is created inside this initializer so that it exists before the load
@@ -259,7 +259,7 @@ public class MainMenu : MonoBehaviour
             new MenuToggle(ExTraps, "MoreTraps"), new MenuToggle(Flash, "FlashL"), new MenuToggle(Smooth, "SmoothM"), new MenuToggle(Lights, "LightsHouse"),
             new MenuToggle(Slendrina, "SlendrinaEnemy"), new MenuToggle(Limping, "Limping"), new MenuToggle(FlashLight, "FlashLightIsOn"), new MenuToggle(Glitches, "GlitchesAndShit"),
             new MenuToggle(MotionBlur, "EFFECT_MB"), new MenuToggle(ChaseEffect, "EFFECT_CC"), new MenuToggle(AmbientOcclusion, "EFFECT_AMB"),
-            new MenuToggle(NightmareFogToggle = CreateNightmareFogToggle(), "NightmareFog")
+            new MenuToggle(NightmareFogToggle = CreateNightmareFogToggle(), "NightmareFog"), new MenuToggle(Robot, "RoboDesigns"), new MenuToggle(SP, "SPE")
         };
         // Sliders clamp their value to maxValue, so the purchase limits on Difficulty and Grandpa
         // must be raised before the stored values are loaded below. Otherwise a saved Diff of 4 or

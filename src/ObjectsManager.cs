@@ -267,6 +267,12 @@ public class ObjectsManager : MonoBehaviour
 			GrandpaVase.SetActive(true);
 			GrandpaVase.transform.position = VasePositionsGrandpa[Random.Range(0, VasePositionsGrandpa.Length)].position;
 		}
+		// The Poison Trap option places the trap at one of its spawns, picked at random.
+		if (PlayerPrefs.GetInt("PoisonTrap") == 1)
+		{
+			PTrap.SetActive(true);
+			PlaceAt(PTrap, SpawnsPoison[Random.Range(0, SpawnsPoison.Length)]);
+		}
 		// 0 replays the saved rotation, 1 picks at random, and 2 to 6 fix preset 0 to 4. Any other
 		// value leaves preset at -1, so no preset is applied.
 		int presetChoice = PlayerPrefs.GetInt("PresetChoosin");
