@@ -27,16 +27,15 @@ public class ExtraTrapsLogic : MonoBehaviour
     public GameObject MomPlace;
 
     /// <summary>
-    /// Applies the harder setup once at scene start: the extra traps when the MoreTraps pref is 1,
-    /// the rest only when the GlitchesAndShit pref is exactly 1. A missing key reads as 0 and
-    /// leaves the scene as built.
+    /// Applies the harder setup once at scene start, but only when the GlitchesAndShit pref is
+    /// exactly 1. A missing key reads as 0 and leaves the scene as built. The extra traps come
+    /// 22 s in, with the MoreTraps pref.
     /// </summary>
     void Start()
     {
         StartCoroutine(StartFunction());
 
-        // The Extra Traps option turns the extra traps on.
-        if (PlayerPrefs.GetInt("MoreTraps") == 1) Traps.SetActive(true);
+        PlayerPrefs.GetInt("MoreTraps");
 
         int CheckGlitch = PlayerPrefs.GetInt("GlitchesAndShit");
 
@@ -79,6 +78,7 @@ public class ExtraTrapsLogic : MonoBehaviour
     {
         yield return new WaitForSeconds(22);
 
-        PlayerPrefs.GetInt("MoreTraps");
+        // The Extra Traps option turns the extra traps on.
+        if (PlayerPrefs.GetInt("MoreTraps") == 1) Traps.SetActive(true);
     }
 }

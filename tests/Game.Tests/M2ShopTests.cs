@@ -144,6 +144,8 @@ namespace Game.Tests
             Frames();
             Assert.Equal(switchedOn, om.PTrap.activeSelf);
             Assert.Equal(switchedOn, om.SpawnsPoison.Any(s => s.position == om.PTrap.transform.position));
+            Assert.False(extra.Traps.activeSelf);
+            Seconds(22.1f);
             Assert.Equal(switchedOn, extra.Traps.activeSelf);
             NoErrors();
         }
