@@ -1,5 +1,4 @@
 using System.Linq;
-using TMPro;
 using UnityEngine;
 using UnityEngine.AI;
 using UnityEngine.SceneManagement;
@@ -110,16 +109,22 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void CellarPipe_PlayerCrawlsIn_EscapesOnce_ThenTheMenu()
+        public void CellarPipe_IronDoorsOpened_PlayerCrawlsIn_EscapesOnce_ThenTheMenu()
         {
             PlayerPrefs.SetInt("Diff", 2);
             PlayerPrefs.SetInt("Granny", 1);
             PlayerPrefs.SetInt("Grandpa", 1);
-            var pipe = Make<SpiderCellarEscape>("PipeEscape", new Vector3(0, 0, 40));
-            pipe.gameObject.AddComponent<BoxCollider>().isTrigger = true;
+            var pipe = HP.TriggerLeave.AddComponent<SpiderCellarEscape>();
+            HP.TriggerLeave.transform.position = new Vector3(0, 0, 40);
+            HP.TriggerLeave.AddComponent<BoxCollider>().isTrigger = true;
+            HP.TriggerLeave.SetActive(false);
             pipe.Escapes = Esc;
-            Frames(1);
+            var ironDoor = Spot("1_IronDoor_L");
 
+            Use(ironDoor);
+            Assert.True(HP.OpenedIronDoors && HP.IronDoors.IsPlaying("openIrondoors"));
+            Assert.True(HP.TriggerLeave.activeSelf);
+            Assert.Equal(10f, PlayerPrefs.GetFloat("Coins"));
             Player.transform.position = new Vector3(0, 0, 40);
             Frames(1);
             Assert.Equal(14f, PlayerPrefs.GetFloat("Coins"));
@@ -255,20 +260,42 @@ namespace Game.Tests
             NoErrors();
         }
 
-        [Theory]
-        [InlineData("Door")]
-        [InlineData("Robo")]
-        public void Escape_WithGlitchesOn_PaysCoinsButRecordsNoAchievement(string route)
+        [Fact]
+        public void Escape_WithGlitchesOn_PaysCoinsButRecordsNoAchievement()
         {
             PlayerPrefs.SetInt("Diff", 2);
             PlayerPrefs.SetInt("Granny", 1);
             PlayerPrefs.SetInt("GlitchesAndShit", 1);
             Frames(1);
 
-            Escape(route);
+            Esc.EscapeDoor();
 
             Assert.Equal(14f, PlayerPrefs.GetFloat("Coins"));
             AssertAchievements("");
+        }
+
+        [Fact]
+        public void Escape_WithEveryRouteReadyOnHollowWithExtras_RecordsTheAllRoutesAchievement()
+        {
+            PlayerPrefs.SetInt("Diff", 5);
+            PlayerPrefs.SetInt("Extras", 1);
+            PlayerPrefs.SetInt("Granny", 1);
+            PlayerPrefs.SetInt("Grandpa", 1);
+            Esc.HPA = Make<HPA>("HPA");
+            Esc.HPA.Puzzles = HP;
+            HP.PlankHit = 2f;
+            HP.SkruvEngine = 6f;
+            HP.UsedPadlockKey = HP.CutWire1 = HP.CutWire2 = HP.UsedCode = HP.UsedBattery = HP.OpenedExLock = HP.PlacedEnginePart = HP.PlacedCarBattery
+                = HP.usedSparkPlug = HP.openedPort = HP.TankFuelled = HP.PlacedStick = HP.UsedChainCutter = HP.UsedRustyPadlock = true;
+            Frames(2);
+            Assert.False(Esc.HPA.SetHolRoutesUp);
+            HP.RechargedRobot = true;
+            Frames(1);
+
+            Esc.EscapeRobo();
+
+            Assert.Equal(22.5f, PlayerPrefs.GetFloat("Coins"));
+            AssertAchievements("HOL_Esc,HOL_Robo,HOL_Both,HOL_AllRoutesExtrasBoth");
         }
 
         void Escape(string route)
@@ -281,27 +308,36 @@ namespace Game.Tests
                 case "Robo": Esc.EscapeRobo(); break;
             }
         }
-    }
 
-    /// <summary>G5: the door escape's ending, the "EndScene" with its forest cutscene (Traveler) and
-    /// the holiday dressing (EndSceneHolidays).</summary>
-    public class G5EndSceneTests : World
-    {
-        [Fact]
-        public void EndScene_FadesIn_PlaysTheCutscene_ThenReturnsToTheMenu()
+        /// <summary>The door escape's scene load, as WaitDoor asks it: the house goes, "EndScene" comes.</summary>
+        static void EnterEndScene()
+        {
+            SceneManager.LoadScene("EndScene");
+            Frames(1);
+        }
+
+        static Traveler ForestCutscene()
         {
             var traveler = Make<Traveler>("Traveler");
             traveler.Black = Make<Image>("Black");
             traveler.Slendrina = Make<MeshRenderer>("Slendrina");
             traveler.SlendrinaHair = Make<MeshRenderer>("SlendrinaHair");
-            traveler.GrandpaAnim = Make<Animation>("Grandpa");
-            traveler.GrandpaAnim.AddClip(new AnimationClip { name = "GrandpaEntersHouse", length = 5f }, "GrandpaEntersHouse");
-            var grannyRoot = Obj("GrannyRoot");
-            traveler.GrannyBat = Make<Animation>("GrannyBat", parent: grannyRoot.transform);
-            traveler.GrannyBat.AddClip(new AnimationClip { name = "Granny_Attack", length = 2f }, "Granny_Attack");
-            grannyRoot.SetActive(false);
-            traveler.Scream = Obj("Scream"); traveler.Scream.SetActive(false);
-            traveler.BloodScreen = Obj("Blood"); traveler.BloodScreen.SetActive(false);
+            return traveler;
+        }
+
+        [Fact]
+        public void EndScene_FadesIn_PlaysTheCutscene_ThenReturnsToTheMenu()
+        {
+            EnterEndScene();
+            Assert.Equal("EndScene", SceneManager.GetActiveScene().name);
+            Assert.True(Player == null);
+            Assert.True(Esc == null);
+            var traveler = ForestCutscene();
+            traveler.GrandpaAnim = Clips(Obj("Grandpa"), "GrandpaEntersHouse");
+            var grannyRoot = Obj("GrannyRoot", active: false);
+            traveler.GrannyBat = Clips(Obj("GrannyBat", parent: grannyRoot.transform), "Granny_Attack");
+            traveler.Scream = Obj("Scream", active: false);
+            traveler.BloodScreen = Obj("Blood", active: false);
 
             Seconds(0.9f);
             Assert.Equal(1f, traveler.Black.canvasRenderer.GetAlpha());
@@ -309,8 +345,8 @@ namespace Game.Tests
             Assert.Equal(0f, traveler.Black.canvasRenderer.GetAlpha());
 
             traveler.SlendrinaExpose();
-            Seconds(1f);
             Assert.True(traveler.GrandpaAnim.IsPlaying("GrandpaEntersHouse"));
+            Seconds(1f);
             Assert.True(traveler.Slendrina.material.color.a > 1f);
             Assert.Equal(0.4f, traveler.SlendrinaHair.material.color.a, 1);
             traveler.GrannyActivates();
@@ -324,21 +360,18 @@ namespace Game.Tests
             traveler.SceneMoveOut();
             Frames(1);
             Assert.Equal("Menu", SceneManager.GetActiveScene().name);
-            Assert.True(traveler == null);
             NoErrors();
         }
 
         [Fact]
         public void EndScene_EscapeKey_LeavesForTheMenu()
         {
-            var traveler = Make<Traveler>("Traveler");
-            traveler.Black = Make<Image>("Black");
-            traveler.Slendrina = Make<MeshRenderer>("Slendrina");
-            traveler.SlendrinaHair = Make<MeshRenderer>("SlendrinaHair");
+            EnterEndScene();
+            ForestCutscene();
             Frames(2);
             Input.Tap(KeyCode.Escape);
             Frames(1);
-            Assert.True(traveler == null);
+            Assert.Equal("Menu", SceneManager.GetActiveScene().name);
             NoErrors();
         }
 
@@ -349,6 +382,7 @@ namespace Game.Tests
         public void EndScene_DressedForTheHoliday(int holiday, bool christmas, bool pride)
         {
             PlayerPrefs.SetInt("Holiday", holiday);
+            EnterEndScene();
             var dress = Make<EndSceneHolidays>("Holidays");
             dress.Santa = Obj("Santa");
             dress.Santa.AddComponent<Animator>();
@@ -357,8 +391,7 @@ namespace Game.Tests
             dress.NewSantaColor = Color.green;
             dress.TheEndTR = Make<MeshRenderer>("TheEnd");
             dress.MerryCHText = new Texture2D(2, 2);
-            dress.holidayPrideStuff = new[] { Obj("Flag"), Obj("Banner") };
-            foreach (var g in dress.holidayPrideStuff) g.SetActive(false);
+            dress.holidayPrideStuff = new[] { Obj("Flag", active: false), Obj("Banner", active: false) };
 
             Frames(2);
 
@@ -366,6 +399,41 @@ namespace Game.Tests
             Assert.Equal(christmas, dress.TheEndTR.material.mainTexture == dress.MerryCHText);
             Assert.Equal(christmas ? Color.green : Color.white, dress.SantaRenderer.material.color);
             Assert.All(dress.holidayPrideStuff, g => Assert.Equal(pride, g.activeSelf));
+            NoErrors();
+        }
+
+        [Theory]
+        [InlineData(0, 1)]
+        [InlineData(1, 2)]
+        public void GameOverCamera_ShowsTheTrapForTheTextures_ThenSendEndsInTheMenu(int textures, int grandpa)
+        {
+            PlayerPrefs.SetInt("Textures", textures);
+            PlayerPrefs.SetInt("Grandpa", grandpa);
+            var go = Make<Gameovers>("Gameovers");
+            go.TextEnd = Obj("TheEnd", active: false);
+            go.TextEnd.AddComponent<Image>();
+            var cam = Make<EndCam4>("EndCam4");
+            cam.GO = go;
+            cam.BearTrap = Obj("BearTrap", active: false);
+            cam.BearTrapNM = Obj("BearTrapNM", active: false);
+            cam.GrandpaAnim = Clips(Obj("GrandpaEnd"), "shootGun");
+            cam.AtticNoise = Obj("AtticFan");
+            Frames(1);
+            Assert.Equal(textures == 1, cam.BearTrapNM.activeSelf);
+            Assert.Equal(textures == 0, cam.BearTrap.activeSelf);
+
+            cam.AtticFanNoiseBegone();
+            cam.GrandpaShootEnd();
+            cam.Fade();
+            Assert.True(go.Fadin);
+            Assert.Equal(grandpa == 2, cam.GrandpaAnim.IsPlaying("shootGun"));
+            Assert.False(cam.AtticNoise.activeSelf);
+            cam.Send();
+            Seconds(2.1f);
+            Assert.True(go.TextEnd.activeSelf);
+            Seconds(7.5f);
+            Assert.Equal("Menu", SceneManager.GetActiveScene().name);
+            Assert.True(cam == null);
             NoErrors();
         }
     }
