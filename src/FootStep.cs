@@ -30,8 +30,8 @@ public class FootStep : MonoBehaviour
 
     void Update()
     {
-        // The fog cycle runs only on difficulty 6.
-        if (PlayerPrefs.GetInt("Diff", 0) != 6) return;
+        // The fog cycle runs only on difficulty 5 (Hollow).
+        if (PlayerPrefs.GetInt("Diff", 0) != 5) return;
 
         HollowTimer += Time.deltaTime;
         // The clear phase lasts HollowFinalTimer (35 s by default) and the hollowed phase 7 s.
