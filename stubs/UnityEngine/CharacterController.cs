@@ -58,7 +58,8 @@ namespace UnityEngine
         }
 
         /// <summary>True when a solid collider lies under the capsule's bottom within the skin width
-        /// plus 0.1: a ray cast down from one radius above the bottom.</summary>
+        /// plus 0.1: the capsule's radius swept down from its centre, so (as in the engine) a capsule
+        /// still rests on a ledge until it has moved a radius past its edge.</summary>
         public bool isGrounded
         {
             get
@@ -66,9 +67,8 @@ namespace UnityEngine
                 if (this == null || !gameObject.activeInHierarchy) return false;
                 Bounds b = WorldBounds();
                 float r = WorldRadius;
-                Vector3 start = new Vector3(b.center.x, b.min.y + r, b.center.z);
                 RaycastHit hit;
-                return Physics.Cast(start, new Vector3(0f, -1f, 0f), 0f, r + SkinWidth + 0.1f, Physics.AllLayers,
+                return Physics.Cast(b.center, new Vector3(0f, -1f, 0f), r, b.extents.y - r + SkinWidth + 0.1f, Physics.AllLayers,
                     QueryTriggerInteraction.Ignore, c => !Solid(c), out hit);
             }
         }

@@ -65,7 +65,7 @@ namespace Game.Tests
 
         /// <summary>The player lies in bed until the day has begun: B speeds the wait up as the
         /// player would, and the day is playable once the player is up.</summary>
-        static void WakeUp(Run r)
+        public static void WakeUp(Run r)
         {
             for (int i = 0; i < 60 * 30 && !r.Player.activeSelf; i++)
             {

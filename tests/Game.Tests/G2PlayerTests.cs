@@ -103,5 +103,93 @@ namespace Game.Tests
             Assert.Equal(2.8f, b.Player.transform.position.x - x, 1);
             NoErrors();
         }
+
+        /// <summary>Air time builds fall time at 0.3 a second: above 1 the landing is bad (the
+        /// player is held for the landing clip), and on difficulty 4 and 5 it also drops the held
+        /// item and splashes blood. In a death pit a fall past 3.5 kills on landing.</summary>
+        [Theory]
+        [InlineData(10f, 1, false, "soft")]
+        [InlineData(40f, 2, false, "bad")]
+        [InlineData(40f, 4, false, "bad drop")]
+        [InlineData(40f, 5, false, "bad drop")]
+        [InlineData(130f, 1, true, "death")]
+        public void AFallFromTheLedgeLandsBy_AirTime(float height, int diff, bool deathPit, string outcome)
+        {
+            PlayerPrefs.SetInt("Diff", diff);
+            Floor(0, 4);
+            Floor(-height, 40);
+            var b = BuildPlayer(Vector3.zero);
+            var ray = G3ItemsTests.BuildPickRay(b);
+            var status = Make<PlayerStatus>("PlayerStatus");
+            status.Player = b.Player;
+            b.Fall.Ray1 = ray; b.Fall.PlayerStatus = status;
+            b.Fall.BloodSplashHead = G3ItemsTests.Prefab("BloodSplash");
+            if (deathPit)
+            {
+                var pit = Obj("DeathPit", new Vector3(0, -height / 2, 10));
+                pit.layer = 2;
+                pit.AddComponent<BoxCollider>().isTrigger = true;
+                pit.transform.localScale = new Vector3(20, height - 2, 16);
+                pit.AddComponent<TriggerFallDeath>().FH = b.Fall;
+            }
+            var hand = ray.Inventory.ItemDefs[0].handObject;
+            hand.SetActive(true); ray.Drop1.SetActive(true);
+            Frames(2);
+
+            Input.SetAxis("Vertical", 1);
+            for (int i = 0; i < 600 && !b.Fall.isFalling; i++) Frames();
+            for (int i = 0; i < 60 * 20 && b.Fall.isFalling; i++) Frames();
+            Assert.Equal(-height + 1, b.Player.transform.position.y, 0);
+            Assert.Equal(outcome == "death", status.Killed);
+            Assert.Equal(outcome == "death", !b.Player.activeSelf);
+            Assert.Equal(outcome.StartsWith("bad"), b.Fall.isLanding);
+            Assert.Equal(outcome.EndsWith("drop"), !hand.activeSelf);
+            Assert.Equal(outcome.EndsWith("drop"), GameObject.Find("BloodSplash(Clone)") != null);
+            if (outcome == "death") return;
+
+            float z = b.Player.transform.position.z;
+            Seconds(1);
+            Assert.Equal(outcome == "soft", b.Player.transform.position.z > z + 5);
+            Seconds(1);
+            Assert.False(b.Fall.isLanding);
+            z = b.Player.transform.position.z;
+            Frames(10);
+            Assert.Equal(1f, b.Player.transform.position.z - z, 1);
+            NoErrors();
+        }
+
+        /// <summary>L shows and hides the run timer, which counts from the moment the player is
+        /// out of bed and stops (turning red) once an escape stops it.</summary>
+        [Fact]
+        public void LTogglesTheRunTimer_WhichCountsFromWakingUp()
+        {
+            var r = G1DaysTests.BuildRun();
+            var ui = Obj("TimerUI");
+            var text = Make<TMP_Text>("TimerText", default, null, ui.transform);
+            r.Status.TimerUI = ui; r.Status.TimerText = text;
+            Seconds(3);
+            Assert.Equal(0f, r.Status.TimerCurrentRun);
+            Assert.False(ui.activeSelf);
+
+            G1DaysTests.WakeUp(r);
+            float start = r.Status.TimerCurrentRun;
+            Seconds(2);
+            Assert.Equal(start + 2f, r.Status.TimerCurrentRun, 1);
+            Input.Tap(KeyCode.L);
+            Frames(2);
+            Assert.True(ui.activeSelf);
+            Assert.Equal(1, PlayerPrefs.GetInt("GameTimer"));
+            Assert.Matches(@"^00:0[2-3]\.\d{3}$", text.text);
+
+            r.Status.TimerStopped = true;
+            string shown = text.text;
+            Seconds(1);
+            Assert.Equal(shown, text.text);
+            Assert.Equal(Color.red, text.color);
+            Input.Tap(KeyCode.L);
+            Frames(2);
+            Assert.False(ui.activeSelf);
+            NoErrors();
+        }
     }
 }
