@@ -32,7 +32,7 @@ namespace Game.Tests
             foreach (var n in new[] { "PlayerInBed", "PlayerInBed2", "PlayerInBed3" })
                 bedAnim.AddClip(new AnimationClip { name = n, length = 10f }, n);
             r.UI = Obj("UIElements"); r.UI.SetActive(false);
-            r.BedSpot = Obj("PositionPlayerBack", new Vector3(5, 1, 5)).transform;
+            r.BedSpot = Obj("PositionPlayerBack", r.Player.transform.position + new Vector3(0, 0, 1)).transform;
             r.Texts = new[] { "Day1", "Day2", "Day3", "Day4", "Day5", "Day5Final", "Day6" }
                 .Select(n => { var i = Make<Image>("Text_" + n); i.gameObject.SetActive(false); return i; }).ToArray();
             var black = Make<Image>("BlackScreen");
@@ -65,7 +65,7 @@ namespace Game.Tests
 
         /// <summary>The player lies in bed until the day has begun: B speeds the wait up as the
         /// player would, and the day is playable once the player is up.</summary>
-        public static void WakeUp(Run r)
+        internal static void WakeUp(Run r)
         {
             for (int i = 0; i < 60 * 30 && !r.Player.activeSelf; i++)
             {
@@ -85,7 +85,9 @@ namespace Game.Tests
         [Fact]
         public void Day1ShowsItsText_ACatchBeginsDay2InBed()
         {
-            var r = BuildRun();
+            G2PlayerTests.Floor(0, 60);
+            var body = G2PlayerTests.BuildPlayer(new Vector3(5, 0, 5));
+            var r = BuildRun(body.Player);
             Frames();
             Assert.False(r.EC.Granny.activeSelf);
             Seconds(5.2f);
@@ -99,7 +101,12 @@ namespace Game.Tests
             Assert.True(r.EC.Granny.activeSelf);
             Assert.Contains(r.EC.Granny.transform.position.x, new[] { 10f, 12f, 13f });
 
-            r.Player.transform.position = new Vector3(20, 1, 0);
+            Input.SetAxis("Vertical", 1); Input.SetAxis("Mouse Y", 1);
+            Seconds(1);
+            Input.SetAxis("Vertical", 0); Input.SetAxis("Mouse Y", 0);
+            Input.Tap(KeyCode.C);
+            Frames();
+            Assert.True(body.Crouch.IsCrouched);
             r.Chair.transform.position = new Vector3(4, 0, 6);
             Catch(r);
             Assert.False(r.Player.activeSelf);
@@ -107,10 +114,13 @@ namespace Game.Tests
             Assert.Equal(2f, r.Days.CurrentDay);
             Seconds(5.2f);
             Assert.Equal(r.BedSpot.position, r.Player.transform.position);
+            Assert.False(body.Crouch.IsCrouched || body.Fps.IsCrouched);
+            Assert.Equal(0f, body.Fps.rotationX);
             Assert.Equal(new Vector3(3, 0, 3), r.Chair.transform.position);
             Assert.True(r.Bed.activeSelf);
             Assert.True(r.Texts[1].gameObject.activeSelf);
             WakeUp(r);
+            Assert.Equal(r.BedSpot.position, r.Player.transform.position);
             NoErrors();
         }
 

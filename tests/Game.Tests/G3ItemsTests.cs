@@ -44,6 +44,8 @@ namespace Game.Tests
         public static GameObject NoisePrefab()
         {
             var noise = Prefab("NoiseGranny", "noiseobject");
+            noise.AddComponent<SphereCollider>().isTrigger = true;
+            noise.AddComponent<Rigidbody>();
             noise.AddComponent<NoisyDrop>().AppliedTagName = "noiseobject";
             return noise;
         }
@@ -137,6 +139,80 @@ namespace Game.Tests
             var noise = GameObject.FindGameObjectsWithTag("noiseobject").Single();
             Assert.Equal(dropped.transform.position, noise.transform.position);
             Assert.NotNull(GameObject.Find("SoundDropHammer"));
+            NoErrors();
+        }
+
+        /// <summary>The drop needs room: a wall within 0.6 m ahead stops it, a HoleGrid does not
+        /// and brings the drop point in to 0.2 m so the item goes through the grid.</summary>
+        [Theory]
+        [InlineData(null, true, 0.6f)]
+        [InlineData("Wall", false, 0f)]
+        [InlineData("HoleGrid", true, 0.2f)]
+        public void TheDropNeedsRoomAhead(string ahead, bool drops, float at)
+        {
+            G2PlayerTests.Floor(0);
+            var b = G2PlayerTests.BuildPlayer(Vector3.zero);
+            var ray = BuildPickRay(b);
+            if (ahead != null) Obj(ahead, new Vector3(0, 1.7f, 0.5f)).AddComponent<BoxCollider>().size = new Vector3(2, 2, 0.1f);
+            Hand(ray).SetActive(true); ray.Drop1.SetActive(true);
+            Frames(2);
+            Assert.Equal(ahead != "Wall", ray.CanDropDis);
+            Input.Tap(KeyCode.Space);
+            Frames(2);
+            Assert.Equal(!drops, Hand(ray).activeSelf);
+            Assert.Equal(!drops, ray.Drop1.activeSelf);
+            var dropped = Object.FindObjectsOfType<ItemSeedData>();
+            Assert.Equal(drops ? 1 : 0, dropped.Length);
+            if (drops) Assert.Equal(new Vector3(0, 1.7f, at), dropped[0].transform.position);
+            NoErrors();
+        }
+
+        /// <summary>A dropped item sounds on the house floor ("golv") and on "Noice" surfaces, and
+        /// only the house floor leaves a noise for Granny, one at a time. After water it stays
+        /// silent.</summary>
+        [Theory]
+        [InlineData("golv", 1)]
+        [InlineData("Noice", 1)]
+        [InlineData("water", 0)]
+        public void ALandingItemSoundsByTheSurface(string surface, int noisesAfterTheNextFloor)
+        {
+            var item = Item("Hammer", new Vector3(0, 3, 0), NoisePrefab());
+            G2PlayerTests.Floor(0, 4, surface);
+            G2PlayerTests.Floor(0, 4).transform.position = new Vector3(10, -0.5f, 0);
+            Frames(2);
+            item.transform.position = new Vector3(0, 0.15f, 0);
+            Frames(2);
+            Assert.Equal(surface == "golv" ? 1 : 0, GameObject.FindGameObjectsWithTag("noiseobject").Length);
+            Assert.Equal(surface != "water", GameObject.Find("SoundDropHammer") != null);
+            item.transform.position = new Vector3(10, 0.15f, 0);
+            Frames(2);
+            Assert.Equal(noisesAfterTheNextFloor, GameObject.FindGameObjectsWithTag("noiseobject").Length);
+            NoErrors();
+        }
+
+        /// <summary>A noise that falls into a NoiseDropCheck is sent back to its respawn point, but
+        /// only while the player is in the linked area.</summary>
+        [Theory]
+        [InlineData(true)]
+        [InlineData(false)]
+        public void ANoiseInTheDropCheckReturnsWhileThePlayerIsNear(bool playerNear)
+        {
+            G2PlayerTests.Floor(0, 200);
+            G2PlayerTests.BuildPlayer(playerNear ? Vector3.zero : new Vector3(50, 0, 0));
+            var area = Obj("NoiseArea", new Vector3(0, 1, 0));
+            area.layer = 2;
+            area.AddComponent<BoxCollider>().isTrigger = true;
+            area.transform.localScale = Vector3.one * 4;
+            var check = Obj("NoiseCheck", new Vector3(10, -3, 0)).AddComponent<NoiseDropCheck>();
+            check.gameObject.layer = 2;
+            check.gameObject.AddComponent<BoxCollider>().isTrigger = true;
+            check.RespawnPoint = Obj("NoiseRespawn", new Vector3(0, 0.2f, -3)).transform;
+            area.AddComponent<NoisePlayerPresent>().DropCheck = check;
+            var noise = Object.Instantiate(NoisePrefab(), new Vector3(10, 2, 0), Quaternion.identity);
+            Frames(2);
+            noise.transform.position = new Vector3(10, -3, 0);
+            Frames(2);
+            Assert.Equal(playerNear ? check.RespawnPoint.position : new Vector3(10, -3, 0), noise.transform.position);
             NoErrors();
         }
     }
