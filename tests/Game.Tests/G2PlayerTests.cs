@@ -191,5 +191,28 @@ namespace Game.Tests
             Assert.False(ui.activeSelf);
             NoErrors();
         }
+
+        /// <summary>On Hollow (difficulty 5) the fog turns hollowed with a gust of wind after 35 s
+        /// and clears 7 s later; on other difficulties the fog is left alone.</summary>
+        [Theory]
+        [InlineData(5, true)]
+        [InlineData(4, false)]
+        public void HollowCyclesTheFog(int diff, bool cycles)
+        {
+            PlayerPrefs.SetInt("Diff", diff);
+            RenderSettings.fogColor = Color.white;
+            var steps = Make<FootStep>("Player");
+            steps.FeetManager = steps.gameObject.AddComponent<AudioSource>();
+            steps.WindBlow = new AudioClip { name = "Wind", length = 3f };
+            steps.FogHollowed = new Color(0.5f, 0.6f, 0.7f);
+            Seconds(35.1f);
+            Assert.Equal(cycles, steps.IsHollowed);
+            Assert.Equal(cycles, steps.FeetManager.isPlaying);
+            Seconds(6.5f);
+            Assert.Equal(cycles ? steps.FogHollowed : Color.white, RenderSettings.fogColor);
+            Seconds(0.5f);
+            Assert.False(steps.IsHollowed);
+            NoErrors();
+        }
     }
 }
