@@ -13,7 +13,9 @@ namespace Game.Tests
     {
         /// <summary>The game scene's day cycle as the scene holds it: Days with the player in bed
         /// (the bed body active, the player inactive), the seven day images, the black screen, the
-        /// UI, the bed position, Gameovers and PlayerStatus on their own objects.</summary>
+        /// UI, the bed position (1 m from where the player starts), Gameovers, PlayerStatus,
+        /// Furniture with a chair, and EnemyController with Granny (AI_Granny and a NavMeshAgent)
+        /// and her four spawn spots (x 10 to 13) on the upper floor.</summary>
         public sealed class Run
         {
             public Days Days; public PlayerStatus Status; public Gameovers Over; public EnemyController EC;
@@ -22,6 +24,8 @@ namespace Game.Tests
             public Image[] Texts;
         }
 
+        /// <summary>Builds the day cycle around the given player (G2PlayerTests.BuildPlayer) or a
+        /// bare one tagged "Player".</summary>
         public static Run BuildRun(GameObject player = null)
         {
             Paused.IsPaused = false;
@@ -124,6 +128,8 @@ namespace Game.Tests
             NoErrors();
         }
 
+        /// <summary>The last day (5, or 6 once the extra day is earned) shows its own text, and a
+        /// catch on it ends the run instead of starting a day: with Granny off, back to the menu.</summary>
         [Theory]
         [InlineData(false, 5, 5)]
         [InlineData(true, 6, 6)]
