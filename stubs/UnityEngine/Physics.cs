@@ -236,8 +236,9 @@ namespace UnityEngine
 
         /// <summary>Once a frame after FixedUpdate: finds the overlapping pairs of live colliders and
         /// sends OnTriggerEnter/Stay/Exit (when either is a trigger) or OnCollisionEnter (when neither
-        /// is) to both objects. Pairs on one object and ignored pairs are skipped; a pair whose
-        /// collider is disabled, deactivated or destroyed exits.</summary>
+        /// is) to both objects. Pairs on one object and ignored pairs are skipped. As in the engine,
+        /// a pair whose collider is disabled, deactivated or destroyed inside the trigger ends
+        /// without OnTriggerExit (and enters anew once it is back).</summary>
         internal static void Step()
         {
             List<Collider> live = LiveColliders();
@@ -271,10 +272,12 @@ namespace UnityEngine
                         });
                     }
                 }
+            HashSet<Collider> alive = new HashSet<Collider>(live, ReferenceEqualityComparer.Instance);
             foreach (KeyValuePair<Pair, bool> kv in contacts)
             {
                 if (!kv.Value || now.ContainsKey(kv.Key)) continue;
                 Collider a = kv.Key.A, b = kv.Key.B;
+                if (!alive.Contains(a) || !alive.Contains(b)) continue;
                 sends.Insert(0, () => { Send(a, "OnTriggerExit", b); Send(b, "OnTriggerExit", a); });
             }
             contacts = now;

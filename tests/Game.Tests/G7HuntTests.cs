@@ -8,7 +8,8 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>
-    /// The part of the game scene the hunt needs, wired as the scene file would: a floor, the player
+    /// The part of the game scene the hunt needs, wired as the scene file would: a floor (top at
+    /// y 0; the characters' pivots stand at y 1, see At), the player
     /// (tag Player, a CharacterController, CrouchHolder and MobileFPS), PlayerManage with
     /// PlayerStatus, Days, the EnemyController, Granny (AI_Granny, NavMeshAgent, her body trigger,
     /// eyes with a camera, a door ray) and, when asked, Grandpa. Prefab assets sit under an inactive
@@ -27,6 +28,11 @@ namespace Game.Tests
         public readonly AI_Grandpa Grandpa;
         public readonly Eyes_Grandpa GrandpaEyes;
         public readonly TMP_Text GrannyGone, GrandpaGone;
+        public readonly GameObject PlayerCam;
+        public readonly PickRay Ray;
+        public readonly FollowHand Hand;
+        public readonly Canvas Canvas;
+        public readonly AI_Slendrina Slendrina;
 
         public House(Vector3 player, Vector3 granny, Vector3? grandpa = null)
         {
@@ -38,12 +44,11 @@ namespace Game.Tests
 
             Player = new GameObject("Player") { tag = "Player" };
             Player.transform.position = player;
-            var body = Player.AddComponent<CharacterController>();
-            body.center = new Vector3(0, 1, 0); body.radius = 0.4f;
+            Player.AddComponent<CharacterController>().radius = 0.4f;
             Crouch = Player.AddComponent<CrouchHolder>();
-            var cam = new GameObject("PlayerCamera");
+            var cam = PlayerCam = new GameObject("PlayerCamera");
             cam.transform.SetParent(Player.transform, false);
-            cam.transform.localPosition = new Vector3(0, 1.7f, 0);
+            cam.transform.localPosition = new Vector3(0, 0.7f, 0);
             var fps = Player.AddComponent<MobileFPS>();
             fps.playerCamera = cam.transform;
             fps.CameraAnim = cam.AddComponent<Animation>();
@@ -52,6 +57,15 @@ namespace Game.Tests
             Manage = new GameObject("PlayerManage");
             Status = Manage.AddComponent<PlayerStatus>();
             Status.Player = Player;
+            Ray = cam.AddComponent<PickRay>();
+            Ray.Player = Player; Ray.PlayerStatus = Status; Status.PickRay = Ray;
+            Ray.T_HighlightItem = new GameObject("T_HighlightItem");
+            Ray.MainInteract = KeyCode.E; Ray.DropKey = KeyCode.G; Ray.ShootKey = KeyCode.Mouse0;
+            Hand = new GameObject("Hand").AddComponent<FollowHand>();
+            Hand.Head = cam;
+            Canvas = new GameObject("Canvas").AddComponent<Canvas>();
+            Slendrina = new GameObject("Slendrina").AddComponent<AI_Slendrina>();
+            Slendrina.gameObject.SetActive(false); // her option is off
 
             Days = new GameObject("Days").AddComponent<Days>();
             Days.Player = Player;
@@ -108,18 +122,18 @@ namespace Game.Tests
             var go = new GameObject(name) { tag = tag, layer = GrannyLayer };
             go.transform.position = at;
             var body = go.AddComponent<CapsuleCollider>();
-            body.isTrigger = true; body.center = new Vector3(0, 1, 0); body.radius = 0.5f;
-            go.AddComponent<NavMeshAgent>();
+            body.isTrigger = true; body.radius = 0.5f;
+            go.AddComponent<NavMeshAgent>().stoppingDistance = 1.2f;
             var ai = go.AddComponent<T>();
             var e = new GameObject(name + "Eyes");
             e.transform.SetParent(go.transform, false);
-            e.transform.localPosition = new Vector3(0, 1.6f, 0.2f);
+            e.transform.localPosition = new Vector3(0, 0.6f, 0.2f);
             e.AddComponent<Camera>();
             eyes = e.AddComponent<TEyes>();
             typeof(TEyes).GetField("CameraView").SetValue(eyes, e.GetComponent<Camera>());
             var ray = new GameObject("DoorRay");
             ray.transform.SetParent(go.transform, false);
-            ray.transform.localPosition = new Vector3(0, 1, 0.3f);
+            ray.transform.localPosition = new Vector3(0, 0, 0.3f);
             return ai;
         }
 
@@ -143,11 +157,58 @@ namespace Game.Tests
             return go.AddComponent<TextMeshProUGUI>();
         }
 
+        /// <summary>A point of the floor plan: characters' pivots stand 1 unit above the floor.</summary>
+        public static Vector3 At(float x, float z) => new Vector3(x, 1, z);
+
         public static Transform Point(string name, Vector3 at)
         {
             var t = new GameObject(name).transform;
             t.position = at;
             return t;
+        }
+
+        /// <summary>A bed's hide trigger (3 x 3 around the spot), with its button, cameras and sounds.</summary>
+        public BedHide Bed(int number, Vector3 at)
+        {
+            var bed = Box("Bed" + number + "HideTrigger", at, new Vector3(3, 2, 3), trigger: true).AddComponent<BedHide>();
+            bed.Bed = number; bed.PlayerStatus = bed.StatusPL = Status; bed.Player = Player;
+            bed.PlayerNewPos = Point("UnderBed" + number, at);
+            bed.ButtonSprite = new GameObject("BedButton").AddComponent<Image>();
+            bed.Audio = bed.gameObject.AddComponent<AudioSource>();
+            bed.OriginalCam = PlayerCam; bed.CamHand = new GameObject("BedHand");
+            bed.CamInside = new GameObject("BedCam" + number);
+            bed.CamInside.SetActive(false);
+            bed.Handheld = Hand; bed.Canvas = Canvas; bed.RayP = Ray; bed.AISlendrina = Slendrina;
+            bed.GrannyEye = GrannyEyes; bed.GrandpaEye = GrandpaEyes;
+            if (number == 1) Status.BedHide1 = bed; else if (number == 2) Status.BedHide2 = bed; else Status.BedHide3 = bed;
+            return bed;
+        }
+
+        /// <summary>A coffin's hide trigger; the AIs pull the player out of CoffinHide1 for the
+        /// attic coffin (Coffin 2) and CoffinHide2 for the backyard one (Coffin 1).</summary>
+        public CoffinHide Coffin(int number, Vector3 at)
+        {
+            var coffin = Box("Coffin" + number + "HideTrigger", at, new Vector3(3, 2, 3), trigger: true).AddComponent<CoffinHide>();
+            coffin.Coffin = number; coffin.PlayerStatus = coffin.StatusPL = Status; coffin.Player = Player;
+            coffin.PlayerNewPos = Point("InCoffin" + number, at);
+            coffin.CoffinDoor = new GameObject("CoffinLid" + number);
+            coffin.ButtonSprite = new GameObject("CoffinButton").AddComponent<Image>();
+            coffin.Audio = coffin.gameObject.AddComponent<AudioSource>();
+            coffin.OriginalCam = PlayerCam; coffin.CamHand = new GameObject("CoffinHand");
+            coffin.CamInside = new GameObject("CoffinCam" + number);
+            coffin.CamInside.SetActive(false);
+            coffin.Handheld = Hand; coffin.Canvas = Canvas; coffin.RayP = Ray; coffin.AISlendrina = Slendrina;
+            coffin.GrannyEye = GrannyEyes; coffin.GrandpaEye = GrandpaEyes;
+            if (number == 2) Status.CoffinHide1 = coffin; else Status.CoffinHide2 = coffin;
+            return coffin;
+        }
+
+        /// <summary>The hide key (R) pressed and let go: BedHide and CoffinHide act on its release.</summary>
+        public static void PressR()
+        {
+            Input.Tap(KeyCode.R);
+            Engine.Step();
+            Engine.Step();
         }
 
         /// <summary>A prefab asset: an object under the inactive holder.</summary>
@@ -173,6 +234,17 @@ namespace Game.Tests
         /// <summary>Day 1 as Days starts it: 17.5 s of the day's opening, then the enemies spawn.</summary>
         public void StartDay() => Engine.Run(17.6f);
 
+        /// <summary>Runs frames until the condition holds (at most the given seconds); false if it never did.</summary>
+        public static bool Until(System.Func<bool> condition, float seconds)
+        {
+            for (int i = 0; i < seconds / Engine.FrameTime; i++)
+            {
+                if (condition()) return true;
+                Engine.Step();
+            }
+            return condition();
+        }
+
         /// <summary>The player walks to a point at 4 units a second (the CharacterController's part).</summary>
         public void Walk(Vector3 to)
         {
@@ -191,7 +263,7 @@ namespace Game.Tests
         {
             PlayerPrefs.SetInt("Diff", 1);
             PlayerPrefs.SetInt("Granny", 1);
-            var h = new House(player: new Vector3(6, 0, 12), granny: Vector3.zero);
+            var h = new House(player: House.At(6, 12), granny: House.At(0, 0));
             House.Box("Wall", new Vector3(4, 1.5f, 12), new Vector3(0.5f, 3, 10));
             var door = House.Box("Innerdoor", new Vector3(0, 1, 4), new Vector3(3, 2, 0.2f), House.DoorLayer);
             var doorAnim = door.AddComponent<AnimatedStuff>();
@@ -199,7 +271,7 @@ namespace Game.Tests
             var noise = h.Prefab("NoiseGranny", "noiseobject");
             var vase = new GameObject("Vase");
             vase.transform.position = new Vector3(0, 5, 9);
-            var sound = House.Box("VaseSound", vase.transform.position, new Vector3(0.3f, 0.3f, 0.3f), trigger: true);
+            var sound = House.Box("VaseSound", vase.transform.position, new Vector3(0.3f, 2.1f, 0.3f), trigger: true); // reaches the floor from pivot height
             sound.transform.SetParent(vase.transform, true);
             sound.AddComponent<SoundTrigger>().NoiseOBJ_Granny = noise;
 
@@ -207,7 +279,7 @@ namespace Game.Tests
             Assert.True(h.Granny.gameObject.activeSelf);
             Assert.True(h.Granny.IsWalking);
 
-            vase.transform.position = new Vector3(0, 0, 9); // it lands on the floor
+            vase.transform.position = House.At(0, 9); // it lands on the floor
             Engine.Run(0.1f);
             Assert.True(h.Granny.IsFollowingSound);
             Engine.Run(6f);
@@ -215,7 +287,7 @@ namespace Game.Tests
             Assert.True(h.Granny.IsSearching);
             Assert.True(h.Granny.transform.position.z > 6f);
 
-            h.Walk(new Vector3(0, 0, 14));
+            h.Walk(House.At(0, 14));
             Assert.True(h.Granny.IsChasing);
             Engine.Run(4f);
             Assert.True(h.Granny.CaughtPlayer);
@@ -233,7 +305,7 @@ namespace Game.Tests
         public void Difficulty_sets_how_far_Granny_sees_and_how_fast_she_runs(int diff, float distance, bool seen, float runSpeed)
         {
             PlayerPrefs.SetInt("Diff", diff);
-            var h = new House(player: new Vector3(0, 0, distance), granny: Vector3.zero);
+            var h = new House(player: House.At(0, distance), granny: House.At(0, 0));
             h.StartDay();
             Engine.Run(0.2f);
             Assert.Equal(seen, h.Granny.IsChasing);
@@ -245,9 +317,9 @@ namespace Game.Tests
         public void Grandpa_hears_his_own_noise_and_his_catch_stands_Granny_down()
         {
             PlayerPrefs.SetInt("Diff", 1);
-            var h = new House(player: new Vector3(-6, 0, -10), granny: new Vector3(-20, 0, 0), grandpa: new Vector3(10, 0, 0));
+            var h = new House(player: House.At(-6, -10), granny: House.At(-20, 0), grandpa: House.At(10, 0));
             House.Box("Wall", new Vector3(0, 1.5f, -7), new Vector3(60, 3, 0.5f));
-            var sound = House.Box("CupSound", new Vector3(0, 4, 0), new Vector3(0.3f, 0.3f, 0.3f), trigger: true);
+            var sound = House.Box("CupSound", new Vector3(0, 4, 0), new Vector3(0.3f, 2.1f, 0.3f), trigger: true);
             var st = sound.AddComponent<SoundTrigger>();
             st.NoiseOBJ_Granny = h.Prefab("NoiseGranny", "noiseobject");
             st.NoiseOBJ_Grandpa = h.Prefab("NoiseGrandpa", "noiseobiect");
@@ -255,14 +327,14 @@ namespace Game.Tests
             h.StartDay();
             Assert.True(h.Grandpa.gameObject.activeSelf);
 
-            sound.transform.position = Vector3.zero;
+            sound.transform.position = House.At(0, 0);
             Engine.Run(0.1f);
             Assert.True(h.Granny.IsFollowingSound);
             Assert.True(h.Grandpa.IsFollowingSound);
             Engine.Run(3f);
             Assert.True(h.Grandpa.IsSearching);
 
-            h.Walk(new Vector3(-6, 0, -3));
+            h.Walk(House.At(-6, -3));
             Engine.Run(4f);
             Assert.True(h.Grandpa.CaughtPlayer);
             Assert.True(h.Status.LookAtGrandpa);
