@@ -392,8 +392,7 @@ public class PlayerStatus : MonoBehaviour
         if (CarHide != null) CarHide.NearCar = false;
         if (CoffinHide1 != null) CoffinHide1.NearCoffin = false;
         if (CoffinHide2 != null) CoffinHide2.NearCoffin = false;
-        // Of the bed flags, only InBed1 is cleared here.
-        InBed1 = InCoffinBackyard = InCoffinAttic = false;
+        InBed1 = InBed2 = InBed3 = InCoffinBackyard = InCoffinAttic = false;
         HidingFromMom = false;
     }
 

@@ -17,7 +17,7 @@ namespace Game.Tests
     /// </summary>
     internal sealed class House
     {
-        public const int DoorLayer = 9, GrannyLayer = 13;
+        public const int IgnoreRaycast = 2, DoorLayer = 9, GrannyLayer = 13;
         public readonly GameObject Prefabs, Player, Manage;
         public readonly PlayerStatus Status;
         public readonly CrouchHolder Crouch;
@@ -127,7 +127,7 @@ namespace Game.Tests
             var ai = go.AddComponent<T>();
             var e = new GameObject(name + "Eyes");
             e.transform.SetParent(go.transform, false);
-            e.transform.localPosition = new Vector3(0, 0.6f, 0.2f);
+            e.transform.localPosition = new Vector3(0, 0.6f, 0);
             e.AddComponent<Camera>();
             eyes = e.AddComponent<TEyes>();
             typeof(TEyes).GetField("CameraView").SetValue(eyes, e.GetComponent<Camera>());
@@ -167,10 +167,10 @@ namespace Game.Tests
             return t;
         }
 
-        /// <summary>A bed's hide trigger (3 x 3 around the spot), with its button, cameras and sounds.</summary>
+        /// <summary>A bed's hide trigger (3 x 3 around the spot, on Ignore Raycast as trigger zones are), with its button, cameras and sounds.</summary>
         public BedHide Bed(int number, Vector3 at)
         {
-            var bed = Box("Bed" + number + "HideTrigger", at, new Vector3(3, 2, 3), trigger: true).AddComponent<BedHide>();
+            var bed = Box("Bed" + number + "HideTrigger", at, new Vector3(3, 2, 3), IgnoreRaycast, true).AddComponent<BedHide>();
             bed.Bed = number; bed.PlayerStatus = bed.StatusPL = Status; bed.Player = Player;
             bed.PlayerNewPos = Point("UnderBed" + number, at);
             bed.ButtonSprite = new GameObject("BedButton").AddComponent<Image>();
@@ -188,7 +188,7 @@ namespace Game.Tests
         /// attic coffin (Coffin 2) and CoffinHide2 for the backyard one (Coffin 1).</summary>
         public CoffinHide Coffin(int number, Vector3 at)
         {
-            var coffin = Box("Coffin" + number + "HideTrigger", at, new Vector3(3, 2, 3), trigger: true).AddComponent<CoffinHide>();
+            var coffin = Box("Coffin" + number + "HideTrigger", at, new Vector3(3, 2, 3), IgnoreRaycast, true).AddComponent<CoffinHide>();
             coffin.Coffin = number; coffin.PlayerStatus = coffin.StatusPL = Status; coffin.Player = Player;
             coffin.PlayerNewPos = Point("InCoffin" + number, at);
             coffin.CoffinDoor = new GameObject("CoffinLid" + number);

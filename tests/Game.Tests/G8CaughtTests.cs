@@ -108,5 +108,40 @@ namespace Game.Tests
             Assert.Equal("Menu", SceneManager.GetActiveScene().name);
             NoErrors();
         }
+
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void Seen_getting_into_a_bed_Granny_catches_him_under_it_and_from_a_coffin_she_pulls_him_out(bool coffin)
+        {
+            var h = Caught(out _);
+            h.Player.transform.position = House.At(0, 8);
+            var bed = coffin ? null : h.Bed(2, House.At(0, 10));
+            var box = coffin ? h.Coffin(2, House.At(0, 10)) : null;
+            h.StartDay();
+            Assert.True(h.Granny.IsChasing);
+            h.Walk(House.At(0, 10));
+            House.PressR();
+            Assert.True(h.GrannyEyes.PlayerSpotted);
+            Assert.False(h.Player.activeSelf);
+
+            if (coffin)
+            {
+                Assert.True(House.Until(() => h.Player.activeSelf, 4f)); // pulled out
+                Assert.False(box.InCoffin);
+                Assert.False(h.Status.InCoffinAttic);
+                Assert.True(House.Until(() => h.Status.Killed, 2f));
+                return;
+            }
+            Assert.True(House.Until(() => h.Granny.CaughtPlayer, 6f));
+            Assert.True(h.Granny.Anim.IsPlaying("UnderBed"));
+            Assert.True(h.Status.IsJumpscared);
+            Assert.False(h.Status.Killed);
+            Engine.Run(5.7f);
+            Assert.Equal(2f, h.Days.CurrentDay);
+            Assert.False(bed.InBed);
+            Assert.False(h.Status.InBed2);
+            NoErrors();
+        }
     }
 }
