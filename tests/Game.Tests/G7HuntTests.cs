@@ -112,7 +112,7 @@ namespace Game.Tests
                 // The enemies' hide checks read both eyes, so the scene always holds Grandpa's.
                 GrandpaEyes = new GameObject("GrandpaEyesIdle").AddComponent<Eyes_Grandpa>();
                 GrandpaEyes.AI = new GameObject("GrandpaIdle").AddComponent<AI_Grandpa>();
-                GrandpaEyes.AI.EnemyVision = GrandpaEyes;
+                GrandpaEyes.AI.EnemyVision = GrandpaEyes; GrandpaEyes.AI.Player = Player.transform;
                 GrandpaEyes.AI.gameObject.SetActive(false);
             }
         }
