@@ -636,8 +636,8 @@ public class PickRay : MonoBehaviour
     /// </summary>
     public void ShootGun1()
     {
-        if (RayShoot2 == null) return;
-        Vector3 D1 = RayShoot2.TransformDirection(Vector3.forward);
+        if (RayShoot1 == null) return;
+        Vector3 D1 = RayShoot1.TransformDirection(Vector3.forward);
         if (ShootHead != null) ShootHead.Play("shootGun");
         if (MuzzleFront != null && DropP != null) Instantiate(MuzzleFront, DropP.position, DropP.rotation);
 
@@ -650,7 +650,7 @@ public class PickRay : MonoBehaviour
         string TAG1;
 
         // Only GunLayers are hit; on a miss nothing below runs.
-        if (Physics.Raycast(RayShoot2.position, D1, out HIT3, Gun2RayDistance, GunLayers))
+        if (Physics.Raycast(RayShoot1.position, D1, out HIT3, Gun1RayDistance, GunLayers))
         {
             if (IsPOWER == true)
 			{

@@ -1,0 +1,133 @@
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class G10KnockoutTests : World
+    {
+        /// <summary>Granny's bodies as the scene's prefabs hold them: the ragdoll (R_Granny with its
+        /// skin, face renderers and the bloody bat) and the frozen doll (Freeze_Granny), spawned at
+        /// a spot on her; the bat's holder and its put-back spot.</summary>
+        internal static House Bodies(Vector3 player)
+        {
+            PlayerPrefs.SetInt("Diff", 1);
+            PlayerPrefs.SetInt("Granny", 1);
+            var h = new House(player, House.At(0, 0));
+            h.EC.GrannyStuff = new GameObject("Granny-Stuff");
+            new GameObject("BatBloodyReposition");
+            var spot = new GameObject("RagdollSpot").transform;
+            spot.SetParent(h.Granny.transform, false);
+            h.EC.RagdollPSGranny = spot;
+
+            var doll = h.Prefab("GrannyRagdoll");
+            var r = doll.AddComponent<R_Granny>();
+            r.Skin = doll.AddComponent<SkinnedMeshRenderer>();
+            r.F1 = new GameObject("F1", typeof(MeshRenderer)).GetComponent<MeshRenderer>();
+            r.F2 = new GameObject("F2", typeof(MeshRenderer)).GetComponent<MeshRenderer>();
+            r.F1.transform.SetParent(doll.transform); r.F2.transform.SetParent(doll.transform);
+            r.SkinC = r.FC = Color.white; r.SkinPoisoned = Color.green;
+            r.TC = doll.AddComponent<Texture_Changing>();
+            r.TC.Material = new Material((Shader)null);
+            r.ObjectsDisable = new GameObject[0];
+            r.Hand = r.PositionBatBloody = doll.transform;
+            new GameObject("BatBloodyRagdoll").transform.SetParent(doll.transform);
+            h.EC.RagdollGranny = doll;
+
+            var frozen = h.Prefab("GrannyFreezeDoll");
+            var f = frozen.AddComponent<Freeze_Granny>();
+            f.Parts = new GameObject[0];
+            f.ParentOfIt = frozen;
+            h.EC.GrannyFreezeDoll = frozen;
+            return h;
+        }
+
+        [Fact]
+        public void Granny_shot_drops_for_the_difficultys_time_her_body_fades_and_she_comes_back_hunting()
+        {
+            var h = Bodies(House.At(0, 8));
+            House.Box("Wall", new Vector3(6, 1.5f, 8), new Vector3(0.5f, 3, 8));
+            h.Player.transform.rotation = Quaternion.LookRotation(Vector3.back);
+            var gun = new GameObject("H_SG");
+            gun.transform.SetParent(h.PlayerCam.transform, false);
+            new GameObject("ShotgunHand").AddComponent<Animation>().transform.SetParent(gun.transform);
+            gun.GetComponentInChildren<Animation>().AddClip(new AnimationClip { name = "Shoot", length = 0.5f }, "Shoot");
+            h.Ray.H_SG = gun; h.Ray.LoadedGun = true;
+            h.Ray.RayShoot1 = h.PlayerCam.transform; h.Ray.Gun1RayDistance = 30f;
+            h.Ray.GunLayers = ~(1 << House.IgnoreRaycast);
+            h.Ray.EnemyControl = h.EC;
+
+            h.StartDay();
+            Assert.True(h.Granny.IsChasing);
+            Input.Tap(KeyCode.Mouse0);
+            Engine.Step();
+            Assert.False(h.Ray.LoadedGun);
+            Assert.True(h.EC.GrannyKilled);
+            Engine.Step();
+            Assert.False(h.Granny.gameObject.activeSelf);
+            Assert.NotNull(GameObject.Find("GrannyRagdoll(Clone)"));
+            Assert.True(h.GrannyGone.gameObject.activeSelf);
+            Assert.Equal("Granny is now gone for 1.5 minutes", h.GrannyGone.text);
+
+            h.Walk(House.At(9, 8)); // behind the wall
+            Engine.Run(34f); // 30 s on the floor, then a 3 s fade
+            Assert.Null(GameObject.Find("GrannyRagdoll(Clone)"));
+            Assert.False(h.Granny.gameObject.activeSelf);
+            Engine.Run(55f);
+            Assert.True(h.Granny.gameObject.activeSelf);
+            Assert.False(h.EC.GrannyKilled);
+            Assert.True(h.Granny.Agent.enabled);
+            Assert.True(h.Granny.IsWalking);
+            NoErrors();
+        }
+
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void A_frozen_or_poisoned_Granny_goes_down_on_the_trap_and_returns_a_minute_later(bool poisoned)
+        {
+            var h = Bodies(House.At(0, -20));
+            h.Granny.Waypoints = new List<Transform> { House.Point("Nav1b", House.At(0, 12)) };
+            var trap = House.Box(poisoned ? "PoisonTrap" : "FreezeTrap", new Vector3(0, 0, 5), new Vector3(0.6f, 0.4f, 0.6f), trigger: true);
+            trap.AddComponent<AudioSource>();
+            if (poisoned)
+            {
+                var tp = trap.AddComponent<TrapPoison>();
+                tp.Sys = trap.AddComponent<ParticleSystem>();
+                tp.Sus = trap.GetComponent<AudioSource>();
+                tp.Trigger = House.Box("PoisonGas", new Vector3(0, 1, 5), new Vector3(4, 2, 4), House.IgnoreRaycast, true);
+                tp.Trigger.AddComponent<Poisoning>();
+                tp.Trigger.SetActive(false);
+            }
+            else
+            {
+                var fz = trap.AddComponent<Freezing>();
+                fz.FreezeTrap = trap.AddComponent<MeshRenderer>();
+                fz.FrozeEffect = trap.AddComponent<ParticleSystem>();
+            }
+
+            h.StartDay();
+            Assert.True(h.Granny.IsWalking);
+            Assert.True(House.Until(() => h.Granny.IsDying, 4f));
+            Assert.Equal(!poisoned, h.Granny.gameObject.activeSelf); // frozen stiff, or at once down
+            if (!poisoned) Assert.True(h.Granny.Anim.IsPlaying("Frozen"));
+            Assert.True(House.Until(() => h.EC.GrannyKilled, 3f));
+            Engine.Step();
+            Assert.False(h.Granny.gameObject.activeSelf);
+            Assert.Equal("Granny is now gone for 1 minute", h.GrannyGone.text);
+            if (poisoned)
+            {
+                var body = GameObject.Find("GrannyRagdoll(Clone)").GetComponent<R_Granny>();
+                Assert.True(body.Poisoned);
+                Engine.Run(3f);
+                Assert.True(body.Skin.material.color.g > 0.9f && body.Skin.material.color.r < 0.2f);
+            }
+            else Assert.NotNull(GameObject.Find("GrannyFreezeDoll(Clone)"));
+
+            Assert.True(House.Until(() => h.Granny.gameObject.activeSelf, 61f));
+            Assert.True(h.Granny.IsWalking);
+            Assert.Null(GameObject.Find("GrannyFreezeDoll(Clone)"));
+            NoErrors();
+        }
+    }
+}
