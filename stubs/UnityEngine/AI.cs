@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.AI (NavMeshAgent, NavMesh, NavMeshHit, NavMeshObstacle): agents walk straight lines, no mesh.
+// Stand-in for UnityEngine.AI (NavMeshAgent, NavMesh, NavMeshHit, NavMeshObstacle): agents walk straight lines, no mesh; a carving obstacle's collider stops them.
 using System;
 using System.Collections.Generic;
 
@@ -107,12 +107,29 @@ namespace UnityEngine.AI
             float move = Mathf.Min(speed * dt, Mathf.Min(dist, dist - stoppingDistance + 1e-4f));
             bool arrived = dist - move <= 1e-4f;
             Vector3 next = arrived ? target : pos + to * (move / dist);
+            if (Carved(pos, next)) { velocity = Vector3.zero; return; }
             Vector3 step = next - pos;
             transform.position = next;
             velocity = step / dt;
             Vector3 flat = new Vector3(step.x, 0f, step.z);
             if (flat.sqrMagnitude > 1e-10f) transform.rotation = Quaternion.LookRotation(flat);
             if (arrived) pathSet = false;
+        }
+
+        /// <summary>A carving obstacle cuts the mesh: an agent cannot step into the bounds of its
+        /// object's collider from outside them.</summary>
+        static bool Carved(Vector3 from, Vector3 to)
+        {
+            foreach (var go in Engine.Objects.ToArray())
+            {
+                if (go == null || !go.activeInHierarchy) continue;
+                var obstacle = go.GetComponent<NavMeshObstacle>();
+                var shape = obstacle != null && obstacle.enabled && obstacle.carving ? go.GetComponent<Collider>() : null;
+                if (shape == null) continue;
+                Bounds b = shape.bounds;
+                if (Physics.SegmentBoxDistance(from, from, b) > 1e-4f && Physics.SegmentBoxDistance(from, to, b) <= 1e-4f) return true;
+            }
+            return false;
         }
     }
 
@@ -135,7 +152,7 @@ namespace UnityEngine.AI
         }
     }
 
-    /// <summary>Holder of an obstacle's carving flag; agents walk straight lines and do not avoid it.</summary>
+    /// <summary>Holder of an obstacle's carving flag; while it carves, agents do not step into its object's collider.</summary>
     public class NavMeshObstacle : Behaviour
     {
         public bool carving;

@@ -129,5 +129,58 @@ namespace Game.Tests
             Assert.Null(GameObject.Find("GrannyFreezeDoll(Clone)"));
             NoErrors();
         }
+
+        [Theory]
+        [InlineData(1, true)]
+        [InlineData(4, false)]
+        public void Shut_in_the_steaming_sauna_Granny_dies_unless_her_difficulty_lets_her_break_the_handle(int diff, bool dies)
+        {
+            var h = Bodies(House.At(6, 3));
+            PlayerPrefs.SetInt("Diff", diff);
+            House.Box("Wall", new Vector3(4.5f, 1.5f, 3), new Vector3(0.5f, 3, 6));
+            h.Granny.Waypoints = new List<Transform> { House.Point("SaunaBench", House.At(0, 10)) };
+            var door = House.Box("BastuDoor", House.At(0, 7), new Vector3(2, 2, 0.2f), House.DoorLayer);
+            var sauna = door.AddComponent<Sauna>();
+            sauna.Door = door; sauna.Closed = false;
+            door.AddComponent<UnityEngine.AI.NavMeshObstacle>();
+            door.AddComponent<AudioSource>();
+            Clips(door, "InnerdoorOpen_0", "InnerdoorClose_0", "InnerdoorLocked_0");
+            sauna.Handle = House.Box("BastuBom", House.At(1.5f, 6.9f), new Vector3(0.4f, 2, 0.2f));
+            Clips(sauna.Handle, "BastuBomNer", "BastuBomUpp");
+            sauna.Switch = House.Box("BastuSpak", House.At(-1.5f, 6.9f), new Vector3(0.4f, 2, 0.2f));
+            Clips(sauna.Switch, "BastuSpakOn", "BastuSpakOff");
+            var death = House.Box("SaunaInside", House.At(0, 10), new Vector3(4, 2, 5.6f), House.IgnoreRaycast, true).AddComponent<SaunaDeath>();
+            death.Sauna = sauna; death.Granny = h.Granny; death.Grandpa = h.GrandpaEyes.AI;
+            sauna.Sdeath = h.Granny.Sdeath = h.EC.SDeath = death;
+            var hands = h.PlayerCam.AddComponent<DoorRay>();
+            hands.Player = h.Player; hands.PlayerStatus = h.Status; hands.PickRay = h.Ray; hands.Sauna = sauna;
+            hands.Ring = new GameObject("DoorRing"); hands.WJ = new GameObject("Window").AddComponent<WindowJumping>();
+            hands.InteractKey = KeyCode.E; hands.RaycastDis = 3f;
+
+            h.StartDay();
+            Engine.Run(4f);
+            Assert.True(h.Granny.IsInSauna);
+            Assert.False(h.Granny.IsChasing);
+            foreach (var x in new[] { 0f, 1.5f, -1.5f }) // the door, its handle, the steam switch
+            {
+                h.Walk(House.At(x, 5));
+                Input.Tap(KeyCode.E);
+                Engine.Run(1.2f);
+            }
+            Assert.True(sauna.Closed && sauna.PutHandle && sauna.SwitchOn);
+            Assert.True(death.GrannyPresence);
+            Assert.True(h.Granny.IsChasing);
+            Assert.True(House.Until(() => h.EC.GrannyKilled, 14f) == dies);
+            Assert.Equal(dies, sauna.Closed);
+            if (dies) Assert.Equal("Granny is now gone for 1 minute", h.GrannyGone.text);
+            else Assert.Equal("HandleRemoved", sauna.Handle.name);
+            NoErrors();
+        }
+
+        static void Clips(GameObject on, params string[] names)
+        {
+            var anim = on.AddComponent<Animation>();
+            foreach (var n in names) anim.AddClip(new AnimationClip { name = n, length = 0.5f }, n);
+        }
     }
 }

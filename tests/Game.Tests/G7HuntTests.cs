@@ -46,6 +46,7 @@ namespace Game.Tests
             Player.transform.position = player;
             Player.AddComponent<CharacterController>().radius = 0.4f;
             Crouch = Player.AddComponent<CrouchHolder>();
+            Player.AddComponent<FallingHolder>();
             var cam = PlayerCam = new GameObject("PlayerCamera");
             cam.transform.SetParent(Player.transform, false);
             cam.transform.localPosition = new Vector3(0, 0.7f, 0);
