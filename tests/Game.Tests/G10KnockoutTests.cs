@@ -82,13 +82,15 @@ namespace Game.Tests
         }
 
         [Theory]
-        [InlineData(false)]
-        [InlineData(true)]
-        public void A_frozen_or_poisoned_Granny_goes_down_on_the_trap_and_returns_a_minute_later(bool poisoned)
+        [InlineData("FreezeTrap")]
+        [InlineData("MagicalFreeze")]
+        [InlineData("PoisonTrap")]
+        public void A_frozen_or_poisoned_Granny_goes_down_on_the_trap_and_returns_a_minute_later(string kind)
         {
+            bool poisoned = kind == "PoisonTrap";
             var h = Bodies(House.At(0, -20));
             h.Granny.Waypoints = new List<Transform> { House.Point("Nav1b", House.At(0, 12)) };
-            var trap = House.Box(poisoned ? "PoisonTrap" : "FreezeTrap", new Vector3(0, 0, 5), new Vector3(0.6f, 0.4f, 0.6f), trigger: true);
+            var trap = House.Box(kind, new Vector3(0, 0, 5), new Vector3(0.6f, 0.4f, 0.6f), trigger: true);
             trap.AddComponent<AudioSource>();
             if (poisoned)
             {
@@ -99,6 +101,8 @@ namespace Game.Tests
                 tp.Trigger.AddComponent<Poisoning>();
                 tp.Trigger.SetActive(false);
             }
+            else if (kind == "MagicalFreeze") // the frost cloud of a freeze ornament
+                trap.AddComponent<MagicalFreeze>().FrozeEffect = trap.GetComponent<AudioSource>();
             else
             {
                 var fz = trap.AddComponent<Freezing>();
