@@ -26,12 +26,13 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void The_loaded_crossbow_shoots_a_dart_that_sticks_in_Granny_and_puts_her_down()
+        public void The_crossbow_loaded_with_a_dart_shoots_it_into_Granny_and_puts_her_down()
         {
             var h = G10KnockoutTests.Bodies(House.At(0, 12));
-            h.Player.transform.rotation = Quaternion.LookRotation(Vector3.back);
+            House.Box("TranquilizerDart", House.At(2, 12) + new Vector3(0, 0.7f, 0), new Vector3(0.5f, 0.2f, 0.5f), 8, tag: "arrow");
+            h.Ray.Ring = new GameObject("Ring");
+            h.Ray.RaycastDis = 3f; h.Ray.LayersIncluded = 1 << 8;
             h.Ray.H_CR = Held(h, "H_CR");
-            h.Ray.IsCharged = true;
             h.Ray.ShootSpeed = 30f;
             h.Ray.SpawnDart = Held(h, "SpawnDart").transform;
             h.Ray.SpawnDart.localPosition = new Vector3(0, 0, 0.6f);
@@ -42,8 +43,17 @@ namespace Game.Tests
             dart.AddComponent<Dart>();
             h.Ray.DartShoot = dart;
 
+            h.Player.transform.rotation = Quaternion.LookRotation(Vector3.right); // at the dart on the shelf
+            Engine.Run(0.1f);
+            Assert.True(h.Ray.Ring.activeSelf);
+            Input.Tap(KeyCode.E);
+            Engine.Run(0.1f);
+            Assert.True(h.Ray.IsCharged);
+            Assert.Null(GameObject.Find("TranquilizerDart"));
+
             h.StartDay();
             Assert.True(h.Granny.IsChasing);
+            h.Player.transform.rotation = Quaternion.LookRotation(Vector3.back); // at Granny
             Input.Tap(KeyCode.Mouse0);
             Engine.Step();
             Assert.False(h.Ray.IsCharged);
