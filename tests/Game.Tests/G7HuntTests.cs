@@ -18,9 +18,8 @@ namespace Game.Tests
     internal sealed class House
     {
         public const int IgnoreRaycast = 2, DoorLayer = 9, GrannyLayer = 13;
-        public readonly GameObject Prefabs, Player, Manage;
+        public readonly GameObject Prefabs, Player, PlayerCam;
         public readonly PlayerStatus Status;
-        public readonly CrouchHolder Crouch;
         public readonly Days Days;
         public readonly EnemyController EC;
         public readonly AI_Granny Granny;
@@ -28,24 +27,21 @@ namespace Game.Tests
         public readonly AI_Grandpa Grandpa;
         public readonly Eyes_Grandpa GrandpaEyes;
         public readonly TMP_Text GrannyGone, GrandpaGone;
-        public readonly GameObject PlayerCam;
         public readonly PickRay Ray;
-        public readonly FollowHand Hand;
-        public readonly Canvas Canvas;
-        public readonly AI_Slendrina Slendrina;
+        readonly FollowHand Hand;
+        readonly Canvas Canvas;
+        readonly AI_Slendrina Slendrina;
 
         public House(Vector3 player, Vector3 granny, Vector3? grandpa = null)
         {
             Prefabs = new GameObject("Prefabs");
             Prefabs.SetActive(false);
-            var floor = new GameObject("Floor") { tag = "golv" };
-            floor.transform.position = new Vector3(0, -0.5f, 0);
-            floor.AddComponent<BoxCollider>().size = new Vector3(100, 1, 100);
+            Box("Floor", new Vector3(0, -0.5f, 0), new Vector3(100, 1, 100), tag: "golv");
 
             Player = new GameObject("Player") { tag = "Player" };
             Player.transform.position = player;
             Player.AddComponent<CharacterController>().radius = 0.4f;
-            Crouch = Player.AddComponent<CrouchHolder>();
+            Player.AddComponent<CrouchHolder>();
             Player.AddComponent<FallingHolder>();
             var cam = PlayerCam = new GameObject("PlayerCamera");
             cam.transform.SetParent(Player.transform, false);
@@ -55,8 +51,7 @@ namespace Game.Tests
             fps.CameraAnim = cam.AddComponent<Animation>();
             fps.enabled = false; // walking is G2's; here the test moves the player
 
-            Manage = new GameObject("PlayerManage");
-            Status = Manage.AddComponent<PlayerStatus>();
+            Status = new GameObject("PlayerManage").AddComponent<PlayerStatus>();
             Status.Player = Player;
             Ray = cam.AddComponent<PickRay>();
             Ray.Player = Player; Ray.PlayerStatus = Status; Status.PickRay = Ray;
@@ -69,86 +64,63 @@ namespace Game.Tests
             Slendrina.gameObject.SetActive(false); // her option is off
 
             Days = new GameObject("Days").AddComponent<Days>();
-            Days.Player = Player;
             EC = new GameObject("EnemyController").AddComponent<EnemyController>();
-            Days.EC = EC;
-            Status.Days = Days;
-            Status.EC = EC;
-            GrannyGone = Text("GrannyGoneText");
-            GrandpaGone = Text("GrandpaGoneText");
-            EC.GrannyGoneText = GrannyGone;
-            EC.GrandpaGoneText = GrandpaGone;
+            Days.Player = Player; Days.EC = Status.EC = EC; Status.Days = Days;
+            EC.GrannyGoneText = GrannyGone = Text("GrannyGoneText");
+            EC.GrandpaGoneText = GrandpaGone = Text("GrandpaGoneText");
 
-            Granny = MakeEnemy<AI_Granny, Eyes_Granny>("Granny", "granny", granny, out GrannyEyes);
-            Granny.Agent = Granny.GetComponent<NavMeshAgent>();
-            Granny.Player = Player.transform; Granny.PlayerStatus = Status; Granny.EC = EC;
-            Granny.EnemyVision = GrannyEyes; GrannyEyes.AI = Granny; GrannyEyes.Player = Player; GrannyEyes.PlayerStatus = Status;
-            Granny.OpenDoorRay = Granny.transform.Find("DoorRay"); Granny.LayerEx = 1 << DoorLayer;
-            Granny.Anim = Clips(Granny.gameObject, out var c);
-            Granny.Idle = c[0]; Granny.WalkAnim = c[1]; Granny.JumpscarePlayer = c[2]; Granny.UnderBed = c[3];
-            Granny.Tranquilized = c[4]; Granny.Search = c[5]; Granny.Pepper = c[6]; Granny.Frozen = c[7];
-            Granny.Waypoints = new List<Transform> { Point("Nav2", granny + new Vector3(12, 0, 0)), Point("Nav3", granny + new Vector3(-12, 0, 0)) };
-            EC.Granny = Granny.gameObject;
-            Status.Granny = Granny.gameObject; Status.EyesGranny = GrannyEyes;
-
+            Granny = Enemy<AI_Granny, Eyes_Granny>("Granny", "granny", granny, new Vector3(12, 0, 0), out GrannyEyes);
+            EC.Granny = Status.Granny = Granny.gameObject; Status.EyesGranny = GrannyEyes;
             if (grandpa.HasValue)
             {
                 PlayerPrefs.SetInt("Grandpa", 1);
-                Grandpa = MakeEnemy<AI_Grandpa, Eyes_Grandpa>("Grandpa", "granpa", grandpa.Value, out GrandpaEyes);
-                Grandpa.Agent = Grandpa.GetComponent<NavMeshAgent>();
-                Grandpa.Player = Player.transform; Grandpa.PlayerStatus = Status; Grandpa.EC = EC;
-                Grandpa.EnemyVision = GrandpaEyes; GrandpaEyes.AI = Grandpa; GrandpaEyes.Player = Player; GrandpaEyes.PlayerStatus = Status;
-                Grandpa.OpenDoorRay = Grandpa.transform.Find("DoorRay"); Grandpa.LayerEx = 1 << DoorLayer;
+                Grandpa = Enemy<AI_Grandpa, Eyes_Grandpa>("Grandpa", "granpa", grandpa.Value, new Vector3(0, 0, 12), out GrandpaEyes);
                 Grandpa.NoiseObjectTag = "noiseobiect";
-                Grandpa.Anim = Clips(Grandpa.gameObject, out var d);
-                Grandpa.Idle = d[0]; Grandpa.WalkAnim = d[1]; Grandpa.JumpscarePlayer = d[2]; Grandpa.UnderBed = d[3];
-                Grandpa.Tranquilized = d[4]; Grandpa.Search = d[5]; Grandpa.Pepper = d[6]; Grandpa.Frozen = d[7];
-                Grandpa.Waypoints = new List<Transform> { Point("Nav4", grandpa.Value + new Vector3(0, 0, 12)), Point("Nav5", grandpa.Value + new Vector3(0, 0, -12)) };
                 Grandpa.Ally = Granny; Granny.Ally = Grandpa;
-                EC.Grandpa = Grandpa.gameObject; EC.GrandpaStuff = new GameObject("Grandpa-Stuff");
-                Status.Grandpa = Grandpa.gameObject; Status.EyesGrandpa = GrandpaEyes;
+                EC.Grandpa = Status.Grandpa = Grandpa.gameObject; Status.EyesGrandpa = GrandpaEyes;
+                EC.GrandpaStuff = new GameObject("Grandpa-Stuff");
+                return;
             }
-            else
-            {
-                // The enemies' hide checks read both eyes, so the scene always holds Grandpa's.
-                GrandpaEyes = new GameObject("GrandpaEyesIdle").AddComponent<Eyes_Grandpa>();
-                GrandpaEyes.AI = new GameObject("GrandpaIdle").AddComponent<AI_Grandpa>();
-                GrandpaEyes.AI.EnemyVision = GrandpaEyes; GrandpaEyes.AI.Player = Player.transform;
-                GrandpaEyes.AI.gameObject.SetActive(false);
-            }
+            // The hide checks read both enemies' eyes, so the scene always holds Grandpa's.
+            GrandpaEyes = new GameObject("GrandpaEyesIdle").AddComponent<Eyes_Grandpa>();
+            GrandpaEyes.AI = new GameObject("GrandpaIdle").AddComponent<AI_Grandpa>();
+            GrandpaEyes.AI.EnemyVision = GrandpaEyes; GrandpaEyes.AI.Player = Player.transform;
+            GrandpaEyes.AI.gameObject.SetActive(false);
         }
 
-        static T MakeEnemy<T, TEyes>(string name, string tag, Vector3 at, out TEyes eyes) where T : Component where TEyes : Component
+        /// <summary>An enemy: body trigger, NavMeshAgent, the AI, eyes with a camera, a door ray,
+        /// clips and two waypoints either side along the given offset. AI_Granny and AI_Grandpa
+        /// (and their eyes) carry the same field names, so one wiring serves both.</summary>
+        T Enemy<T, TEyes>(string name, string tag, Vector3 at, Vector3 patrol, out TEyes eyes) where T : Component where TEyes : Component
         {
             var go = new GameObject(name) { tag = tag, layer = GrannyLayer };
             go.transform.position = at;
             var body = go.AddComponent<CapsuleCollider>();
             body.isTrigger = true; body.radius = 0.5f;
-            go.AddComponent<NavMeshAgent>().stoppingDistance = 1.2f;
-            var ai = go.AddComponent<T>();
+            var agent = go.AddComponent<NavMeshAgent>();
+            agent.stoppingDistance = 1.2f;
+            dynamic ai = go.AddComponent<T>();
             var e = new GameObject(name + "Eyes");
             e.transform.SetParent(go.transform, false);
             e.transform.localPosition = new Vector3(0, 0.6f, 0);
-            e.AddComponent<Camera>();
-            eyes = e.AddComponent<TEyes>();
-            typeof(TEyes).GetField("CameraView").SetValue(eyes, e.GetComponent<Camera>());
-            var ray = new GameObject("DoorRay");
-            ray.transform.SetParent(go.transform, false);
-            ray.transform.localPosition = new Vector3(0, 0, 0.3f);
-            return ai;
-        }
-
-        static Animation Clips(GameObject on, out AnimationClip[] clips)
-        {
-            var anim = on.AddComponent<Animation>();
-            string[] names = { "Idle", "Walk", "Jumpscare", "UnderBed", "Tranquilized", "Search", "Pepper", "Frozen" };
-            clips = new AnimationClip[names.Length];
+            dynamic sight = eyes = e.AddComponent<TEyes>();
+            sight.CameraView = e.AddComponent<Camera>(); sight.AI = ai; sight.Player = Player; sight.PlayerStatus = Status;
+            ai.OpenDoorRay = new GameObject("DoorRay").transform;
+            ai.OpenDoorRay.SetParent(go.transform, false);
+            ai.OpenDoorRay.localPosition = new Vector3(0, 0, 0.3f);
+            ai.LayerEx = (LayerMask)(1 << DoorLayer);
+            ai.Agent = agent; ai.Player = Player.transform; ai.PlayerStatus = Status; ai.EC = EC; ai.EnemyVision = sight;
+            var anim = go.AddComponent<Animation>();
+            string[] names = { "Idle", "WalkAnim", "JumpscarePlayer", "UnderBed", "Tranquilized", "Search", "Pepper", "Frozen" };
             for (int i = 0; i < names.Length; i++)
             {
-                clips[i] = new AnimationClip { name = names[i], length = 1f, wrapMode = i < 2 ? WrapMode.Loop : WrapMode.Once };
-                anim.AddClip(clips[i], names[i]);
+                var clip = new AnimationClip { name = names[i], length = 1f, wrapMode = i < 2 ? WrapMode.Loop : WrapMode.Once };
+                anim.AddClip(clip, names[i]);
+                typeof(T).GetField(names[i]).SetValue(ai, clip);
             }
-            return anim;
+            ai.Anim = anim;
+            ai.Waypoints = new List<Transform> { Point(name + "Nav1", at + patrol), Point(name + "Nav2", at - patrol) };
+            return (T)ai;
         }
 
         static TMP_Text Text(string name)
@@ -168,40 +140,25 @@ namespace Game.Tests
             return t;
         }
 
-        /// <summary>A bed's hide trigger (3 x 3 around the spot, on Ignore Raycast as trigger zones are), with its button, cameras and sounds.</summary>
-        public BedHide Bed(int number, Vector3 at)
+        /// <summary>A bed's or coffin's hide trigger (3 x 3 around the spot, on Ignore Raycast as
+        /// trigger zones are), with its button, cameras and sound. The AIs pull the player out of
+        /// CoffinHide1 for the attic coffin (Coffin 2) and CoffinHide2 for the backyard one.</summary>
+        public T Hideout<T>(int number, Vector3 at) where T : MonoBehaviour
         {
-            var bed = Box("Bed" + number + "HideTrigger", at, new Vector3(3, 2, 3), IgnoreRaycast, true).AddComponent<BedHide>();
-            bed.Bed = number; bed.PlayerStatus = bed.StatusPL = Status; bed.Player = Player;
-            bed.PlayerNewPos = Point("UnderBed" + number, at);
-            bed.ButtonSprite = new GameObject("BedButton").AddComponent<Image>();
-            bed.Audio = bed.gameObject.AddComponent<AudioSource>();
-            bed.OriginalCam = PlayerCam; bed.CamHand = new GameObject("BedHand");
-            bed.CamInside = new GameObject("BedCam" + number);
-            bed.CamInside.SetActive(false);
-            bed.Handheld = Hand; bed.Canvas = Canvas; bed.RayP = Ray; bed.AISlendrina = Slendrina;
-            bed.GrannyEye = GrannyEyes; bed.GrandpaEye = GrandpaEyes;
-            if (number == 1) Status.BedHide1 = bed; else if (number == 2) Status.BedHide2 = bed; else Status.BedHide3 = bed;
-            return bed;
-        }
-
-        /// <summary>A coffin's hide trigger; the AIs pull the player out of CoffinHide1 for the
-        /// attic coffin (Coffin 2) and CoffinHide2 for the backyard one (Coffin 1).</summary>
-        public CoffinHide Coffin(int number, Vector3 at)
-        {
-            var coffin = Box("Coffin" + number + "HideTrigger", at, new Vector3(3, 2, 3), IgnoreRaycast, true).AddComponent<CoffinHide>();
-            coffin.Coffin = number; coffin.PlayerStatus = coffin.StatusPL = Status; coffin.Player = Player;
-            coffin.PlayerNewPos = Point("InCoffin" + number, at);
-            coffin.CoffinDoor = new GameObject("CoffinLid" + number);
-            coffin.ButtonSprite = new GameObject("CoffinButton").AddComponent<Image>();
-            coffin.Audio = coffin.gameObject.AddComponent<AudioSource>();
-            coffin.OriginalCam = PlayerCam; coffin.CamHand = new GameObject("CoffinHand");
-            coffin.CamInside = new GameObject("CoffinCam" + number);
-            coffin.CamInside.SetActive(false);
-            coffin.Handheld = Hand; coffin.Canvas = Canvas; coffin.RayP = Ray; coffin.AISlendrina = Slendrina;
-            coffin.GrannyEye = GrannyEyes; coffin.GrandpaEye = GrandpaEyes;
-            if (number == 2) Status.CoffinHide1 = coffin; else Status.CoffinHide2 = coffin;
-            return coffin;
+            string name = typeof(T).Name + number;
+            dynamic spot = Box(name, at, new Vector3(3, 2, 3), IgnoreRaycast, true).AddComponent<T>();
+            if (spot is BedHide) spot.Bed = number; else { spot.Coffin = number; spot.CoffinDoor = new GameObject(name + "Lid"); }
+            spot.PlayerStatus = Status; spot.StatusPL = Status; spot.Player = Player;
+            spot.PlayerNewPos = Point(name + "Inside", at);
+            spot.ButtonSprite = new GameObject(name + "Button").AddComponent<Image>();
+            spot.Audio = spot.gameObject.AddComponent<AudioSource>();
+            spot.OriginalCam = PlayerCam; spot.CamHand = new GameObject(name + "Hand");
+            spot.CamInside = new GameObject(name + "Cam");
+            spot.CamInside.SetActive(false);
+            spot.Handheld = Hand; spot.Canvas = Canvas; spot.RayP = Ray; spot.AISlendrina = Slendrina;
+            spot.GrannyEye = GrannyEyes; spot.GrandpaEye = GrandpaEyes;
+            typeof(PlayerStatus).GetField(spot is BedHide ? "BedHide" + number : "CoffinHide" + (3 - number)).SetValue(Status, spot);
+            return (T)spot;
         }
 
         /// <summary>The hide key (R) pressed and let go: BedHide and CoffinHide act on its release.</summary>

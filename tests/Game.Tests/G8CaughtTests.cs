@@ -31,7 +31,7 @@ namespace Game.Tests
             Assert.True(House.Until(() => h.Granny.CaughtPlayer, 3f));
             Assert.True(h.Status.IsJumpscared);
             Assert.True(h.Status.LookAtGranny);
-            Assert.True(h.Granny.Anim.IsPlaying("Jumpscare"));
+            Assert.True(h.Granny.Anim.IsPlaying("JumpscarePlayer"));
             Engine.Run(1f); // the smack lands 0.72 s into the catch
             Assert.True(h.Status.Killed);
             Assert.False(h.Player.activeSelf);
@@ -116,8 +116,8 @@ namespace Game.Tests
         {
             var h = Caught(out _);
             h.Player.transform.position = House.At(0, 8);
-            var bed = coffin ? null : h.Bed(2, House.At(0, 10));
-            var box = coffin ? h.Coffin(2, House.At(0, 10)) : null;
+            var bed = coffin ? null : h.Hideout<BedHide>(2, House.At(0, 10));
+            var box = coffin ? h.Hideout<CoffinHide>(2, House.At(0, 10)) : null;
             h.StartDay();
             Assert.True(h.Granny.IsChasing);
             h.Walk(House.At(0, 10));

@@ -11,7 +11,7 @@ namespace Game.Tests
             PlayerPrefs.SetInt("Diff", 1);
             var h = new House(player: House.At(2, 20), granny: House.At(0, 0));
             House.Box("Wall", new Vector3(3, 1.5f, 16), new Vector3(0.5f, 3, 24));
-            var bed = h.Bed(1, House.At(8, 20));
+            var bed = h.Hideout<BedHide>(1, House.At(8, 20));
             h.StartDay();
             Assert.True(h.Granny.IsChasing);
 
