@@ -81,6 +81,42 @@ namespace Game.Tests
             NoErrors();
         }
 
+        [Fact]
+        public void Grandpa_darted_falls_with_his_cane_and_is_back_a_minute_later()
+        {
+            PlayerPrefs.SetInt("Diff", 1);
+            var h = new House(player: House.At(40, 40), granny: House.At(-30, -30), grandpa: House.At(0, 0));
+            var spot = House.Point("GrandpaRagdollSpot", Vector3.zero);
+            spot.SetParent(h.Grandpa.transform, false);
+            h.EC.RagdollPSGrandpa = spot;
+            var doll = h.Prefab("GranpaRagdoll");
+            var r = doll.AddComponent<R_Grandpa>();
+            r.Skin = doll.AddComponent<SkinnedMeshRenderer>();
+            r.TC = doll.AddComponent<Texture_Changing>();
+            r.TC.Material = new Material((Shader)null);
+            r.ObjectsDisable = new GameObject[0];
+            r.Cane = new GameObject("Cane");
+            r.Cane.transform.SetParent(doll.transform);
+            r.Cane.SetActive(false);
+            h.EC.RagdollGrandpa = doll;
+
+            h.StartDay();
+            var dart = House.Box("Dart", House.At(0, 8), new Vector3(0.1f, 0.1f, 0.4f), trigger: true);
+            dart.AddComponent<Dart>();
+            dart.AddComponent<Rigidbody>().linearVelocity = new Vector3(0, 0, -25); // thrown at him
+            G6WeaponsTests.Fly(dart.GetComponent<Rigidbody>(), 0.5f);
+            Assert.True(h.Grandpa.IsDying);
+            Assert.True(House.Until(() => h.EC.GrandpaKilled, 2f));
+            Engine.Step();
+            Assert.False(h.Grandpa.gameObject.activeSelf);
+            Assert.Equal("Grandpa is now gone for 1 minute", h.GrandpaGone.text);
+            Assert.True(GameObject.Find("GranpaRagdoll(Clone)").transform.Find("Cane").gameObject.activeSelf);
+            Assert.True(House.Until(() => h.Grandpa.gameObject.activeSelf, 61f));
+            Assert.Null(GameObject.Find("GranpaRagdoll(Clone)"));
+            Assert.True(h.Grandpa.IsWalking);
+            NoErrors();
+        }
+
         [Theory]
         [InlineData("FreezeTrap")]
         [InlineData("MagicalFreeze")]

@@ -9,7 +9,7 @@ namespace Game.Tests
     {
         /// <summary>The engine's physics part for a shot body: it moves along its velocity until it
         /// turns kinematic (stuck) or the time is up.</summary>
-        static void Fly(Rigidbody body, float seconds)
+        internal static void Fly(Rigidbody body, float seconds)
         {
             for (int i = 0; i < seconds / Engine.FrameTime; i++)
             {
