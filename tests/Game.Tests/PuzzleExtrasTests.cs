@@ -84,7 +84,7 @@ namespace Game.Tests
             {
                 ray.H_SG = Obj("H_SG");
                 Obj("ShotgunAnim", parent: ray.H_SG.transform).AddComponent<Animation>();
-                (ray.LoadedGun, ray.RayShoot2, ray.Gun2RayDistance, ray.GunLayers) = (true, ray.transform, 20f, LayerMask.GetMask("Default"));
+                (ray.LoadedGun, ray.RayShoot1, ray.Gun1RayDistance, ray.GunLayers) = (true, ray.transform, 20f, LayerMask.GetMask("Default"));
             }
             else ray.H_HA = Obj("H_HA");
             Frames(2);
