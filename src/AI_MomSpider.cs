@@ -213,7 +213,7 @@ public class AI_MomSpider : MonoBehaviour
             }
         }
         // TimerMaxWeb records which stage has fired. A web drops once as 2.5 s, 7 s and 13 s are
-        // passed, and the 13 s stage also ends the cycle.
+        // passed, and the 13 s stage also ends the cycle and rearms the stages for the next one.
         if (!WebPregnant)
         {
             TimerAddWeb = 0;
@@ -233,6 +233,7 @@ public class AI_MomSpider : MonoBehaviour
             else if (13 <= TimerAddWeb && TimerMaxWeb == 2)
             {
                 TimerAddWeb = 0;
+                TimerMaxWeb = 0;
                 WebPregnant = false;
             }
             else
