@@ -40,10 +40,10 @@ public class UndeadBunny : MonoBehaviour
             // The template egg stays where it is; each copy spawns at its position and rotation.
             var egg2 = Instantiate(egg, egg.transform.position, egg.transform.rotation);
             egg2.name = "eggSpawned";
-            egg.transform.localScale = scale;
+            egg2.transform.localScale = scale;
             egg2.SetActive(true);
             AudioSource.PlayClipAtPoint(fart, transform.position);
-            var EasterEgg = egg.GetComponent<EasterEgg>();
+            var EasterEgg = egg2.GetComponent<EasterEgg>();
             if (EasterEgg != null)
             {
                 EasterEgg.StartEggBumping();

@@ -1,0 +1,197 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.AI;
+using UnityEngine.Rendering.PostProcessing;
+using Xunit;
+
+namespace Game.Tests
+{
+    /// <summary>G16: the saved holiday dresses the level, and its side creatures (bunny, leprechaun, teddy hunt) do their part.</summary>
+    public class G16HolidaysTests : World
+    {
+        readonly List<GameObject> shown = new List<GameObject>();
+        HalloweenMomSetup mom;
+        HalloweenHats hats;
+
+        GameObject Holiday(string name, bool active = false)
+        {
+            var go = Obj(name);
+            go.SetActive(active);
+            shown.Add(go);
+            return go;
+        }
+
+        /// <summary>The holiday dressing the scene holds: the spider's and the teddy's holiday parts, the hats and the colour grade.</summary>
+        void BuildHolidayDressing()
+        {
+            mom = Make<HalloweenMomSetup>("HalloweenMomSetup");
+            mom.AI = Make<AI_MomSpider>("MomSpider"); mom.AI.enabled = false;
+            mom.SEM = Make<SpecialEffectsManager>("SEM"); mom.SEM.enabled = false;
+            mom.Ts = new Texture_Changing[0];
+            mom.CA = Holiday("CA", true);
+            mom.HalloweenWebs = Holiday("HalloweenWebs"); mom.Easter = Holiday("Easter"); mom.June = Holiday("June");
+            mom.Valentines = Holiday("Valentines"); mom.March = Holiday("March");
+            mom.September = Obj("September"); mom.Presents = Obj("Presents"); mom.EasterEggs = Obj("EasterEggs"); mom.GrandpaGingerBread = Obj("Gingerbread");
+
+            hats = Make<HalloweenHats>("Hats");
+            hats.DisRenderer = Make<MeshRenderer>("SantaHat");
+            hats.HalloweenObject = Holiday("WitchHat"); hats.MarchObject = Holiday("LeprechaunHat"); hats.BeachObject = Holiday("SunHat");
+            hats.ValentineObject = Holiday("HeartHat"); hats.EasterObject = Holiday("BunnyEars");
+
+            var grade = Make<HalloweenColorGrade>("ColorGrade");
+            grade.Profile = new PostProcessProfile(); grade.Profile2 = new PostProcessProfile(); grade.Profile3 = new PostProcessProfile();
+            foreach (var p in new[] { grade.Profile, grade.Profile2, grade.Profile3 }) p.AddSettings<ColorGrading>();
+            grade.TSlendrina = Make<Texture_Changing>("Slendrina"); grade.TSlendrina.Material = new Material((Shader)null);
+            grade.TCWalls = Make<Texture_Changing>("Walls"); grade.TCWalls.Material = new Material((Shader)null);
+            grade.SlendrinaM = grade.TeddyM = grade.TeddyM2 = new Material((Shader)null);
+            grade.BatBloody = Make<MeshRenderer>("Bat");
+            grade.BatBloody.materials = new[] { new Material((Shader)null), new Material((Shader)null) };
+            grade.CandyCane = Make<MeshRenderer>("CandyCane");
+            grade.MusicNormal = Holiday("MusicNormal"); grade.MusicHalloween = Holiday("MusicHalloween"); grade.MusicChristmas = Holiday("MusicChristmas");
+            grade.Teddy_Elf = Holiday("TeddyElf"); grade.Teddy_Summer = Holiday("TeddySummer"); grade.Teddy_Lepre = Holiday("TeddyLepre");
+            grade.Teddy_Valentine = Holiday("TeddyValentine"); grade.Teddy_Ears = Holiday("TeddyEars");
+            grade.LilSanta = Holiday("LilSanta"); grade.JollyDecoUI = Holiday("JollyDeco");
+            grade.grandpaPrideAccessories = new[] { Holiday("PrideScarf") };
+        }
+
+        /// <summary>What each "Holiday" value shows: 1 Halloween, 2 Christmas, 3 Valentine's, 4 St Patrick's, 5 Easter, 6 Pride, 7 summer.</summary>
+        [Theory]
+        [InlineData(0, "CA MusicNormal")]
+        [InlineData(1, "HalloweenWebs WitchHat MusicHalloween")]
+        [InlineData(2, "CA MusicChristmas TeddyElf LilSanta JollyDeco SantaHat")]
+        [InlineData(3, "Valentines HeartHat MusicNormal TeddyValentine")]
+        [InlineData(4, "March LeprechaunHat MusicNormal TeddyLepre")]
+        [InlineData(5, "Easter BunnyEars MusicNormal TeddyEars")]
+        [InlineData(6, "MusicNormal PrideScarf")]
+        [InlineData(7, "June SunHat MusicNormal TeddySummer")]
+        public void EachHolidayDressesTheLevel(int holiday, string expected)
+        {
+            PlayerPrefs.SetInt("Holiday", holiday);
+            BuildHolidayDressing();
+            Frames(2);
+            var on = shown.Where(g => g.activeSelf).Select(g => g.name).ToList();
+            if (hats.DisRenderer.enabled) on.Add("SantaHat");
+            Assert.Equal(expected, string.Join(" ", on));
+            NoErrors();
+        }
+
+        [Fact]
+        public void AtEaster_TheUndeadBunnyHopsOff_AndTheEggItLaysBouncesAway()
+        {
+            Random.InitState(5);
+            PlayerPrefs.SetInt("Holiday", 5);
+            BuildHolidayDressing();
+            var bunny = Make<UndeadBunny>("UndeadBunny", new Vector3(0, 0, 0), parent: mom.Easter.transform);
+            bunny.agent = bunny.gameObject.AddComponent<NavMeshAgent>();
+            bunny.anim = bunny.gameObject.AddComponent<Animation>();
+            foreach (var n in new[] { "IdleBunny", "HopBunny" }) bunny.anim.AddClip(new AnimationClip { name = n, length = 1 }, n);
+            bunny.idle = true; bunny.changeEgg = 100; bunny.scale = new Vector3(0.4f, 0.4f, 0.4f);
+            var template = Obj("Egg", new Vector3(0, 0.3f, 0), parent: bunny.transform);
+            template.AddComponent<Rigidbody>().isKinematic = true;
+            var eggLogic = template.AddComponent<EasterEgg>();
+            eggLogic.LaunchBumpForce = 4;
+            template.SetActive(false);
+            bunny.egg = template;
+
+            Frames(2);
+            Assert.True(mom.Easter.activeSelf);
+            Seconds(4.4f);
+            Assert.False(bunny.anim.IsPlaying("HopBunny"));
+            Seconds(0.2f);
+            Assert.True(bunny.anim.IsPlaying("HopBunny"));
+            bunny.RandomWaypoint();   // the HopBunny clip's event
+            Seconds(0.5f);
+            Assert.NotEqual(Vector3.zero, bunny.transform.position);
+            var laid = GameObject.Find("eggSpawned");
+            Assert.NotNull(laid);
+            Assert.Equal(bunny.scale, laid.transform.localScale);
+            Assert.True(laid.GetComponent<EasterEgg>().BumpingOn);
+            Assert.False(laid.GetComponent<Rigidbody>().isKinematic);
+            Assert.True(laid.GetComponent<Rigidbody>().linearVelocity.magnitude > 1.5f);
+            Assert.False(template.activeSelf);
+            Assert.False(eggLogic.BumpingOn);
+            Assert.Equal(Vector3.one, template.transform.localScale);
+            NoErrors();
+        }
+
+        [Fact]
+        public void Leprechaun_StopsForTheNearPlayer_SpitsACoin_ThenCoolsDown()
+        {
+            Random.InitState(3);
+            var player = Obj("Player", new Vector3(0, 1, 20), "Player");
+            player.AddComponent<CharacterController>();
+            var lepre = Make<LeprechaunAI>("Leprechaun", new Vector3(0, 1, 0));
+            var near = lepre.gameObject.AddComponent<SphereCollider>(); near.isTrigger = true; near.radius = 3;
+            lepre.agent = lepre.gameObject.AddComponent<NavMeshAgent>();
+            lepre.animLepre = lepre.gameObject.AddComponent<Animation>();
+            foreach (var n in new[] { "Lepre_TravelAnim", "Lepre_Alerted", "Lepre_BarfCoins" }) lepre.animLepre.AddClip(new AnimationClip { name = n, length = 1 }, n);
+            lepre.gameObject.AddComponent<AudioSource>();
+            lepre.pointDistanceSelect = 5; lepre.capableOfAngry = true; lepre.player = player.transform;
+            lepre.coin = Obj("Coin", parent: lepre.transform);
+            lepre.coin.AddComponent<Rigidbody>();
+            lepre.coin.SetActive(false);
+            Seconds(1);
+            Assert.True(Vector3.Distance(new Vector3(0, 1, 0), lepre.transform.position) > 0.5f);
+
+            player.transform.position = lepre.transform.position + new Vector3(0, 0, 2);
+            Frames(2);
+            Assert.True(lepre.triggered);
+            Assert.True(lepre.animLepre.IsPlaying("Lepre_Alerted"));
+            Vector3 at = lepre.transform.position;
+            Seconds(2.2f);
+            Assert.Equal(at, lepre.transform.position);
+            Assert.Null(GameObject.Find("Coin(Clone)"));
+            Seconds(0.2f);
+            var coin = GameObject.Find("Coin(Clone)");
+            Assert.True(coin.GetComponent<Rigidbody>().linearVelocity.magnitude > 0);
+            Seconds(1.6f);
+            Assert.False(lepre.triggered);
+            Assert.False(lepre.capableOfAngry);
+            Seconds(24);
+            player.transform.position = lepre.transform.position + new Vector3(0, 0, 2);
+            Frames(2);
+            Assert.False(lepre.triggered);
+            Seconds(1);
+            Assert.True(lepre.triggered);
+            NoErrors();
+        }
+
+        [Fact]
+        public void TeddyHunt_TheTaggedTeddyAngersGrannyAndGrandpa_UntilItIsPutDown()
+        {
+            var th = Make<TeddyHunt>("TeddyHunt");
+            th.audioSource = Make<AudioSource>("HuntMusic");
+            th.audioSource.clip = new AudioClip { name = "hunt", length = 10 };
+            th.TeddyH = Obj("TeddyInHand"); th.TeddyH.SetActive(false);
+            th.GrannyEyeM = Make<MeshRenderer>("GrannyEye"); th.GrandpaEyeM = Make<MeshRenderer>("GrandpaEye");
+            th.GrannyEyesAngry = th.GrandpaEyesAngry = Color.red; th.GrannyEyesNormal = th.GrandpaEyesNormal = Color.white;
+            th.Granny = Make<AI_Granny>("Granny"); th.Granny.enabled = false;
+            th.Granny.EnemyVision = th.Granny.gameObject.AddComponent<Eyes_Granny>(); th.Granny.EnemyVision.enabled = false;
+            th.Grandpa = Make<AI_Grandpa>("Grandpa"); th.Grandpa.enabled = false;
+            th.Grandpa.EnemyVision = th.Grandpa.gameObject.AddComponent<Eyes_Grandpa>(); th.Grandpa.EnemyVision.enabled = false;
+            th.AI_Mom = Make<AI_MomSpider>("MomSpider"); th.AI_Mom.gameObject.SetActive(false);
+            Frames(2);
+            Assert.Equal(Color.white, th.GrannyEyeM.material.color);
+
+            th.TeddyH.SetActive(true);
+            Seconds(2);
+            Assert.True(th.Granny.IsAngry && th.Grandpa.IsAngry);
+            Assert.Equal(Color.red, th.GrandpaEyeM.material.color);
+            Assert.True(th.audioSource.isPlaying);
+            Assert.True(th.audioSource.volume >= 0.7f);
+            th.Granny.IsChasing = th.Grandpa.IsChasing = true;
+
+            th.TeddyH.SetActive(false);
+            Seconds(4.9f);
+            Assert.True(th.Granny.IsAngry);
+            Seconds(0.2f);
+            Assert.False(th.Granny.IsAngry || th.Grandpa.IsAngry);
+            Assert.False(th.Granny.IsChasing || th.Grandpa.IsChasing);
+            Assert.Equal(Color.white, th.GrannyEyeM.material.color);
+            Seconds(2);
+            Assert.False(th.audioSource.isPlaying);
+            NoErrors();
+        }
+    }
+}
