@@ -13,6 +13,7 @@ namespace Game.Tests
         readonly List<GameObject> shown = new List<GameObject>();
         HalloweenMomSetup mom;
         HalloweenHats hats;
+        HalloweenColorGrade grade;
 
         GameObject Holiday(string name, bool active = false)
         {
@@ -39,7 +40,8 @@ namespace Game.Tests
             hats.HalloweenObject = Holiday("WitchHat"); hats.MarchObject = Holiday("LeprechaunHat"); hats.BeachObject = Holiday("SunHat");
             hats.ValentineObject = Holiday("HeartHat"); hats.EasterObject = Holiday("BunnyEars");
 
-            var grade = Make<HalloweenColorGrade>("ColorGrade");
+            grade = Make<HalloweenColorGrade>("ColorGrade");
+            grade.PostExposureEV_Normal = 0.1f; grade.PostExposureEV_HA = 0.2f; grade.PostExposureEV_CH = 0.3f;
             grade.Profile = new PostProcessProfile(); grade.Profile2 = new PostProcessProfile(); grade.Profile3 = new PostProcessProfile();
             foreach (var p in new[] { grade.Profile, grade.Profile2, grade.Profile3 }) p.AddSettings<ColorGrading>();
             grade.TSlendrina = Make<Texture_Changing>("Slendrina"); grade.TSlendrina.Material = new Material((Shader)null);
@@ -55,7 +57,8 @@ namespace Game.Tests
             grade.grandpaPrideAccessories = new[] { Holiday("PrideScarf") };
         }
 
-        /// <summary>What each "Holiday" value shows: 1 Halloween, 2 Christmas, 3 Valentine's, 4 St Patrick's, 5 Easter, 6 Pride, 7 summer.</summary>
+        /// <summary>What each "Holiday" value shows: 1 Halloween, 2 Christmas, 3 Valentine's, 4 St Patrick's, 5 Easter, 6 Pride, 7 summer.
+        /// Halloween and Christmas also have their own colour grade, written to all three profiles (G18).</summary>
         [Theory]
         [InlineData(0, "CA MusicNormal")]
         [InlineData(1, "HalloweenWebs WitchHat MusicHalloween")]
@@ -73,6 +76,8 @@ namespace Game.Tests
             var on = shown.Where(g => g.activeSelf).Select(g => g.name).ToList();
             if (hats.DisRenderer.enabled) on.Add("SantaHat");
             Assert.Equal(expected, string.Join(" ", on));
+            float exposure = holiday == 1 ? 0.2f : holiday == 2 ? 0.3f : 0.1f;
+            Assert.All(new[] { grade.CG, grade.CG2, grade.CG3 }, cg => Assert.Equal(exposure, cg.postExposure.value));
             NoErrors();
         }
 
