@@ -6,13 +6,13 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>G13: the robot patrols, sees the player, stands and shoots; it gives up when it loses sight; it can be killed.</summary>
-    public class G13RobotTests : World
+    public class G13RobotTests : SceneParts
     {
-        GameObject player, bang;
-        PlayerStatus status;
-        AI_RobotEnemy robot;
-        RobotShoot gun;
-        Transform spawn;
+        readonly GameObject player;
+        readonly PlayerStatus status;
+        readonly AI_RobotEnemy robot;
+        readonly RobotShoot gun;
+        readonly Transform spawn;
         bool wasShooting;
 
         /// <summary>The robot spawns at the origin and patrols along z between z -10 and z 10; the player waits at x 20.</summary>
@@ -23,41 +23,32 @@ namespace Game.Tests
             player.AddComponent<FallingHolder>();
             status = Make<PlayerStatus>("PlayerStatus");
             status.Player = player;
-            bang = Obj("Effect");
 
             var body = Obj("RobotProtect", new Vector3(0, 1, -30));
             body.AddComponent<BoxCollider>();
             body.AddComponent<AudioSource>();
             robot = body.AddComponent<AI_RobotEnemy>();
-            spawn = Obj("RobotSpawn", new Vector3(0, 1, 0)).transform;
-            robot.Spawn = spawn;
-            robot.Agent = body.AddComponent<NavMeshAgent>();
-            robot.Agent.enabled = false;
+            robot.Spawn = spawn = Obj("RobotSpawn", new Vector3(0, 1, 0)).transform;
+            robot.Agent = body.AddComponent<NavMeshAgent>(); robot.Agent.enabled = false;
             robot.Anim = body.AddComponent<Animation>();
-            robot.Patrol = new AnimationClip { name = "patrol", length = 1, wrapMode = WrapMode.Loop };
-            robot.Shoot = new AnimationClip { name = "shoot", length = 0.5f };
-            foreach (var c in new[] { robot.Patrol, robot.Shoot, new AnimationClip { name = "die", length = 2 } }) robot.Anim.AddClip(c, c.name);
+            Clips(Clips(robot.Anim, 0.5f, "shoot", "die"), 0, "patrol");
+            robot.Patrol = robot.Anim.GetClip("patrol"); robot.Shoot = robot.Anim.GetClip("shoot");
             robot.Waypoints = new List<Transform> { Obj("W1", new Vector3(0, 1, -10)).transform, Obj("W2", new Vector3(0, 1, 10)).transform };
             robot.CurrentWaypoint = -1;
-            var eye = Obj("RobotCam", parent: body.transform);
-            eye.transform.localPosition = new Vector3(0, 0.3f, 0);
+            var eye = Child("RobotCam", body.transform, new Vector3(0, 0.3f, 0));
             robot.CameraView = eye.AddComponent<Camera>();
-            robot.Player = robot.PL = player;
-            robot.PlayerStatus = status;
-            robot.Talk = Make<AudioSource>("Talk");
+            robot.Player = robot.PL = player; robot.PlayerStatus = status; robot.Talk = Make<AudioSource>("Talk");
             robot.YappingClips = new[] { new AudioClip { name = "yap", length = 1 } };
             robot.BeepGo = new AudioClip { name = "beep", length = 1 };
-            robot.NoiseObjGranny = Obj("NoiseObj");
-            robot.OpenDoorRay = eye.transform;
+            robot.NoiseObjGranny = Obj("NoiseObj"); robot.OpenDoorRay = eye.transform;
             robot.DeadNoise = Obj("DeadNoise"); robot.DeadNoise.SetActive(false);
 
             gun = body.AddComponent<RobotShoot>();
             gun.AI = robot; gun.Status = status; gun.Target = player.transform;
             gun.Rotater = gun.Spawner = gun.Spawner2 = eye.transform;
-            gun.ShootSpeed = 40; gun.Masks = ~0;
-            gun.Shot = body.GetComponent<AudioSource>();
+            gun.ShootSpeed = 40; gun.Masks = ~0; gun.Shot = body.GetComponent<AudioSource>();
             gun.WJ = Make<WindowJumping>("WindowJumping");
-            gun.Smoke = gun.SpawnImpact = gun.Impactus = gun.BloodEffect = bang;
+            gun.Smoke = gun.SpawnImpact = gun.Impactus = gun.BloodEffect = Obj("Effect");
             Frames(2);
         }
 
@@ -88,17 +79,14 @@ namespace Game.Tests
             Assert.NotEqual(0, robot.transform.position.z, 1);
             Assert.False(robot.IsChasing);
             StepInFront();
-            Assert.True(robot.IsChasing);
-            Assert.True(robot.Talk.isPlaying);
+            Assert.True(robot.IsChasing && robot.Talk.isPlaying);
             Vector3 stand = robot.transform.position;
             Run(1.3f);
             Assert.False(status.Killed);
             Run(0.5f);
             Assert.Equal(stand, robot.transform.position);
-            Assert.True(status.Killed);
-            Assert.False(player.activeSelf);
-            Assert.False(robot.Agent.enabled);
-            Assert.True(robot.GetComponent<AudioSource>().mute);
+            Assert.True(status.Killed && robot.GetComponent<AudioSource>().mute);
+            Assert.False(player.activeSelf || robot.Agent.enabled);
             Run(23);
             Assert.Equal(spawn.position, robot.transform.position);
             Assert.True(robot.Agent.enabled);
@@ -115,9 +103,8 @@ namespace Game.Tests
             wall.AddComponent<BoxCollider>().size = new Vector3(4, 4, 0.5f);
             wall.transform.rotation = robot.transform.rotation;
             Run(3.9f);
-            Assert.False(robot.Seeing);
             Assert.True(robot.IsChasing);
-            Assert.False(status.Killed);
+            Assert.False(robot.Seeing || status.Killed);
             Run(0.2f);
             Assert.False(robot.IsChasing);
             Vector3 at = robot.transform.position;
@@ -130,25 +117,15 @@ namespace Game.Tests
         public void PlayerShootsTheRobot_ItDiesAndNeverFiresAgain()
         {
             Run(1);
-            var cam = Obj("PlayerCamera", parent: player.transform);
-            cam.transform.localPosition = Vector3.zero;
-            var ray = cam.AddComponent<PickRay>();
-            ray.Player = player; ray.PlayerStatus = status;
-            ray.H_SG = Obj("H_SG", parent: cam.transform);
-            Obj("ShotgunModel", parent: ray.H_SG.transform).AddComponent<Animation>().AddClip(new AnimationClip { name = "Shoot", length = 0.5f }, "Shoot");
-            ray.LoadedGun = true; ray.ShootKey = KeyCode.Mouse0;
-            ray.RayShoot2 = cam.transform; ray.Gun2RayDistance = 30; ray.GunLayers = ~0;
+            Shotgun(Child("PlayerCamera", player.transform).transform, player).PlayerStatus = status;
             StepInFront();
             player.transform.rotation = Quaternion.LookRotation(robot.transform.position - player.transform.position);
             Input.Tap(KeyCode.Mouse0);
             Run(0.1f);
-            Assert.True(robot.Dead);
-            Assert.True(robot.DeadNoise.activeSelf);
-            Assert.True(robot.Anim.IsPlaying("die"));
+            Assert.True(robot.Dead && robot.DeadNoise.activeSelf && robot.Anim.IsPlaying("die"));
             Assert.False(robot.Agent.enabled);
             Run(5);
-            Assert.False(status.Killed);
-            Assert.False(gun.Shooting);
+            Assert.False(status.Killed || gun.Shooting);
             NoErrors();
         }
 
@@ -165,8 +142,7 @@ namespace Game.Tests
             shot.Shoot();
             Run(1);
             Assert.True(robot.Dead);
-            Assert.False(shot.Shooting);
-            Assert.False(status.Killed);
+            Assert.False(shot.Shooting || status.Killed);
             NoErrors();
         }
     }

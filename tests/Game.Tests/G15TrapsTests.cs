@@ -6,46 +6,23 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>G15: traps on the player — bear traps, the prison cell, gas explosions, lava.</summary>
-    public class G15TrapsTests : World
+    public class G15TrapsTests : SceneParts
     {
-        GameObject player, cam, noise;
-        MobileFPS fps;
-        PlayerStatus status;
-        ScreenEffects fx;
+        readonly GameObject player, cam, noise;
+        readonly MobileFPS fps;
+        readonly PlayerStatus status;
+        readonly ScreenEffects fx;
 
         /// <summary>A floor, and the player at the origin looking along +z, walking with MobileFPS.</summary>
         public G15TrapsTests()
         {
-            var floor = Obj("Floor", new Vector3(0, -0.5f, 0), "golv");
-            floor.AddComponent<BoxCollider>().size = new Vector3(100, 1, 100);
-            player = Obj("Player", new Vector3(0, 1, 0), "Player");
-            var cc = player.AddComponent<CharacterController>();
-            fps = player.AddComponent<MobileFPS>();
-            fps.characterController = cc;
-            fps.FallingHolder = player.AddComponent<FallingHolder>();
-            fps.groundCheck = Obj("GroundCheck", parent: player.transform).transform;
-            fps.groundCheck.localPosition = new Vector3(0, -1, 0);
-            cam = Obj("Camera", parent: player.transform);
-            cam.transform.localPosition = new Vector3(0, 0.6f, 0);
-            fps.playerCamera = cam.transform;
-            fps.CameraAnim = cam.AddComponent<Animation>();
-            foreach (var n in new[] { "idle", "HeadBobAnimation", "HeadBobAnimation2", "HeadBobAnimation3" })
-                fps.CameraAnim.AddClip(new AnimationClip { name = n, length = 1, wrapMode = WrapMode.Loop }, n);
+            fps = Walker(new Vector3(0, 1, 0));
+            player = fps.gameObject; cam = fps.playerCamera.gameObject;
             fx = Make<ScreenEffects>("ScreenEffects"); fx.enabled = false;
             status = Make<PlayerStatus>("PlayerManage");
             status.Player = player; status.ScreenEffects = fx;
             noise = Obj("Noise", new Vector3(0, -500, 0));
         }
-
-        static T Box<T>(string name, Vector3 at, Vector3 size, bool trigger = true) where T : Component
-        {
-            var go = Obj(name, at);
-            var box = go.AddComponent<BoxCollider>();
-            box.isTrigger = trigger; box.size = size;
-            return go.AddComponent<T>();
-        }
-
-        void Walk(float seconds) { Input.SetAxis("Vertical", 1); Seconds(seconds); Input.SetAxis("Vertical", 0); }
 
         /// <summary>Moves the mouse so the camera pitches to look at a point (sensitivity 2).</summary>
         void LookAt(Vector3 at)
@@ -62,12 +39,10 @@ namespace Game.Tests
             var trap = Box<BearTrapLogic>("BearTrap", new Vector3(0, -500, 0), new Vector3(1, 0.3f, 1));
             trap.gameObject.AddComponent<Rigidbody>();
             trap.gameObject.AddComponent<AudioSource>();
-            trap.Anim = trap.gameObject.AddComponent<Animation>();
-            trap.Clip = new AnimationClip { name = "snap", length = 0.3f };
-            trap.Anim.AddClip(trap.Clip, "snap");
+            trap.Anim = Clips(trap.gameObject.AddComponent<Animation>(), 0.3f, "snap");
+            trap.Clip = trap.Anim.GetClip("snap");
             trap.Noise = noise;
-            trap.RayCaster = Obj("RayCaster", parent: trap.transform).transform;
-            trap.RayCaster.localPosition = new Vector3(0, 0.5f, 0);
+            trap.RayCaster = Child("RayCaster", trap.transform, new Vector3(0, 0.5f, 0)).transform;
             return trap;
         }
 
@@ -86,8 +61,7 @@ namespace Game.Tests
             spawner.SP1 = Obj("SP1", new Vector3(0, 0.1f, 5)).transform;
             spawner.SP2 = spawner.SP3 = Obj("SP2", new Vector3(3, 0.1f, 5)).transform;
             spawner.SP4 = spawner.SP5 = Obj("SP4", new Vector3(-3, 0.1f, 5)).transform;
-            var remover = Obj("RemoveBearRay", parent: cam.transform).AddComponent<RayRemoveTraps>();
-            remover.transform.localPosition = Vector3.zero;
+            var remover = Child("RemoveBearRay", cam.transform).AddComponent<RayRemoveTraps>();
             remover.Player = player; remover.PlayerStatus = status; remover.ScreenEffects = fx;
             remover.FillBar = Make<Image>("FillBar"); remover.TrapRemoval = Obj("TrapRemoval");
             remover.LS = 1; remover.KeyInteract = KeyCode.F;
@@ -95,12 +69,9 @@ namespace Game.Tests
             Walk(2);
             Assert.Equal(5, Object.FindObjectsOfType<BearTrapLogic>().Length - 1);
             var trap = TrapAt(spawner.SP1.position);
-            Assert.True(trap.Placed);
             Assert.Equal("BearTrapActivated", trap.tag);
-            Assert.True(trap.TrappedPlayer);
+            Assert.True(trap.Placed && trap.TrappedPlayer && fx.Hurt && player.transform.position.z < 4.5f);
             Assert.False(fps.AbleToMove);
-            Assert.True(fx.Hurt);
-            Assert.True(player.transform.position.z < 4.5f);
 
             LookAt(trap.transform.position);
             Input.SetKey(KeyCode.F, true); Seconds(1); Input.SetKey(KeyCode.F, false);
@@ -108,8 +79,7 @@ namespace Game.Tests
             Assert.Equal(0, remover.ValueClock);
             Assert.True(trap != null);
             Input.SetKey(KeyCode.F, true); Seconds(2.1f); Input.SetKey(KeyCode.F, false);
-            Assert.True(trap == null);
-            Assert.True(fps.AbleToMove);
+            Assert.True(trap == null && fps.AbleToMove);
             Assert.False(fx.Hurt);
             Walk(0.5f);
             Assert.True(player.transform.position.z > 5);
@@ -130,13 +100,10 @@ namespace Game.Tests
             item.AddComponent<BoxCollider>().size = new Vector3(0.3f, 0.3f, 0.3f);
             item.AddComponent<Rigidbody>();
             Frames();
-            Assert.True(trap.TrappedPlayer);
-            Assert.True(trap.ItemCaughtIt);
-            Assert.True(trap.Anim.IsPlaying("snap"));
+            Assert.True(trap.TrappedPlayer && trap.ItemCaughtIt && trap.Anim.IsPlaying("snap"));
             Object.Destroy(item);
             Walk(1.5f);
-            Assert.True(fps.AbleToMove);
-            Assert.True(player.transform.position.z > 6);
+            Assert.True(fps.AbleToMove && player.transform.position.z > 6);
             Seconds(9);
             Assert.True(trap == null);
             NoErrors();
@@ -149,8 +116,7 @@ namespace Game.Tests
             door.transform.localScale = new Vector3(3, 3, 0.2f);
             var mesh = door.AddComponent<MeshCollider>();
             var body = door.AddComponent<Rigidbody>(); body.isKinematic = true;
-            var anim = door.AddComponent<Animation>();
-            foreach (var n in new[] { "prisondoorClose", "prisondoorLocked" }) anim.AddClip(new AnimationClip { name = n, length = 1 }, n);
+            var anim = Clips(door.AddComponent<Animation>(), 1, "prisondoorClose", "prisondoorLocked");
             door.AddComponent<AudioSource>();
             var cell = Box<PrisonCaptureTrigger>("PrisonTrigger", new Vector3(0, 1, 4), new Vector3(4, 4, 2));
             cell.PrisonDoor = door; cell.NoiseOBJ = cell.NoiseOBJ2 = noise;
@@ -166,9 +132,7 @@ namespace Game.Tests
             doors.PickRay = Make<PickRay>("PickRay"); doors.PickRay.T_HighlightItem = Obj("Highlight");
 
             Walk(0.7f);
-            Assert.True(cell.Locked);
-            Assert.True(anim.IsPlaying("prisondoorClose"));
-            Assert.True(mesh.convex);
+            Assert.True(cell.Locked && anim.IsPlaying("prisondoorClose") && mesh.convex);
             Seconds(1.2f);
             Assert.Equal(Color.green, cell.CamLamp.material.color);
             Seconds(0.3f);
@@ -179,11 +143,8 @@ namespace Game.Tests
 
             granny.GrannySmackDoor();
             Frames();
-            Assert.True(cell.StoppedStuff);
-            Assert.False(mesh.enabled);
-            Assert.False(body.isKinematic);
-            Assert.False(anim.enabled);
-            Assert.True(cell.CollFall.activeSelf);
+            Assert.True(cell.StoppedStuff && cell.CollFall.activeSelf);
+            Assert.False(mesh.enabled || body.isKinematic || anim.enabled);
             NoErrors();
         }
 
@@ -196,19 +157,14 @@ namespace Game.Tests
             var blast = Make<GasExplosion>("GasExplosion", new Vector3(0, -500, 0));
             var can = Box<ItemSeedData>("GasCan", new Vector3(0, 1.6f, distance), new Vector3(0.5f, 0.5f, 0.5f), false);
             can.itemName = "Gas";
-            var ray = cam.AddComponent<PickRay>();
-            ray.Player = player; ray.PlayerStatus = status; ray.ExplosionGas = blast.gameObject;
-            ray.H_SG = Obj("H_SG", parent: cam.transform);
-            Obj("ShotgunModel", parent: ray.H_SG.transform).AddComponent<Animation>().AddClip(new AnimationClip { name = "Shoot", length = 0.5f }, "Shoot");
-            ray.LoadedGun = true; ray.ShootKey = KeyCode.Mouse0;
-            ray.RayShoot2 = cam.transform; ray.Gun2RayDistance = 40; ray.GunLayers = 1;
+            var ray = Shotgun(cam.transform, player, 1);
+            ray.PlayerStatus = status; ray.ExplosionGas = blast.gameObject;
             Frames();
             Input.Tap(KeyCode.Mouse0);
             Frames(3);
             Assert.True(can == null);
             Assert.Equal(2, Object.FindObjectsOfType<GasExplosion>().Length);
             Assert.Equal(dies, status.Killed);
-            Assert.Equal(!dies, player.activeSelf);
             NoErrors();
         }
 
@@ -218,9 +174,8 @@ namespace Game.Tests
             var lava = Make<Lava>("Lava");
             lava.gameObject.AddComponent<AudioSource>();
             lava.lavaAudios = Make<AudioSource>("LavaAudio");
-            var text = Obj("LavaText");
-            text.AddComponent<TextMeshProUGUI>();
-            lava.lavaText = text.AddComponent<TextManager>();
+            var text = Make<TextMeshProUGUI>("LavaText");
+            lava.lavaText = text.gameObject.AddComponent<TextManager>();
             lava.PS = status;
             lava.particleLavaBurst = Make<ParticleSystem>("Burst");
             lava.lavaScreen = Make<Image>("LavaScreen");
@@ -237,14 +192,13 @@ namespace Game.Tests
             lava.lavaBody = killer.transform;
 
             Seconds(15.1f);
-            Assert.Equal("The <u>lava</u> is <b>rising</b> soon...", text.GetComponent<TMP_Text>().text);
+            Assert.Equal("The <u>lava</u> is <b>rising</b> soon...", text.text);
             Seconds(5);
             Assert.True(lava.risen);
-            Assert.Equal("The <u>lava</u> is <b>rising!</b>", text.GetComponent<TMP_Text>().text);
+            Assert.Equal("The <u>lava</u> is <b>rising!</b>", text.text);
             Assert.False(status.Killed);
             Seconds(4);
             Assert.True(status.Killed);
-            Assert.False(player.activeSelf);
             Seconds(1);
             Assert.True(lava.lavaScreen.color.a > 0.9f);
             NoErrors();

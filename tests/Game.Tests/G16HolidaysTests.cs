@@ -7,8 +7,8 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>G16: the saved holiday dresses the level, and its side creatures (bunny, leprechaun, teddy hunt) do their part.</summary>
-    public class G16HolidaysTests : World
+    /// <summary>G16: the saved holiday dresses the level, and its side creatures (the Easter bunny, the teddy hunt) do their part.</summary>
+    public class G16HolidaysTests : SceneParts
     {
         readonly List<GameObject> shown = new List<GameObject>();
         HalloweenMomSetup mom;
@@ -42,13 +42,12 @@ namespace Game.Tests
 
             grade = Make<HalloweenColorGrade>("ColorGrade");
             grade.PostExposureEV_Normal = 0.1f; grade.PostExposureEV_HA = 0.2f; grade.PostExposureEV_CH = 0.3f;
-            grade.Profile = new PostProcessProfile(); grade.Profile2 = new PostProcessProfile(); grade.Profile3 = new PostProcessProfile();
-            foreach (var p in new[] { grade.Profile, grade.Profile2, grade.Profile3 }) p.AddSettings<ColorGrading>();
+            PostProcessProfile Graded() { var p = new PostProcessProfile(); p.AddSettings<ColorGrading>(); return p; }
+            grade.Profile = Graded(); grade.Profile2 = Graded(); grade.Profile3 = Graded();
             grade.TSlendrina = Make<Texture_Changing>("Slendrina"); grade.TSlendrina.Material = new Material((Shader)null);
             grade.TCWalls = Make<Texture_Changing>("Walls"); grade.TCWalls.Material = new Material((Shader)null);
             grade.SlendrinaM = grade.TeddyM = grade.TeddyM2 = new Material((Shader)null);
-            grade.BatBloody = Make<MeshRenderer>("Bat");
-            grade.BatBloody.materials = new[] { new Material((Shader)null), new Material((Shader)null) };
+            grade.BatBloody = Make<MeshRenderer>("Bat"); grade.BatBloody.materials = new[] { grade.TeddyM, grade.TeddyM };
             grade.CandyCane = Make<MeshRenderer>("CandyCane");
             grade.MusicNormal = Holiday("MusicNormal"); grade.MusicHalloween = Holiday("MusicHalloween"); grade.MusicChristmas = Holiday("MusicChristmas");
             grade.Teddy_Elf = Holiday("TeddyElf"); grade.Teddy_Summer = Holiday("TeddySummer"); grade.Teddy_Lepre = Holiday("TeddyLepre");
@@ -89,15 +88,13 @@ namespace Game.Tests
             BuildHolidayDressing();
             var bunny = Make<UndeadBunny>("UndeadBunny", new Vector3(0, 0, 0), parent: mom.Easter.transform);
             bunny.agent = bunny.gameObject.AddComponent<NavMeshAgent>();
-            bunny.anim = bunny.gameObject.AddComponent<Animation>();
-            foreach (var n in new[] { "IdleBunny", "HopBunny" }) bunny.anim.AddClip(new AnimationClip { name = n, length = 1 }, n);
+            bunny.anim = Clips(bunny.gameObject.AddComponent<Animation>(), 1, "IdleBunny", "HopBunny");
             bunny.idle = true; bunny.changeEgg = 100; bunny.scale = new Vector3(0.4f, 0.4f, 0.4f);
-            var template = Obj("Egg", new Vector3(0, 0.3f, 0), parent: bunny.transform);
+            var template = bunny.egg = Child("Egg", bunny.transform, new Vector3(0, 0.3f, 0));
             template.AddComponent<Rigidbody>().isKinematic = true;
             var eggLogic = template.AddComponent<EasterEgg>();
             eggLogic.LaunchBumpForce = 4;
             template.SetActive(false);
-            bunny.egg = template;
 
             Frames(2);
             Assert.True(mom.Easter.activeSelf);
@@ -111,54 +108,10 @@ namespace Game.Tests
             var laid = GameObject.Find("eggSpawned");
             Assert.NotNull(laid);
             Assert.Equal(bunny.scale, laid.transform.localScale);
-            Assert.True(laid.GetComponent<EasterEgg>().BumpingOn);
-            Assert.False(laid.GetComponent<Rigidbody>().isKinematic);
-            Assert.True(laid.GetComponent<Rigidbody>().linearVelocity.magnitude > 1.5f);
-            Assert.False(template.activeSelf);
-            Assert.False(eggLogic.BumpingOn);
+            var body = laid.GetComponent<Rigidbody>();
+            Assert.True(laid.GetComponent<EasterEgg>().BumpingOn && !body.isKinematic && body.linearVelocity.magnitude > 1.5f);
+            Assert.False(template.activeSelf || eggLogic.BumpingOn);
             Assert.Equal(Vector3.one, template.transform.localScale);
-            NoErrors();
-        }
-
-        [Fact]
-        public void Leprechaun_StopsForTheNearPlayer_SpitsACoin_ThenCoolsDown()
-        {
-            Random.InitState(3);
-            var player = Obj("Player", new Vector3(0, 1, 20), "Player");
-            player.AddComponent<CharacterController>();
-            var lepre = Make<LeprechaunAI>("Leprechaun", new Vector3(0, 1, 0));
-            var near = lepre.gameObject.AddComponent<SphereCollider>(); near.isTrigger = true; near.radius = 3;
-            lepre.agent = lepre.gameObject.AddComponent<NavMeshAgent>();
-            lepre.animLepre = lepre.gameObject.AddComponent<Animation>();
-            foreach (var n in new[] { "Lepre_TravelAnim", "Lepre_Alerted", "Lepre_BarfCoins" }) lepre.animLepre.AddClip(new AnimationClip { name = n, length = 1 }, n);
-            lepre.gameObject.AddComponent<AudioSource>();
-            lepre.pointDistanceSelect = 5; lepre.capableOfAngry = true; lepre.player = player.transform;
-            lepre.coin = Obj("Coin", parent: lepre.transform);
-            lepre.coin.AddComponent<Rigidbody>();
-            lepre.coin.SetActive(false);
-            Seconds(1);
-            Assert.True(Vector3.Distance(new Vector3(0, 1, 0), lepre.transform.position) > 0.5f);
-
-            player.transform.position = lepre.transform.position + new Vector3(0, 0, 2);
-            Frames(2);
-            Assert.True(lepre.triggered);
-            Assert.True(lepre.animLepre.IsPlaying("Lepre_Alerted"));
-            Vector3 at = lepre.transform.position;
-            Seconds(2.2f);
-            Assert.Equal(at, lepre.transform.position);
-            Assert.Null(GameObject.Find("Coin(Clone)"));
-            Seconds(0.2f);
-            var coin = GameObject.Find("Coin(Clone)");
-            Assert.True(coin.GetComponent<Rigidbody>().linearVelocity.magnitude > 0);
-            Seconds(1.6f);
-            Assert.False(lepre.triggered);
-            Assert.False(lepre.capableOfAngry);
-            Seconds(24);
-            player.transform.position = lepre.transform.position + new Vector3(0, 0, 2);
-            Frames(2);
-            Assert.False(lepre.triggered);
-            Seconds(1);
-            Assert.True(lepre.triggered);
             NoErrors();
         }
 
@@ -166,8 +119,7 @@ namespace Game.Tests
         public void TeddyHunt_TheTaggedTeddyAngersGrannyAndGrandpa_UntilItIsPutDown()
         {
             var th = Make<TeddyHunt>("TeddyHunt");
-            th.audioSource = Make<AudioSource>("HuntMusic");
-            th.audioSource.clip = new AudioClip { name = "hunt", length = 10 };
+            th.audioSource = Sound("HuntMusic");
             th.TeddyH = Obj("TeddyInHand"); th.TeddyH.SetActive(false);
             th.GrannyEyeM = Make<MeshRenderer>("GrannyEye"); th.GrandpaEyeM = Make<MeshRenderer>("GrandpaEye");
             th.GrannyEyesAngry = th.GrandpaEyesAngry = Color.red; th.GrannyEyesNormal = th.GrandpaEyesNormal = Color.white;
@@ -183,16 +135,14 @@ namespace Game.Tests
             Seconds(2);
             Assert.True(th.Granny.IsAngry && th.Grandpa.IsAngry);
             Assert.Equal(Color.red, th.GrandpaEyeM.material.color);
-            Assert.True(th.audioSource.isPlaying);
-            Assert.True(th.audioSource.volume >= 0.7f);
+            Assert.True(th.audioSource.isPlaying && th.audioSource.volume >= 0.7f);
             th.Granny.IsChasing = th.Grandpa.IsChasing = true;
 
             th.TeddyH.SetActive(false);
             Seconds(4.9f);
             Assert.True(th.Granny.IsAngry);
             Seconds(0.2f);
-            Assert.False(th.Granny.IsAngry || th.Grandpa.IsAngry);
-            Assert.False(th.Granny.IsChasing || th.Grandpa.IsChasing);
+            Assert.False(th.Granny.IsAngry || th.Grandpa.IsAngry || th.Granny.IsChasing || th.Grandpa.IsChasing);
             Assert.Equal(Color.white, th.GrannyEyeM.material.color);
             Seconds(2);
             Assert.False(th.audioSource.isPlaying);

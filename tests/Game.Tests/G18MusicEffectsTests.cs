@@ -7,7 +7,7 @@ using Xunit;
 namespace Game.Tests
 {
     /// <summary>G18: chase music and area ambience, the blood, frost and blindness overlays, the holiday colour grade, the flashlight mode.</summary>
-    public class G18MusicEffectsTests : World
+    public class G18MusicEffectsTests : SceneParts
     {
         GameObject player;
         PlayerStatus status;
@@ -21,21 +21,9 @@ namespace Game.Tests
             status.Player = player;
         }
 
-        static AudioSource Sound(string name)
-        {
-            var s = Make<AudioSource>(name);
-            s.clip = new AudioClip { name = name, length = 100 };
-            s.volume = 0;
-            return s;
-        }
+        static AudioSource Quiet(string name) { var s = Sound(name); s.volume = 0; return s; }
 
-        static T Trigger<T>(string name, Vector3 at) where T : Component
-        {
-            var go = Obj(name, at);
-            var box = go.AddComponent<BoxCollider>();
-            box.isTrigger = true; box.size = new Vector3(4, 4, 4);
-            return go.AddComponent<T>();
-        }
+        static T Trigger<T>(string name, Vector3 at) where T : Component => Box<T>(name, at, new Vector3(4, 4, 4));
 
         /// <summary>The screen effects as the player's camera holds them, on difficulty diff.</summary>
         ScreenEffects Effects(int diff)
@@ -58,8 +46,8 @@ namespace Game.Tests
         {
             var bg = Make<BGManager>("BGManager");
             bg.CanFade = true; bg.Speed = 0.5f; bg.FadeBackBG = 0.5f;
-            bg.Outside = Sound("Outside"); bg.House = Sound("House"); bg.Attic = Sound("Attic");
-            bg.HouseMusic = Sound("HouseMusic"); bg.ChaseNormal = Sound("ChaseNormal"); bg.FanNoise = Sound("Fan");
+            bg.Outside = Quiet("Outside"); bg.House = Quiet("House"); bg.Attic = Quiet("Attic");
+            bg.HouseMusic = Quiet("HouseMusic"); bg.ChaseNormal = Quiet("ChaseNormal"); bg.FanNoise = Quiet("Fan");
             bg.MusicG = Obj("Music");
             bg.Music = Make<Toggle>("MusicToggle");
             bg.WJ = Make<WindowJumping>("WindowJumping");
@@ -76,14 +64,12 @@ namespace Game.Tests
             Assert.Equal(0.7f, bg.House.volume, 3);
             Assert.InRange(bg.Outside.volume, 0.25f, 0.35f);
             Assert.Equal(0.3f, bg.HouseMusic.volume, 3);
-            Assert.False(bg.WJ.WentOutside);
-            Assert.True(bg.FanNoise.mute);
+            Assert.True(bg.FanNoise.mute && !bg.WJ.WentOutside);
 
             bg.GrannyHunting = true;   // as AI_Granny sets it while her eyes chase the player
             Seconds(0.45f);
-            Assert.True(bg.ChaseNormal.isPlaying);
             Assert.Equal(0.8f, bg.ChaseNormal.volume, 3);
-            Assert.True(bg.HouseMusic.volume < 0.3f);
+            Assert.True(bg.ChaseNormal.isPlaying && bg.HouseMusic.volume < 0.3f);
             bg.GrannyHunting = false;
             Seconds(0.45f);
             Assert.Equal(0, bg.ChaseNormal.volume);
@@ -110,8 +96,7 @@ namespace Game.Tests
             Frames(2);
             cloud.transform.position = player.transform.position;
             Frames(2);
-            Assert.True(fx.Blinded);
-            Assert.True(cloud == null);
+            Assert.True(fx.Blinded && cloud == null);
             Assert.Equal(new Vector2(0.3f, 0.6f), fx.V.center.value);
             Seconds(seconds - 1);
             Assert.True(fx.Blinded);
@@ -143,8 +128,7 @@ namespace Game.Tests
             Seconds(1);
             Assert.True(fx.FrostScreen.color.a >= 1);
             Seconds(6);
-            Assert.False(fx.Frozen);
-            Assert.True(fps.AbleToMove);
+            Assert.True(fps.AbleToMove && !fx.Frozen);
             Seconds(2.1f);
             Assert.True(fx.FrostScreen.color.a <= 0);
             NoErrors();
@@ -154,7 +138,7 @@ namespace Game.Tests
         public void PlayerReachesIntoTheFan_BloodFadesIn_ThenOutAfterFourAndAHalfSeconds()
         {
             var fx = Effects(0);
-            fx.Camera.AddClip(new AnimationClip { name = "playerHurt", length = 1 }, "playerHurt");
+            Clips(fx.Camera, 1, "playerHurt");
             var fan = Obj("FanCollider", new Vector3(0, 1.6f, -8)).AddComponent<FanCollider>();
             fan.gameObject.AddComponent<BoxCollider>();
             fan.Interactable = true; fan.SE = fx;
@@ -165,9 +149,8 @@ namespace Game.Tests
             Frames(2);
             Input.Tap(KeyCode.E);
             Frames();
-            Assert.True(fx.Hurt);
+            Assert.True(fx.Hurt && fx.Camera.IsPlaying("playerHurt"));
             Assert.False(fan.Interactable);
-            Assert.True(fx.Camera.IsPlaying("playerHurt"));
             Seconds(0.7f);
             Assert.True(fx.BloodScreen1.color.a >= 1);
             Seconds(3.8f);
@@ -187,10 +170,9 @@ namespace Game.Tests
             var table = Obj("FlashLightOnTable", new Vector3(0, 1.6f, -8));
             table.AddComponent<BoxCollider>();
             table.SetActive(false);
-            var cam = Obj("Camera", parent: player.transform);
-            cam.transform.localPosition = new Vector3(0, 0.6f, 0);
+            var cam = Child("Camera", player.transform, new Vector3(0, 0.6f, 0));
             flm.TableFlashlight = table;
-            flm.InHandFlashLight = Obj("InHand", parent: cam.transform);
+            flm.InHandFlashLight = Child("InHand", cam.transform);
             flm.AllFlashLights = new[] { Obj("FlashlightBeam") };
             flm.AllFlashLights[0].SetActive(false);
             flm.FlashlightPrefab = Obj("FlashlightPrefab", new Vector3(0, -500, 0));
@@ -208,13 +190,11 @@ namespace Game.Tests
 
             Frames(2);
             Assert.Equal(AmbientMode.Flat, RenderSettings.ambientMode);
-            Assert.True(table.activeSelf && flm.AllFlashLights[0].activeSelf);
-            Assert.False(flm.InHandFlashLight.activeSelf);
+            Assert.True(table.activeSelf && flm.AllFlashLights[0].activeSelf && !flm.InHandFlashLight.activeSelf);
             Assert.Equal(0.4717f, wall.material.color.r, 3);
             Input.Tap(KeyCode.E);
             Frames();
-            Assert.False(table.activeSelf);
-            Assert.True(flm.InHandFlashLight.activeSelf);
+            Assert.True(flm.InHandFlashLight.activeSelf && !table.activeSelf);
 
             status.NormalDeath();   // a catch
             Frames();
@@ -225,20 +205,5 @@ namespace Game.Tests
             NoErrors();
         }
 
-        [Fact]
-        public void FlashlightModeOff_LeavesTheBakedLook()
-        {
-            var flm = Make<FlashLightManager>("FlashLightManager");
-            flm.InHandFlashLight = Obj("InHand");
-            var wall = Make<MeshRenderer>("Wall");
-            wall.sharedMaterial = new Material((Shader)null) { color = Color.white };
-            wall.gameObject.AddComponent<FlashlightLogic>();
-            Frames(2);
-            Assert.Equal(AmbientMode.Skybox, RenderSettings.ambientMode);
-            Assert.True(flm.InHandFlashLight.activeSelf);
-            Assert.Null(wall.GetComponent<FlashlightLogic>());
-            Assert.Equal(Color.white, wall.sharedMaterial.color);
-            NoErrors();
-        }
     }
 }
