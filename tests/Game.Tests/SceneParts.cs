@@ -63,7 +63,7 @@ namespace Game.Tests
             ray.H_SG = Child("H_SG", cam);
             Clips(Child("ShotgunModel", ray.H_SG.transform).AddComponent<Animation>(), 0.5f, "Shoot");
             ray.LoadedGun = true; ray.ShootKey = KeyCode.Mouse0;
-            ray.RayShoot2 = cam; ray.Gun2RayDistance = 40; ray.GunLayers = layers;
+            ray.RayShoot1 = cam; ray.Gun1RayDistance = 40; ray.GunLayers = layers;
             return ray;
         }
     }
