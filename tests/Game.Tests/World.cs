@@ -16,6 +16,7 @@ namespace Game.Tests
         {
             Engine.Reset();
             PlayerPrefs.DeleteAll();
+            Paused.IsPaused = false;
         }
 
         public virtual void Dispose() => Engine.Reset();
