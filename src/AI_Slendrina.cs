@@ -4,8 +4,7 @@ using UnityEngine;
 /// Slendrina, the enemy the "SlendrinaEnemy" option adds. EnemyController places her at her start
 /// spot at the start of each day. While the player's camera has her LookPoint in view, within
 /// ViewRange and with nothing but the player in between, she holds the player's attention: the
-/// camera shakes and the player can neither enter nor leave a bed or coffin. Staring at her for
-/// MaxLookTime seconds kills the player; looking away lets go and starts the count again.
+/// camera shakes and the player can neither enter nor leave a bed or coffin. Looking away lets go.
 /// </summary>
 public class AI_Slendrina : MonoBehaviour
 {
@@ -13,8 +12,6 @@ public class AI_Slendrina : MonoBehaviour
     public PlayerStatus PlayerStatus;
     public Transform LookPoint;
     public float ViewRange = 20f;
-    public float MaxLookTime = 5f;
-    public float TimerLook;
     public bool PlayerCaughtAttention;
 
     /// <summary>
@@ -23,7 +20,6 @@ public class AI_Slendrina : MonoBehaviour
     public void EnemySpawn()
     {
         PlayerCaughtAttention = false;
-        TimerLook = 0;
     }
 
     void Update()
@@ -34,18 +30,6 @@ public class AI_Slendrina : MonoBehaviour
         {
             PlayerCaughtAttention = seen;
             PlayerStatus.ShakeAnim.CrossFade(seen ? "LookAtSlendrina" : "IdleShake");
-        }
-        if (!seen)
-        {
-            TimerLook = 0;
-            return;
-        }
-        // The death hides the player, so the next frame finds her unseen and lets go.
-        TimerLook += Time.deltaTime;
-        if (TimerLook >= MaxLookTime)
-        {
-            TimerLook = 0;
-            PlayerStatus.NormalDeath();
         }
     }
 
@@ -70,6 +54,5 @@ public class AI_Slendrina : MonoBehaviour
     void OnDisable()
     {
         PlayerCaughtAttention = false;
-        TimerLook = 0;
     }
 }

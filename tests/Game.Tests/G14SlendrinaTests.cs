@@ -105,23 +105,6 @@ namespace Game.Tests
             NoErrors();
         }
 
-        [Fact]
-        public void StaringAtHerFiveSecondsKillsAndTheDeathLetsGo()
-        {
-            PlayerPrefs.SetInt("SlendrinaEnemy", 1);
-            Build();
-            ec.SlendrinaSpawn();
-            Seconds(4.9f);
-            Assert.True(slendrina.PlayerCaughtAttention);
-            Assert.False(status.Killed);
-            Seconds(0.2f);
-            Assert.True(status.Killed);
-            Assert.False(player.activeSelf);
-            Frames(1);
-            Assert.False(slendrina.PlayerCaughtAttention);
-            NoErrors();
-        }
-
         [Theory]
         [InlineData("wall")]
         [InlineData("far")]
