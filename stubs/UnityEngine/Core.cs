@@ -101,7 +101,6 @@ namespace UnityEngine.SceneManagement
         public static Scene GetActiveScene() => active;
         /// <summary>The load happens at the end of the frame, as in the engine.</summary>
         public static void LoadScene(string sceneName) => pending = sceneName;
-        public static void LoadScene(int index) => pending = buildScenes[index];
 
         internal static void ResetTo(string name) { pending = null; active = new Scene { name = name, buildIndex = Array.IndexOf(buildScenes, name) }; }
         internal static void LoadPending()

@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine's player loop: the frame loop that the example and the tests drive
-// (the engine's part), with Time, lifecycle messages, coroutines, Invoke, Destroy and scene loads.
+// (the engine's part), with Time, lifecycle messages, coroutines, Destroy and scene loads.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -47,7 +47,7 @@ namespace UnityEngine
                 if (Time.timeScale > 0) CallAll("FixedUpdate");
                 if (Time.timeScale > 0) Physics.Step();
                 CallAll("Update");
-                foreach (var mb in Behaviours()) RunTimers(mb);
+                foreach (var mb in Behaviours()) RunCoroutines(mb);
                 UnityEngine.AI.NavMeshAgent.StepAll(Time.deltaTime);
                 CallAll("LateUpdate");
                 foreach (var (obj, time) in destroyQueue.ToArray())
@@ -89,15 +89,9 @@ namespace UnityEngine
                 if (mb.started && mb.isActiveAndEnabled) CallMessage(mb, message, null);
         }
 
-        static void RunTimers(MonoBehaviour mb)
+        static void RunCoroutines(MonoBehaviour mb)
         {
             if (mb.destroyed) return;
-            foreach (var t in mb.invokes.ToArray())
-                if (Time.time >= t.time && mb.invokes.Contains(t))
-                {
-                    if (t.rate > 0) t.time += t.rate; else mb.invokes.Remove(t);
-                    CallMessage(mb, t.name, null);
-                }
             foreach (var co in mb.coroutines.ToArray())
                 if (!co.done && Ready(co)) Advance(co);
             mb.coroutines.RemoveAll(c => c.done);
@@ -140,7 +134,7 @@ namespace UnityEngine
         }
 
         internal static bool CallMessage(MonoBehaviour mb, string name, object arg) => CallMessage(mb, name, arg, out _);
-        internal static bool CallMessage(MonoBehaviour mb, string name, object arg, out object result, bool startRoutine = true)
+        internal static bool CallMessage(MonoBehaviour mb, string name, object arg, out object result)
         {
             result = null;
             var m = FindMethod(mb.GetType(), name);
@@ -148,7 +142,7 @@ namespace UnityEngine
             try
             {
                 result = m.Invoke(mb, m.GetParameters().Length == 0 ? null : new[] { arg });
-                if (startRoutine && result is IEnumerator routine && (name == "Start" || name.StartsWith("On")))
+                if (result is IEnumerator routine && (name == "Start" || name.StartsWith("On")))
                     mb.StartCoroutine(routine);
             }
             catch (TargetInvocationException e) { LogException(e.InnerException ?? e); }

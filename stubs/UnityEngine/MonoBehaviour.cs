@@ -27,10 +27,8 @@ namespace UnityEngine
     public class MonoBehaviour : Behaviour
     {
         internal List<Coroutine> coroutines = new List<Coroutine>();
-        internal List<InvokeTimer> invokes = new List<InvokeTimer>();
-        internal sealed class InvokeTimer { public string name; public float time, rate; }
 
-        internal void ResetRuntime() { coroutines = new List<Coroutine>(); invokes = new List<InvokeTimer>(); }
+        internal void ResetRuntime() { coroutines = new List<Coroutine>(); }
 
         public Coroutine StartCoroutine(IEnumerator routine)
         {
@@ -45,17 +43,9 @@ namespace UnityEngine
             Engine.Advance(co);
             return co;
         }
-        public Coroutine StartCoroutine(string methodName) => StartCoroutine(Engine.CallMessage(this, methodName, null, out object r, false) ? r as IEnumerator : null);
-        public void StopCoroutine(IEnumerator routine) { foreach (var c in coroutines) if (c.stack.Count > 0 && c.stack.ToArray()[c.stack.Count - 1] == routine) c.done = true; }
         public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
         public void StopAllCoroutines() { foreach (var c in coroutines) c.done = true; coroutines.Clear(); }
 
-        public void Invoke(string methodName, float time) => invokes.Add(new InvokeTimer { name = methodName, time = Time.time + time, rate = -1 });
-        public void InvokeRepeating(string methodName, float time, float repeatRate) => invokes.Add(new InvokeTimer { name = methodName, time = Time.time + time, rate = repeatRate });
-        public void CancelInvoke() => invokes.Clear();
-        public void CancelInvoke(string methodName) => invokes.RemoveAll(i => i.name == methodName);
-        public bool IsInvoking(string methodName) => invokes.Exists(i => i.name == methodName);
-        public bool IsInvoking() => invokes.Count > 0;
 
         public static void print(object message) => Debug.Log(message);
     }

@@ -55,7 +55,7 @@ namespace Game.Tests
         /// <summary>Frames, with the engine's part of the Shoot clip: its event fires the gun as the clip starts.</summary>
         void Run(float seconds)
         {
-            for (int i = 0; i < Mathf.CeilToInt(seconds * 60); i++)
+            for (int i = 0; i < System.Math.Ceiling(seconds * 60); i++)
             {
                 Frames();
                 bool shooting = robot.Anim.IsPlaying("shoot");

@@ -28,7 +28,7 @@ namespace Game.Tests
         void LookAt(Vector3 at)
         {
             Vector3 d = at - cam.transform.position;
-            Input.SetAxis("Mouse Y", -Mathf.Atan2(-d.y, new Vector2(d.x, d.z).magnitude) * Mathf.Rad2Deg / 2);
+            Input.SetAxis("Mouse Y", -(float)System.Math.Atan2(-d.y, new Vector2(d.x, d.z).magnitude) * Mathf.Rad2Deg / 2);
             Frames();
             Input.SetAxis("Mouse Y", 0);
         }

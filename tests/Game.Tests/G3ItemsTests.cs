@@ -123,7 +123,7 @@ namespace Game.Tests
             Input.SetAxis("Vertical", 1);
             Seconds(1);
             Input.SetAxis("Vertical", 0);
-            Assert.Equal(6f + 0.4f * Mathf.Cos(46 * Mathf.Deg2Rad), Hand(ray).transform.position.z, 1);
+            Assert.Equal(6f + 0.4f * (float)System.Math.Cos(46 * Mathf.Deg2Rad), Hand(ray).transform.position.z, 1);
 
             Input.Tap(KeyCode.Space);
             Frames(2);
