@@ -139,6 +139,7 @@ public class Pumpkin : MonoBehaviour
         GetComponent<Collider>().isTrigger = true;
         gameObject.layer = LayerMask.NameToLayer("Default");
         patrolling = true;
+        launched = false;
         RandomWaypoint();
     }
 }

@@ -11,8 +11,6 @@ namespace UnityEngine.Events
     {
         internal List<System.Delegate> listeners = new List<System.Delegate>();
 
-        public void RemoveAllListeners() { listeners.Clear(); }
-
         /// <summary>A new event of the same kind holding the same listeners (as a clone keeps its persistent calls).</summary>
         internal UnityEventBase CopyListeners()
         {
@@ -25,7 +23,6 @@ namespace UnityEngine.Events
     public class UnityEvent : UnityEventBase
     {
         public void AddListener(UnityAction call) { if (call != null) listeners.Add(call); }
-        public void RemoveListener(UnityAction call) { listeners.Remove(call); }
         public void Invoke()
         {
             foreach (System.Delegate d in listeners.ToArray()) ((UnityAction)d)();
@@ -35,7 +32,6 @@ namespace UnityEngine.Events
     public class UnityEvent<T0> : UnityEventBase
     {
         public void AddListener(UnityAction<T0> call) { if (call != null) listeners.Add(call); }
-        public void RemoveListener(UnityAction<T0> call) { listeners.Remove(call); }
         public void Invoke(T0 arg0)
         {
             foreach (System.Delegate d in listeners.ToArray()) ((UnityAction<T0>)d)(arg0);

@@ -193,11 +193,6 @@ namespace UnityEngine
             Vector3 c = Vector3.Cross(from, to);
             return new Quaternion(c.x, c.y, c.z, 1 + d).normalized;
         }
-        public static float Angle(Quaternion a, Quaternion b)
-        {
-            float d = Math.Min(Math.Abs(Dot(a, b)), 1f);
-            return d > 1 - 1e-6f ? 0 : (float)Math.Acos(d) * 2 * Mathf.Rad2Deg;
-        }
         public static Quaternion SlerpUnclamped(Quaternion a, Quaternion b, float t)
         {
             float d = Dot(a, b);

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's MonoBehaviour: coroutines and Invoke timers, run by the Engine frame loop.
+// Stand-in for UnityEngine's MonoBehaviour: coroutines, run by the Engine frame loop.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -45,8 +45,5 @@ namespace UnityEngine
         }
         public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
         public void StopAllCoroutines() { foreach (var c in coroutines) c.done = true; coroutines.Clear(); }
-
-
-        public static void print(object message) => Debug.Log(message);
     }
 }

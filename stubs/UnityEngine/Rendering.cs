@@ -80,7 +80,6 @@ namespace UnityEngine
         public Texture GetTexture(string name) => props.TryGetValue(name, out var v) ? v as Texture : null;
         public void EnableKeyword(string keyword) { Own(); keywords.Add(keyword); }
         public void DisableKeyword(string keyword) { Own(); keywords.Remove(keyword); }
-        public bool IsKeywordEnabled(string keyword) => keywords.Contains(keyword);
         public void SetOverrideTag(string tag, string value) { Own(); tags[tag] = value; }
         public string GetTag(string tag, bool searchFallbacks) => tags.TryGetValue(tag, out var v) ? v : "";
     }

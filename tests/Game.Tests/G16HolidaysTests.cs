@@ -7,7 +7,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    /// <summary>G16: the saved holiday dresses the level, and its side creatures (the Easter bunny, the teddy hunt) do their part.</summary>
+    /// <summary>G16: the saved holiday dresses the level, and its side creatures (the Easter bunny, the pumpkins, the teddy hunt) do their part.</summary>
     public class G16HolidaysTests : SceneParts
     {
         readonly List<GameObject> shown = new List<GameObject>();
@@ -112,6 +112,34 @@ namespace Game.Tests
             Assert.True(laid.GetComponent<EasterEgg>().BumpingOn && !body.isKinematic && body.linearVelocity.magnitude > 1.5f);
             Assert.False(template.activeSelf || eggLogic.BumpingOn);
             Assert.Equal(Vector3.one, template.transform.localScale);
+            NoErrors();
+        }
+
+        /// <summary>A pumpkin touched by the player is thrown; after its hits it stands up and patrols, and a new touch throws it again.</summary>
+        [Fact]
+        public void APumpkinIsThrownByATouch_AndOnceRecoveredCanBeThrownAgain()
+        {
+            var pumpkin = Box<Pumpkin>("Pumpkin", Vector3.zero, Vector3.one);
+            pumpkin.agent = pumpkin.gameObject.AddComponent<NavMeshAgent>();
+            pumpkin.animPumpkin = Clips(pumpkin.gameObject.AddComponent<Animation>(), 1, "WalkPumpkin", "PumpkinIdleLaunch");
+            var body = pumpkin.gameObject.AddComponent<Rigidbody>();
+            body.isKinematic = true;
+            (pumpkin.forceLaunch, pumpkin.hitsNeeded) = (6, 1);
+            var player = Obj("Player", new Vector3(50, 0, 0), "Player").transform;
+            player.gameObject.AddComponent<BoxCollider>();
+            Frames(2);
+
+            for (int touch = 0; touch < 2; touch++)
+            {
+                player.position = pumpkin.transform.position;
+                Frames();
+                Assert.True(pumpkin.launched && !pumpkin.patrolling && !pumpkin.agent.enabled);
+                Assert.True(!body.isKinematic && body.linearVelocity.magnitude > 1);
+                Frames();   // its one hit, against the player
+                player.position = new Vector3(50, 0, 0);
+                Seconds(1);
+                Assert.True(pumpkin.patrolling && pumpkin.agent.enabled && body.isKinematic && pumpkin.GetComponent<Collider>().isTrigger);
+            }
             NoErrors();
         }
 

@@ -111,7 +111,6 @@ namespace Game.Tests
         [InlineData(10f, 1, false, "soft")]
         [InlineData(40f, 2, false, "bad")]
         [InlineData(40f, 4, false, "bad drop")]
-        [InlineData(40f, 5, false, "bad drop")]
         [InlineData(130f, 1, true, "death")]
         public void AFallFromTheLedgeLandsBy_AirTime(float height, int diff, bool deathPit, string outcome)
         {

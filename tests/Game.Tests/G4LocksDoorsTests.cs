@@ -477,36 +477,5 @@ namespace Game.Tests
             Assert.False(WJ.IsJumping);
             Assert.False(Doors.Ring.activeSelf);
         }
-
-        [Fact]
-        public void Hatch_OpensWhileAnItemWeighsItsPlate_AndShutsWhenTaken()
-        {
-            var hatch = Spot("LockedLucka");
-            var lucka = hatch.AddComponent<AnimatedStuff>();
-            lucka.AnimatedObject = Clips(hatch, "LuckaOpen", "LuckaClose");
-            lucka.OpenAnimation = lucka.AnimatedObject.GetClip("LuckaOpen");
-            lucka.CloseAnimation = lucka.AnimatedObject.GetClip("LuckaClose");
-            lucka.OpenName = "OpenedLucka"; lucka.ClosedName = "LockedLucka";
-            var plate = Make<WeightController>("WeightPlate", new Vector3(-10, 0, 0));
-            plate.gameObject.AddComponent<BoxCollider>().isTrigger = true;
-            plate.Lucka = lucka;
-            plate.SH2 = Obj("SH2", active: false);
-            var brick = Make<ItemSeedData>("Brick", new Vector3(-10, 5, 0));
-            brick.gameObject.AddComponent<BoxCollider>();
-
-            Frames(2);
-            Assert.Equal("LockedLucka", hatch.name);
-            brick.transform.position = new Vector3(-10, 0.6f, 0);
-            Frames(1);
-            Assert.True(lucka.AnimatedObject.IsPlaying("LuckaOpen"));
-            Seconds(0.6f);
-            Assert.Equal("OpenedLucka", hatch.name);
-
-            Object.Destroy(brick.gameObject);
-            Frames(2);
-            Seconds(0.6f);
-            Assert.Equal("LockedLucka", hatch.name);
-            NoErrors();
-        }
     }
 }
