@@ -657,7 +657,7 @@ public class AI_Grandpa : MonoBehaviour
     /// </summary>
     private void UpdateSauna() {
         if (!IsInSauna || !Sdeath || !Sdeath.Sauna || !Sdeath.Sauna.PutHandle) {
-            TimerInSauna = 0;
+            TimerInSauna = TimerInDangerSauna = 0;
             return;
         }
 

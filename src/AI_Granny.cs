@@ -354,7 +354,7 @@ public class AI_Granny : MonoBehaviour
     }
     void UpdateSauna()
     {
-        if (!IsInSauna || !Sdeath || !Sdeath.Sauna || !Sdeath.Sauna.PutHandle) { TimerInSauna = 0f; return; }
+        if (!IsInSauna || !Sdeath || !Sdeath.Sauna || !Sdeath.Sauna.PutHandle) { TimerInSauna = TimerInDangerSauna = 0f; return; }
         TimerInSauna += Time.deltaTime;
         if (Sdeath.GrannyPresence)
         {

@@ -139,11 +139,14 @@ public class AI_RobotEnemy : MonoBehaviour
                 IsChasing = true;
                 Seeing = true;
             }
+            else
+            {
+                Seeing = false;
+            }
         }
         else
         {
-            // Seeing is cleared only when sight is blocked. Out of range or off screen with a
-            // clear line, it keeps its last value.
+            // Blocked sight clears Seeing, as being out of range or off screen does above.
             Seeing = false;
         }
         // Looks 4.5 units ahead on ExLayer layers and opens only doors with these exact names.

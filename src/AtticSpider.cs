@@ -236,5 +236,6 @@ public class AtticSpider : MonoBehaviour
         if (Died) yield break;
         MeatPlate.SetActive(false);
         isEating = false;
+        CloseToMeat = false;
     }
 }

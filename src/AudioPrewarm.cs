@@ -10,8 +10,8 @@ public class AudioPrewarm : MonoBehaviour
         {
             if(C == null)
             {
-                // Stops at the first null entry, so clips after it are not preloaded.
-                break;
+                // A null entry is skipped; the clips after it are still preloaded.
+                continue;
             }
             C.LoadAudioData();
         }

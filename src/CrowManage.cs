@@ -40,7 +40,8 @@ public class CrowManage : MonoBehaviour
     {
         MakeNoise();
         ColliderPickUp.SetActive(false);
-        // HurtTemp blocks further dart hits for 3.5 s, while the pickup collider is off.
+        // HurtTemp blocks further dart hits for 3.5 s, while the pickup collider is off. It comes
+        // back only if the crow is still in its nest.
         HurtTemp = true;
         NestBird.Play("BlindedBird");
         StartCoroutine(WaitAfterAttack2());
@@ -51,7 +52,7 @@ public class CrowManage : MonoBehaviour
         yield return new WaitForSeconds(3.5f);
         HurtTemp = false;
         NestBird.Play("CrowIdle");
-        if (!Killed)
+        if (!Killed && NestBird.gameObject.activeSelf)
         {
             ColliderPickUp.SetActive(true);
         }
@@ -120,7 +121,8 @@ public class CrowManage : MonoBehaviour
         NestBird.gameObject.SetActive(false);
         yield return new WaitForSeconds(Flying["FlyEat"].length);
         FlyToFood.SetActive(false);
-        BirdEat.SetActive(true);
+        // A crow killed on its way lands no more.
+        BirdEat.SetActive(!Killed);
         yield return new WaitForSeconds(8f);
         // If the crow was killed while eating, it is not sent back. The wait below still runs
         // before exiting.

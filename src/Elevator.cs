@@ -13,8 +13,8 @@ public class Elevator: MonoBehaviour
 
     public void AttemptUseElevator()
     {
-        // A ride needs the doors fully closed.
-        if (ElevatorDoor.isPlaying || !ClosedLift) return;
+        // A ride needs the doors fully closed and no ride under way.
+        if (ElevatorDoor.isPlaying || ElevatorAnim.isPlaying || !ClosedLift) return;
         StartCoroutine(IsUp ? ElevatorDown() : ElevatorUp());
     }
     /// <summary>

@@ -148,6 +148,8 @@ public class Eyes_Grandpa : MonoBehaviour
 
                 IsChasing = Seeing = true;
             }
+            else
+                Seeing = false;
         }
         else
             Seeing = false;

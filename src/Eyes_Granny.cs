@@ -92,6 +92,8 @@ public class Eyes_Granny : MonoBehaviour
                 }
                 IsChasing = Seeing = true;
             }
+            else
+                Seeing = false;
         }
         else
             Seeing = false;

@@ -98,6 +98,8 @@ public class Eyes_MomSpider : MonoBehaviour
                 IsChasing = true;
                 Seeing = true;
             }
+            else
+                Seeing = false;
         }
         else
             Seeing = false;

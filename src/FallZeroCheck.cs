@@ -25,6 +25,7 @@ public class FallZeroCheck : MonoBehaviour
 
         if (InArea & PlayerObj.activeSelf)
         {
+            TimerBack = 0;
             FallingHolder FH = PlayerObj.GetComponent<FallingHolder>();
             if (FH != null)
             {

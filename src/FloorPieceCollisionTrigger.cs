@@ -7,10 +7,11 @@ public class FloorPieceCollisionTrigger : MonoBehaviour
 
     private void OnTriggerEnter(Collider other)
     {
-        // Only the first "golv" contact counts; it turns the ignoring back on.
+        // Only the first "golv" contact counts; it turns the ignoring off, so the pieces collide
+        // again.
         if (other.gameObject.tag != "golv" || bumped) return;
         bumped = true;
         foreach (var c in FP.OtherPieces)
-            Physics.IgnoreCollision(FP.SelfPiece, c, true);
+            Physics.IgnoreCollision(FP.SelfPiece, c, false);
     }
 }

@@ -32,17 +32,17 @@ public class GasExplosion : MonoBehaviour { //(Name it: GasExplosion)
 			}
 
 
-			// The controller lookup is repeated for each collider. When it is null, every
-			// character branch below is skipped.
+			// The controller lookup is repeated for each collider. When it is null, a collider
+			// tagged for Granny, Grandpa or Mom is skipped.
 			global::EnemyController EC = EnemyController ? EnemyController.GetComponent<global::EnemyController>() : null;
 			if (GetTag == "granny")
 			{
 				//Attempt to safe access 'Script to AI_Granny'
-				if (!EC){ return; } //Not plugged in? Return, else check and do execution, if possible.
+				if (!EC){ continue; } //Not plugged in? Skip it, else check and do execution, if possible.
 				AI_Granny AIG = EC.Granny ? EC.Granny.GetComponent<AI_Granny>() : null;
 				if (!EC.GrannyKilled) //Boolean Rule
 				{
-					if (!AIG){ return; } //Not plugged in? Return, else check and do execution, if possible.
+					if (!AIG){ continue; } //Not plugged in? Skip it, else check and do execution, if possible.
 					if (!AIG.CaughtPlayer) //Boolean Rule
 					{
 						EC.GrannyDeathS();
@@ -52,11 +52,11 @@ public class GasExplosion : MonoBehaviour { //(Name it: GasExplosion)
 			if (GetTag == "granpa") //Grandpa? (Copy-paste from granny but using different script.)
 			{
 				//Attempt to safe access 'Script to AI_Grandpa'
-				if (!EC){ return; } //Not plugged in? Return, else check and do execution, if possible.
+				if (!EC){ continue; } //Not plugged in? Skip it, else check and do execution, if possible.
 				AI_Grandpa AIGr = EC.Grandpa ? EC.Grandpa.GetComponent<AI_Grandpa>() : null;
 				if (!EC.GrandpaKilled) //Boolean Rule
 				{
-					if (!AIGr){ return; } //Not plugged in? Return, else check and do execution, if possible.
+					if (!AIGr){ continue; } //Not plugged in? Skip it, else check and do execution, if possible.
 					if (!AIGr.CaughtPlayer) //Boolean Rule
 					{
 						EC.GrandpaDeathS();
@@ -64,20 +64,20 @@ public class GasExplosion : MonoBehaviour { //(Name it: GasExplosion)
 				}
 			}
 			Collider unityColliderCheck = nearbyObject.GetComponent<Collider>(); //Find Collider in Nearby Object (safe mode)
-			if (!unityColliderCheck){ return; } //Return if unavailable.
+			if (!unityColliderCheck){ continue; } //Skip if unavailable.
 			
 
 			//Attempt hit those.
 			if (unityColliderCheck.name == "SpiderAtticParent") //Check (name)
 			{
 				AtticSpider AParent = unityColliderCheck.GetComponent<AtticSpider>(); //Are you a spider crashed?
-				if (!AParent){ return; } //Return if unavailable.
+				if (!AParent){ continue; } //Skip if unavailable.
 				AParent.Dies(); //Pull from your script - make them die.
 			}
 			if (unityColliderCheck.name == "CrowNest" || unityColliderCheck.name == "CrowEat") //Check (name)
 			{
 				CrowManage ParentCrow = CM.GetComponent<CrowManage>(); //Force hit crows (Safe access)
-				if (!ParentCrow){ return; } //Return if unavailable.
+				if (!ParentCrow){ continue; } //Skip if unavailable.
 				ParentCrow.KillAssBird(); //Hitted, kill crows.
 			}
 			// Any collider tagged Santa acts on the object named LittleSanta, not on the
@@ -85,7 +85,7 @@ public class GasExplosion : MonoBehaviour { //(Name it: GasExplosion)
 			if (GetTag == "Santa") //Check (tag)
 			{
 				LittleFucker LSanta = GameObject.Find("LittleSanta").GetComponent<LittleFucker>();  //Force hit runaway Santa GameObject
-				if (!LSanta){ return; } //Return if unavailable.
+				if (!LSanta){ continue; } //Skip if unavailable.
 				if (!LSanta.Hurt) //Not previously hurt
 				{
 					LSanta.KnockedOut(); //Hit bool true
@@ -101,17 +101,17 @@ public class GasExplosion : MonoBehaviour { //(Name it: GasExplosion)
 			if (CanKillPlayer && GetTag == "Player") //Check (tag)
 			{ //Check for existing status first.
 				PlayerStatus PS = this.PlayerStatus.GetComponent<PlayerStatus>();
-				if (!PS){ return; } //Not plugged in? Return, else check and do execution, if possible.
+				if (!PS){ continue; } //Not plugged in? Skip it, else check and do execution, if possible.
 				PS.NormalDeath(); //Die from normal death.
 			}
 			if (GetTag == "granpasoffa") //Grandpa slumber? (Copy-paste from granny but using different script + objects.)
 			{
 				//Attempt to safe access 'Script to AI_Grandpa'
-				if (!EC){ return; } //Not plugged in? Return, else check and do execution, if possible.
+				if (!EC){ continue; } //Not plugged in? Skip it, else check and do execution, if possible.
 				AI_Grandpa AIGr = EC.Grandpa ? EC.Grandpa.GetComponent<AI_Grandpa>() : null;
 				if (!EC.GrandpaKilled) //Boolean Rule
 				{
-					if (!AIGr){ return; } //Not plugged in? Return, else check and do execution, if possible.
+					if (!AIGr){ continue; } //Not plugged in? Skip it, else check and do execution, if possible.
 					if (!AIGr.CaughtPlayer) //Boolean Rule
 					{
 						EC.GrandpaDeathSBed();
@@ -120,7 +120,7 @@ public class GasExplosion : MonoBehaviour { //(Name it: GasExplosion)
 			}
 			if (GetTag == "mom") //Mom?
 			{
-				if (!EC){ return; } //Not plugged in? Return, else check and do execution, if possible.
+				if (!EC){ continue; } //Not plugged in? Skip it, else check and do execution, if possible.
 				if (!EC.MomKilled) //Boolean Rule
 				{
 					EC.MomShoot();
@@ -129,13 +129,13 @@ public class GasExplosion : MonoBehaviour { //(Name it: GasExplosion)
 			if (AfterCheckNoTag.name == "PlankAttic" || AfterCheckNoTag.name == "PlankaOH") //Check (name)
 			{
 				Rigidbody RigPlank = unityColliderCheck.GetComponent<Rigidbody>(); //Unity Import 'Rigidbody'
-				if (!RigPlank){ return; } //Return if unavailable.
+				if (!RigPlank){ continue; } //Skip if unavailable.
 				// The plank is made non-kinematic before the force is applied below; a kinematic
 				// body would not be pushed.
 				RigPlank.isKinematic = false; //Let the plank fall.
 				AfterCheckNoTag.AddComponent<ItemSeedData>(); //Make the plank a pickable item.
 				ItemSeedData IAggro = nearbyObject.GetComponent<ItemSeedData>();
-				if (!IAggro){ return; } //Return if unavailable.
+				if (!IAggro){ continue; } //Skip if unavailable.
 				IAggro.itemName = "Plank"; //[Remark: Select 'Plank']
 				// After the rename, the name check above no longer matches, so a later blast will
 				// not add components a second time.
@@ -149,7 +149,7 @@ public class GasExplosion : MonoBehaviour { //(Name it: GasExplosion)
 			if (AfterCheckNoTag.name == "SpiderWall") //Check (name)
 			{
 				SpiderWall MainPanic = AfterCheckNoTag.GetComponentInParent<SpiderWall>();
-				if (!MainPanic){ return; }
+				if (!MainPanic){ continue; }
 				MainPanic.DeathInitiates();
 			}
 			ScrewDart SD = nearbyObject.GetComponent<ScrewDart>();

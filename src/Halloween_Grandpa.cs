@@ -38,8 +38,6 @@ public class Halloween_Grandpa : MonoBehaviour {
             Cane.enabled = true;
             Staff.SetActive(false);
             Wings.SetActive(false);
-            // Show LGBT Accessories
-                foreach(GameObject obj in prideAccessories) obj.SetActive(true);
         }
         else if (Holiday == 2){
             BoneChest.SetActive(false);
@@ -56,7 +54,9 @@ public class Halloween_Grandpa : MonoBehaviour {
             Staff.SetActive(false);
             Wings.SetActive(false);
         }
-        
+        // Show LGBT Accessories for Pride only
+        foreach(GameObject obj in prideAccessories) obj.SetActive(Holiday == 6);
+
 
         // Applied last, so lava wins over the holiday texture. With Lava unassigned, whatever was
         // set before remains.

@@ -65,7 +65,7 @@ public class ItemSetDrawer : MonoBehaviour
                 ItemSeedData ItemReference = other.gameObject.GetComponent<ItemSeedData>();
                 // A name missing from the table spawns nothing, but the item is still destroyed
                 // below.
-                if(StoreItems.TryGetValue(ItemReference.itemName, out float itemID))
+                if(ItemReference != null && StoreItems.TryGetValue(ItemReference.itemName, out float itemID))
                 {
                     GameObject SlendrinaSpawnItem = Instantiate(Item, SlendrinaItemsStore.transform.position, SlendrinaItemsStore.transform.rotation);
                     ItemSpawn ISpawn = SlendrinaSpawnItem.GetComponent<ItemSpawn>();

@@ -37,8 +37,7 @@ public class ItemSpawn : MonoBehaviour
         GameObject ChosenItem = (IndexFinder >= 1 && IndexFinder <= ActionItems.Length && IndexFinder == CountItem) ? ActionItems[IndexFinder - 1] : fuse;
         ChosenItem.SetActive(true);
         Rigidbody rb = ChosenItem.GetComponent<Rigidbody>();
-        if(!rb) { return; }
-        rb.AddForce(ChosenItem.transform.forward * DropForceItem, ForceMode.Impulse);
+        if(rb) { rb.AddForce(ChosenItem.transform.forward * DropForceItem, ForceMode.Impulse); }
         // Detach before destroying the holder so the chosen item survives.
         ChosenItem.transform.parent = null;
         Spawned = true;

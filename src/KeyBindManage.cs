@@ -119,7 +119,8 @@ public class KeyBindManage : MonoBehaviour
         {
             // If several keys go down in one frame, the last one in enum order becomes NewKey.
             if(!Input.GetKeyDown(key)) { continue; }
-            // Enter and keypad Enter confirm the choice, so they can never be bound themselves.
+            // Enter and keypad Enter confirm the choice once a key is chosen, so they can never be
+            // bound themselves.
             if(key == KeyCode.Return || key == KeyCode.KeypadEnter) { ConfirmNewKey(); return; }
             NewKey = key;
             if(PressEnterText != null) { PressEnterText.SetActive(true); }
@@ -130,6 +131,7 @@ public class KeyBindManage : MonoBehaviour
 
     public void ConfirmNewKey()
     {
+        if(NewKey == KeyCode.None) { return; }
         WaitingForKey = false;
         int targetIndex = Mathf.Clamp(Mathf.RoundToInt(CurrentKeyBindTab), 0, 4);
         PlayerPrefs.SetString(BindingKeys[targetIndex], NewKey.ToString());

@@ -45,8 +45,7 @@ public class KickHatch : MonoBehaviour
             }
             Trigger.SetActive(true);
             AudioSource audio = GetComponent<AudioSource>();
-            if(!audio) { return; }
-            audio.PlayOneShot(KickSound);
+            if(audio) { audio.PlayOneShot(KickSound); }
             Kicked = true;
             // ISYet stays true, so the hatch can only be kicked once.
             ISYet = true;

@@ -234,6 +234,7 @@ public class Lava : MonoBehaviour
         warned = false;
         pointsReached = 0f;
         risen = false;
+        riseTimer = 0f;
         lavaVerticalHeight = -16.5f;
     }
 }

@@ -55,8 +55,7 @@ public class LeprechaunAI : MonoBehaviour
             triggered = true;
             capableOfAngry = false;
             AudioSource _audio = animLepre ? animLepre.GetComponent<AudioSource>() : null;
-            if(!_audio) { return; }
-            _audio.PlayOneShot(huh);
+            if(_audio) { _audio.PlayOneShot(huh); }
             animLepre.CrossFade("Lepre_Alerted");
             StartCoroutine(AlertedEvent());
         }

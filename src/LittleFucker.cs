@@ -324,7 +324,7 @@ public class LittleFucker : MonoBehaviour
             AnimCam.Play("playerSlapped2");
         }
         yield return new WaitForSeconds(0.7f);
-        Agent.isStopped = false;
+        if (!Hurt) Agent.isStopped = false;
         Attacking = false;
         Sounds.PlayOneShot(Laughter);
         StartCoroutine(Rest());
@@ -360,10 +360,10 @@ public class LittleFucker : MonoBehaviour
 
     IEnumerator KnockoutRoutine()
     {
-        Anim.SetTrigger("StandUp");
         // It stays down for the fall clip length plus 6.5 s before Hurt clears and the agent moves
         // again.
         yield return new WaitForSeconds(FallDownClip.length);
+        Anim.SetTrigger("StandUp");
         Anim.speed = 1.0F;
         newAnimation = "StandUp";
         yield return new WaitForSeconds(6.5f); //how long he should take to stand up right

@@ -132,6 +132,7 @@ public class MobileFPS : MonoBehaviour
         }
         // The first frame on the platform only records its position, so the player is not jolted
         // by the whole offset. After that the player moves by the platform's per-frame delta.
+        if (!InElev) WasOnPlatform = false;
         if (InElev)
         {
             Vector3 platformPos = ElevatorObj.transform.position;
@@ -336,7 +337,8 @@ public class MobileFPS : MonoBehaviour
         // Temporarily disable camera shake so it doesn't fight the rotation
         CameraAnim.enabled = false;
 
-        rotationX = playerCamera.localRotation.x;
+        rotationX = playerCamera.localEulerAngles.x;
+        if (rotationX > 180f) rotationX -= 360f;
 
         // Apply to the camera (no vertical look)
         playerCamera.localRotation = Quaternion.Euler(rotationX, 0f, 0f);

@@ -11,8 +11,7 @@ public class PlankPlacementTrigger : MonoBehaviour
         {
             // Highlight shows only while PickRay's H_PL is active, but leaving the trigger always
             // hides it.
-            if (PickRay.H_PL.activeSelf == true)
-                Highlight.SetActive(true);
+            Highlight.SetActive(PickRay.H_PL.activeSelf);
         }
     }
 

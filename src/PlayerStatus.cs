@@ -334,6 +334,7 @@ public class PlayerStatus : MonoBehaviour
     public void GrannyCaughtYouBed()
     {
 		if (Killed) return;
+		Killed = true;
 		StartCoroutine(DeathCountBed(1.6f));
         ResetEnemyRecovery();
         LookAtGranny = IsJumpscared = true;
@@ -342,6 +343,7 @@ public class PlayerStatus : MonoBehaviour
 	public void GrandpaCaughtYouBed()
 	{
 		if (Killed) return;
+		Killed = true;
 		StartCoroutine(DeathCountBed(2.1f));
         ResetEnemyRecovery();
         LookAtGrandpa = IsJumpscared = true;

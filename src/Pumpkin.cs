@@ -108,9 +108,10 @@ public class Pumpkin : MonoBehaviour
         if (!launched)
             return;
 
-        // Every collision after launch counts, and recovery starts at hitsNeeded.
+        // Every collision after launch counts, and recovery starts once, at the hit that reaches
+        // hitsNeeded.
         hitCount += 1f;
-        if (hitCount >= hitsNeeded)
+        if (hitCount >= hitsNeeded && hitCount - 1f < hitsNeeded)
         {
             StartCoroutine(RecoverAndStandUp());
         }

@@ -11,7 +11,7 @@ public class QueerEnergy : MonoBehaviour
         rigid.freezeRotation = true;
         Vector3 dir = Random.onUnitSphere;
         dir.y = Mathf.Clamp(dir.y, 0.1f, 0.5f);
-        rigid.AddForce(dir * 8f, ForceMode.VelocityChange);
+        rigid.AddForce(dir.normalized * 8f, ForceMode.VelocityChange);
     }
 
     void Update()
@@ -21,7 +21,7 @@ public class QueerEnergy : MonoBehaviour
         {
             Vector3 dir = Random.onUnitSphere;
             dir.y = Mathf.Clamp(dir.y, -0.1f, 0.1f);
-            rigid.linearVelocity = dir * 10f;
+            rigid.linearVelocity = dir.normalized * 10f;
         }
         // Skips near-zero velocity so normalizing stays meaningful.
         if (rigid.linearVelocity.sqrMagnitude > 0.1f)
@@ -35,7 +35,7 @@ public class QueerEnergy : MonoBehaviour
         vector = (vector + Random.insideUnitSphere * 0.6f).normalized;
         vector.y = Mathf.Clamp(vector.y, -0.1f, 0.1f);
         // Speed is 4 × num, so it lands between 16 and 60.
-        rigid.linearVelocity = vector * 4f * num;
+        rigid.linearVelocity = vector.normalized * 4f * num;
         Instantiate(bumpEffect, transform.position, transform.rotation);
         Random.Range(0, 100);
     }

@@ -61,8 +61,8 @@ public class RatEnemy : MonoBehaviour
           
             
         }
-        // The collider is turned back on only when a pause begins and off while running, so the
-        // rat can only hit during a pause.
+        // The collider is turned on when a pause begins and off while running, so the rat can
+        // only hit during a pause.
         if (!HasToTravel)
         {
             if (!WaitStatus)
@@ -77,6 +77,7 @@ public class RatEnemy : MonoBehaviour
         }
         else if (!Agent.pathPending && Agent.remainingDistance <= Agent.stoppingDistance)
         {
+            GetComponent<BoxCollider>().enabled = true;
             WaitStatus = true;
             HasToTravel = false;
         }

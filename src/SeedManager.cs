@@ -476,7 +476,7 @@ public class SeedManager : MonoBehaviour
             }
             foreach (var puzzle in puzzles)
             {
-                if (usedPuzzleSpawns.Contains(puzzle.spawnPoint) || puzzleHasItem[puzzle.puzzleName]) continue;
+                if (usedPuzzleSpawns.Contains(puzzle.spawnPoint) || puzzleHasItem.GetValueOrDefault(puzzle.puzzleName)) continue;
                 // Slots still empty take any allowed unused item, then any unused item regardless
                 // of the puzzle's lists. Neither pass checks container placement; a resulting
                 // lockout is caught by the checks at the end of the attempt.

@@ -113,7 +113,7 @@ public class SkeletonBarf : MonoBehaviour
     private IEnumerator TimerBackIdle()
     {
         yield return new WaitForSeconds(0.7f);
-        patrolling = true; collider.enabled = false; barfEffect.Stop(); 
+        patrolling = true; barfing = false; collider.enabled = false; barfEffect.Stop(); 
         agent.enabled = true;
     }
 

@@ -82,14 +82,14 @@ public class SoundTrigger : MonoBehaviour
         int randomIndex = UnityEngine.Random.Range(0, Sounds.Length);
 
         if (!transform.parent) return;
+        // Volume, pitch and 3D range are copied from this object's AudioSource.
+        AudioSource Source = GetComponent<AudioSource>();
+        if (!Source) return;
         // The sound plays from its own object, so it can outlive this one.
         GameObject SFX = new GameObject("SoundDrop" + transform.parent.name);
         SFX.transform.position = transform.position;
         AudioSource SFXAudio = SFX.AddComponent<AudioSource>();
         SFXAudio.clip = Sounds[randomIndex];
-        // Volume, pitch and 3D range are copied from this object's AudioSource.
-        AudioSource Source = GetComponent<AudioSource>();
-        if (!Source) return;
         SFXAudio.volume = Source.volume;
         SFXAudio.pitch = Source.pitch;
         SFXAudio.spatialBlend = Source.spatialBlend;

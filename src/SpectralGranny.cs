@@ -163,6 +163,7 @@ public class SpectralGranny : MonoBehaviour
         // 5% roll each lunge: target the GrannyP position while she's active.
         Vector3 target = (Random.Range(0f, 100f) < 5f && GrannyP.activeSelf) ? GrannyPos.transform.position : LungePoint();
         Agent.SetDestination(target);
-        CanKill = true;
+        // A lunge ended early on the old wander path is taken up again toward the new target.
+        IsLunging = CanKill = true;
     }
 }

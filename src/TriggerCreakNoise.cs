@@ -19,6 +19,7 @@ public class TriggerCreakNoise : MonoBehaviour
         StartCoroutine(WaitForNextCreak());
         Instantiate(NoiseObj, transform.position, transform.rotation);
         var source = GetComponent<AudioSource>();
+        if (!source) return;
         // Random.Range with ints excludes 3, so one of the three pitches is always picked, which
         // varies repeated creaks.
         switch (Random.Range(0, 3))

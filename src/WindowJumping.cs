@@ -35,6 +35,7 @@ public class WindowJumping : MonoBehaviour
     [HideInInspector]
     public bool WentOutside;
     public float JumpTime = 1f;
+    bool PlayerInTrigger;
     #endregion
 
     #region Jumping
@@ -71,12 +72,12 @@ public class WindowJumping : MonoBehaviour
 
     #region Triggers
     /// <summary>
-    /// Runs every physics step for each collider staying inside, so the key check repeats per
-    /// collider. Nothing happens while paused.
+    /// The key is read each frame while the player is inside the trigger. Nothing happens while
+    /// paused.
     /// </summary>
-    void OnTriggerStay(Collider other)
+    void Update()
     {
-        if (!Paused.IsPaused)
+        if (!Paused.IsPaused && PlayerInTrigger)
         {
             if (Input.GetKeyDown(windowInteractKey) && IsJumping)
             {
@@ -101,6 +102,16 @@ public class WindowJumping : MonoBehaviour
                 }
             }
         }
+    }
+
+    void OnTriggerStay(Collider other)
+    {
+        if (other.CompareTag("Player")) PlayerInTrigger = true;
+    }
+
+    void OnTriggerExit(Collider other)
+    {
+        if (other.CompareTag("Player")) PlayerInTrigger = false;
     }
     #endregion
 }

@@ -136,7 +136,8 @@ namespace Game.Tests
             Assert.True(House.Until(() => h.Granny.CaughtPlayer, 6f));
             Assert.True(h.Granny.Anim.IsPlaying("UnderBed"));
             Assert.True(h.Status.IsJumpscared);
-            Assert.False(h.Status.Killed);
+            Assert.True(h.Status.Killed);
+            h.Status.GrannyCaughtYouBed(); // the catch reported again starts no second death
             Engine.Run(5.7f);
             Assert.Equal(2f, h.Days.CurrentDay);
             Assert.False(bed.InBed);
