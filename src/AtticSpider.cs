@@ -152,6 +152,8 @@ public class AtticSpider : MonoBehaviour
     public void MeatIsThere()
     {
         MeatGoes = true;
+        // Each placement makes her walk to the plate again before she eats.
+        CloseToMeat = false;
         MeatPlate.SetActive(true);
     }
     public void GetMad()
@@ -236,6 +238,5 @@ public class AtticSpider : MonoBehaviour
         if (Died) yield break;
         MeatPlate.SetActive(false);
         isEating = false;
-        CloseToMeat = false;
     }
 }
