@@ -1,5 +1,6 @@
 using TMPro;
 using UnityEngine;
+using UnityEngine.AI;
 using UnityEngine.UI;
 using Xunit;
 
@@ -165,6 +166,28 @@ namespace Game.Tests
             Assert.True(can == null);
             Assert.Equal(2, Object.FindObjectsOfType<GasExplosion>().Length);
             Assert.Equal(dies, status.Killed);
+            NoErrors();
+        }
+
+        /// <summary>A rat runs to a random point and pauses there; the player who steps on it then is hurt.</summary>
+        [Fact]
+        public void ARatPausingAfterItsRun_HurtsThePlayerWhoTouchesIt()
+        {
+            Random.InitState(3);
+            var rat = Box<RatEnemy>("Rat", new Vector3(0, 0.15f, 10), new Vector3(0.4f, 0.3f, 0.8f));
+            rat.Agent = rat.gameObject.AddComponent<NavMeshAgent>();
+            rat.Anim = rat.gameObject.AddComponent<Animator>();
+            rat.gameObject.AddComponent<AudioSource>();
+            rat.ScreenEffects = fx; rat.NoiseOBJ = noise; rat.Target = rat.transform;
+            rat.Radius = 4; rat.WaitingTimer = 5;
+            fx.Camera = Clips(fps.CameraAnim, 0.5f, "playerHurt");
+
+            Seconds(2);
+            Assert.True(rat.WaitStatus && Vector3.Distance(rat.transform.position, new Vector3(0, 0.15f, 10)) > 1);
+            player.transform.position = rat.transform.position;
+            Frames(2);
+            Assert.True(fx.Hurt);
+            Assert.False(rat.CanHit);
             NoErrors();
         }
 

@@ -143,6 +143,56 @@ namespace Game.Tests
             NoErrors();
         }
 
+        /// <summary>The Halloween skeleton barfs on a player in sight within 5.6 units; once his screen has cleared it barfs on him again when it sees him.</summary>
+        [Fact]
+        public void TheSkeletonBarfsOnThePlayer_AndAgainOnceHisScreenHasCleared()
+        {
+            Random.InitState(2);
+            var player = Walker(new Vector3(0, 1, 3)).transform;
+            var sb = Make<SkeletonBarf>("Skeleton");
+            sb.agent = sb.gameObject.AddComponent<NavMeshAgent>();
+            sb.anim = Clips(sb.gameObject.AddComponent<Animation>(), 0, "BarfSkeletonIdle", "BarfSkeletonBarfing");
+            sb.barfScreen = Make<UnityEngine.UI.Image>("BarfScreen");
+            sb.barfEffect = Make<ParticleSystem>("BarfEffect");
+            sb.barfEffect.gameObject.AddComponent<AudioSource>();
+            sb.rayPoint = Child("RayPoint", sb.transform, new Vector3(0, 1.5f, 0)).transform;
+            (sb.player, sb.layers, sb.patrolling) = (player, ~0, true);
+            var skull = Box<SkullTrigger>("Skull", new Vector3(0, 1, 2), new Vector3(1, 1, 3));
+            skull.transform.SetParent(sb.transform, true);
+            (skull.sb, sb.collider) = (sb, skull.GetComponent<BoxCollider>());
+            sb.collider.enabled = false;
+
+            Frames();
+            Assert.True(sb.barfing && sb.barfEffect.isPlaying);
+            Seconds(1);
+            Assert.True(sb.patrolling && sb.fadeBarf && sb.barfScreen.color.a > 0.9f);
+            Seconds(9);
+            Assert.False(sb.fadeBarf);
+            player.position = sb.transform.position + new Vector3(0, 1, 3);
+            Frames();
+            Assert.True(sb.barfing && !sb.patrolling && sb.barfEffect.isPlaying);
+            NoErrors();
+        }
+
+        /// <summary>The Pride energy ball dropping straight onto the floor bounces off at 16 to 60 units a second.</summary>
+        [Fact]
+        public void ThePrideEnergyBallBouncesOffTheFloorAtFullSpeed()
+        {
+            Random.InitState(7);
+            Obj("Floor", new Vector3(0, -0.5f, 0)).AddComponent<BoxCollider>().size = new Vector3(100, 1, 100);
+            var ball = Make<QueerEnergy>("QueerEnergy", new Vector3(0, 3, 0));
+            ball.gameObject.AddComponent<SphereCollider>().radius = 0.25f;
+            ball.rigid = ball.gameObject.AddComponent<Rigidbody>();
+            ball.bumpEffect = Obj("Bump", new Vector3(0, -500, 0));
+            Frames();
+            ball.rigid.linearVelocity = Vector3.down * 10;
+            ball.transform.position = new Vector3(0, 0.2f, 0);
+            Frames();
+            Assert.InRange(ball.rigid.linearVelocity.magnitude, 16f, 60f);
+            Assert.NotNull(GameObject.Find("Bump(Clone)"));
+            NoErrors();
+        }
+
         [Fact]
         public void TeddyHunt_TheTaggedTeddyAngersGrannyAndGrandpa_UntilItIsPutDown()
         {
