@@ -103,6 +103,21 @@ namespace Game.Tests
             NoErrors();
         }
 
+        /// <summary>Beyond her sight range (about 22 units on difficulty 0) but still in the cellar and in plain view, she gives up after 4 s.</summary>
+        [Fact]
+        public void PlayerGetsFarOutOfHerRangeInTheCellar_SheGivesUpAndPatrols()
+        {
+            BuildCellar(0);
+            WalkIn();
+            Seconds(1);
+            Assert.True(mom.IsChasing);
+            player.transform.position = new Vector3(60, 1, 2);
+            Seconds(4.5f);
+            Assert.True(sc.Entered_SC && mom.IsWalking);
+            Assert.False(mom.IsChasing || eyes.ScreamSee.activeSelf || status.Killed);
+            NoErrors();
+        }
+
         [Fact]
         public void FreezeTrapOnHerPath_StunsHerForTheStunClip_ThenTheChaseGoesOn()
         {

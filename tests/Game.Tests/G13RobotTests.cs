@@ -113,6 +113,18 @@ namespace Game.Tests
             NoErrors();
         }
 
+        /// <summary>Backing off past its 10-unit view range in plain sight counts as lost sight: no more shots, and it gives up after four seconds.</summary>
+        [Fact]
+        public void PlayerBacksOutOfViewRange_RobotStopsShootingAndGivesUp()
+        {
+            Run(1);
+            StepInFront();
+            player.transform.position = robot.transform.position + robot.transform.forward * 15;
+            Run(4.1f);
+            Assert.False(robot.IsChasing || robot.Seeing || status.Killed);
+            NoErrors();
+        }
+
         [Fact]
         public void PlayerShootsTheRobot_ItDiesAndNeverFiresAgain()
         {
