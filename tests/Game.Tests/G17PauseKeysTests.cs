@@ -91,7 +91,7 @@ namespace Game.Tests
             NoErrors();
         }
 
-        /// <summary>The player rebinds the primary key to G; PickRay then takes G (not E), and the binding holds after a restart.</summary>
+        /// <summary>The player rebinds the primary key to G (Return before any key keeps waiting); PickRay then takes G (not E), and the binding holds after a restart.</summary>
         [Fact]
         public void PrimaryKeyRebound_PickRayUsesTheNewKey_AndKeepsItAfterARestart()
         {
@@ -120,6 +120,12 @@ namespace Game.Tests
             keys.StartRebind(0);
             Frames();
             Assert.Equal("Press a key...", keys.PrimaryText.text);
+            Input.Tap(KeyCode.Return);
+            Frames();
+            Assert.True(keys.WaitingForKey);
+            Assert.Equal("Press a key...", keys.PrimaryText.text);
+            Assert.Equal(KeyCode.E, ray.MainInteract);
+            Assert.Equal("E", PlayerPrefs.GetString("PrimaryInt_KEY", "E"));
             Input.Tap(KeyCode.G);
             Frames();
             Assert.Equal("G", keys.PrimaryText.text);

@@ -60,6 +60,11 @@ namespace Game.Tests
             Assert.True(c.InsertCoin.activeSelf && c.BackB.activeSelf && c.InvB.activeSelf);
             Assert.False(model.activeSelf || c.ItemText.gameObject.activeSelf);
             Assert.Equal(0.5f, PlayerPrefs.GetFloat("Coins"));
+            insert.onClick.Invoke();
+            Frames();
+            var second = AllSkins.Where(k => PlayerPrefs.GetInt(k) == 1).Except(won).DefaultIfEmpty(won[0]).Single();
+            Assert.True(c.ItemText.gameObject.activeSelf);
+            Assert.StartsWith("> " + second.Split('_')[0], c.ItemText.text);
 
             // The inventory's colour choice for that item unlocks; the player picks it and plays.
             int colour = 10 - Array.IndexOf(Tiers, tier);

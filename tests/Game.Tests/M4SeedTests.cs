@@ -35,9 +35,9 @@ namespace Game.Tests
         /// <summary>
         /// Runs the game scene's setup with the saved prefs: ObjectsManager turns on the seed system that
         /// holds a SeedManager with six items, three puzzle slots (the door needs the key, the chest the
-        /// hammer) and two rooms of free spots. Returns where each item was placed.
+        /// hammer, plus any extra slots given) and two rooms of free spots. Returns where each item was placed.
         /// </summary>
-        static (SeedManager seed, Vector3[] places) PlayGame()
+        static (SeedManager seed, Vector3[] places) PlayGame(params PuzzleDef[] extraSlots)
         {
             var om = Level();
             var sm = om.Seed_Main.AddComponent<SeedManager>();
@@ -51,6 +51,7 @@ namespace Game.Tests
             PuzzleDef Puzzle(string name, float z, params string[] needs) =>
                 new PuzzleDef { puzzleName = name, spawnPoint = Obj("Slot_" + name, new Vector3(0, 1, z)).transform, requiredItemNames = needs.ToList() };
             sm.puzzleDefs.AddRange(new[] { Puzzle("Door", 10, "Key"), Puzzle("Chest", 20, "Hammer"), Puzzle("Drawer", 30) });
+            sm.puzzleDefs.AddRange(extraSlots);
             sm.requiredEscapeItemNames.Add("Key");
             SpawnArea Room(string name, float y) => new SpawnArea
             {
@@ -175,6 +176,37 @@ namespace Game.Tests
             }
             Assert.True(seeds.Distinct().Count() > 1);
             Assert.DoesNotContain(55, seeds);
+            NoErrors();
+        }
+
+        /// <summary>A slot without a name that no item is meant for still takes an item, and every item is placed.</summary>
+        [Fact]
+        public void AnUnnamedSlotMeantForNoItemStillGetsOneAndEveryItemIsPlaced()
+        {
+            PlayerPrefs.SetInt("CURVERSION", 8);
+            PlayerPrefs.SetInt("FlashL", 1);
+            var shelf = new PuzzleDef { puzzleName = "", spawnPoint = Obj("Slot_Shelf", new Vector3(0, 1, 40)).transform, allowedItemNames = { "Lamp" } };
+            var (sm, places) = PlayGame(shelf);
+            Assert.Contains(shelf.spawnPoint.position, places);
+            Assert.Equal(places.Length, places.Distinct().Count());
+            Assert.All(sm.allItems, i => Assert.True(i.activeSelf));
+            NoErrors();
+        }
+
+        /// <summary>With item variety on, an item starts at one of its spots; with it off, at the first spot.</summary>
+        [Fact]
+        public void VarietyMovesAnItemToOneOfItsSpotsAndVarietyOffToTheFirst()
+        {
+            var spots = Enumerable.Range(1, 3).Select(i => Obj("Spot" + i, new Vector3(i, 0, 9)).transform).ToArray();
+            var hammer = Obj("Hammer");
+            hammer.AddComponent<SpawnItemVariety>().RepositionSpots = spots;
+            Frames();
+            Assert.Contains(hammer.transform.position, spots.Select(t => t.position));
+            PlayerPrefs.SetInt("VARIETYOFF", 1);
+            var pliers = Obj("Pliers");
+            pliers.AddComponent<SpawnItemVariety>().RepositionSpots = spots;
+            Frames();
+            Assert.Equal(spots[0].position, pliers.transform.position);
             NoErrors();
         }
 
