@@ -13,9 +13,11 @@ namespace Game.Tests
         readonly PlayerStatus status;
         readonly ScreenEffects fx;
 
-        /// <summary>A floor, and the player at the origin looking along +z, walking with MobileFPS.</summary>
+        /// <summary>Granny standing behind, with no enemy controller in the scene; a floor, and the
+        /// player at the origin looking along +z, walking with MobileFPS.</summary>
         public G15TrapsTests()
         {
+            Obj("Granny", new Vector3(4, 1, -4), "granny").AddComponent<BoxCollider>().size = new Vector3(1, 2, 1);
             fps = Walker(new Vector3(0, 1, 0));
             player = fps.gameObject; cam = fps.playerCamera.gameObject;
             fx = Make<ScreenEffects>("ScreenEffects"); fx.enabled = false;
@@ -148,7 +150,7 @@ namespace Game.Tests
             NoErrors();
         }
 
-        /// <summary>A shot gas can explodes; the blast kills a player within its radius (20) and spares one beyond it.</summary>
+        /// <summary>A shot gas can explodes; the blast kills a player within its radius (20), Granny in it or not, and spares one beyond it.</summary>
         [Theory]
         [InlineData(5, true)]
         [InlineData(25, false)]

@@ -157,6 +157,40 @@ namespace Game.Tests
             NoErrors();
         }
 
+        /// <summary>The lift carries the player standing in it; after he steps off and it goes up
+        /// without him, boarding it upstairs leaves him on its floor.</summary>
+        [Fact]
+        public void BoardingTheLiftAgain_AfterItMovedWithoutHim_DoesNotThrowHim()
+        {
+            Floor(0, 40);
+            var b = BuildPlayer(Vector3.zero);
+            var lift = Obj("Lift", new Vector3(0, -0.5f, 0));
+            lift.AddComponent<BoxCollider>().size = new Vector3(3, 1, 3);
+            var inside = Obj("LiftInside", new Vector3(0, 1, 0), null, lift.transform);
+            inside.AddComponent<BoxCollider>().isTrigger = true;
+            inside.GetComponent<BoxCollider>().size = new Vector3(3, 2, 3);
+            inside.AddComponent<ElevatorTrigger>().FPS = b.Fps;
+            b.Fps.ElevatorObj = lift;
+            Obj("UpperFloor", new Vector3(0, 4.5f, 12)).AddComponent<BoxCollider>().size = new Vector3(20, 1, 20);
+            Frames(2);
+            lift.transform.position = new Vector3(0, 0.5f, 0);
+            Frames();
+            Assert.True(b.Fps.InElev);
+            Assert.Equal(2f, b.Player.transform.position.y, 3);
+            lift.transform.position = new Vector3(0, -0.5f, 0);
+            Frames();
+
+            Input.SetAxis("Vertical", 1); Seconds(1); Input.SetAxis("Vertical", 0);
+            Assert.False(b.Fps.InElev);
+            lift.transform.position = new Vector3(0, 4.5f, 0);
+            Frames();
+            b.Player.transform.position = new Vector3(0, 6, 6);
+            Input.SetAxis("Vertical", -1); Seconds(1); Input.SetAxis("Vertical", 0);
+            Assert.Equal(6f, b.Player.transform.position.y, 3);
+            Assert.True(b.Fps.InElev);
+            NoErrors();
+        }
+
         /// <summary>L shows and hides the run timer, which counts from the moment the player is
         /// out of bed and stops (turning red) once an escape stops it.</summary>
         [Fact]

@@ -190,6 +190,34 @@ namespace Game.Tests
             NoErrors();
         }
 
+        /// <summary>What a body bumps into (the engine's collision messages).</summary>
+        sealed class Bumps : MonoBehaviour
+        {
+            public readonly System.Collections.Generic.List<GameObject> By = new System.Collections.Generic.List<GameObject>();
+            void OnCollisionEnter(Collision c) => By.Add(c.gameObject);
+        }
+
+        /// <summary>Pieces of a broken floor fall through each other, and bump into each other
+        /// again once one has landed on the floor.</summary>
+        [Fact]
+        public void FallingFloorPieces_BumpEachOtherAgain_OnceOneLands()
+        {
+            G2PlayerTests.Floor(0);
+            var noise = NoisePrefab();
+            GameObject a = Item("Plank", new Vector3(0, 3, 0), noise), b = Item("Plank", new Vector3(0.1f, 3, 0), noise);
+            var piece = a.AddComponent<FloorPiece>();
+            piece.SelfPiece = a.GetComponent<BoxCollider>(); piece.OtherPieces = new Collider[] { b.GetComponent<BoxCollider>() };
+            a.transform.Find("Sound").gameObject.AddComponent<FloorPieceCollisionTrigger>().FP = piece;
+            var bumps = b.AddComponent<Bumps>();
+            Frames(2);
+            Assert.Empty(bumps.By);
+            a.transform.position = new Vector3(0, 0.15f, 0);
+            b.transform.position = new Vector3(0.1f, 0.15f, 0);
+            Frames(2);
+            Assert.Equal(new[] { a }, bumps.By);
+            NoErrors();
+        }
+
         /// <summary>A noise that falls into a NoiseDropCheck is sent back to its respawn point, but
         /// only while the player is in the linked area.</summary>
         [Theory]

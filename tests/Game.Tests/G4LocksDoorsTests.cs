@@ -466,6 +466,28 @@ namespace Game.Tests
             NoErrors();
         }
 
+        /// <summary>Q at the window climbs in only the player standing at it; an item lying in the
+        /// window does not let a Q pressed elsewhere move him.</summary>
+        [Fact]
+        public void WindowKey_ClimbsInOnlyThePlayerStandingAtTheWindow()
+        {
+            WJ.transform.position = new Vector3(0, 1, 10);
+            WJ.gameObject.AddComponent<BoxCollider>().isTrigger = true;
+            Obj("Hammer", new Vector3(0, 1, 10)).AddComponent<BoxCollider>().size = Vector3.one * 0.3f;
+            Frames(1);
+            Input.Tap(KeyCode.Q);
+            Frames(1);
+            Assert.Equal(Vector3.zero, Player.transform.position);
+
+            Player.transform.position = new Vector3(0, 1, 10);
+            Frames(1);
+            Input.Tap(KeyCode.Q);
+            Frames(1);
+            Assert.Equal(WJ.BackAreaPos.position, Player.transform.position);
+            Assert.False(WJ.IsJumping);
+            NoErrors();
+        }
+
         [Fact]
         public void Window_NotJumpedWhileCrouched()
         {
