@@ -171,14 +171,18 @@ namespace Game.Tests
         }
 
         [Theory]
-        [InlineData(1, true)]
-        [InlineData(4, false)]
-        public void Shut_in_the_steaming_sauna_Granny_dies_unless_her_difficulty_lets_her_break_the_handle(int diff, bool dies)
+        [InlineData(1, true, false)]
+        [InlineData(4, false, false)]
+        [InlineData(1, true, true)]
+        public void Shut_in_the_steaming_sauna_an_enemy_dies_unless_the_difficulty_lets_them_break_the_handle(int diff, bool dies, bool grandpa)
         {
-            var h = Bodies(House.At(6, 3));
+            var h = grandpa ? new House(House.At(6, 3), House.At(-30, -30), House.At(0, 0)) : Bodies(House.At(6, 3));
             PlayerPrefs.SetInt("Diff", diff);
+            PlayerPrefs.SetInt("Granny", grandpa ? 0 : 1);
+            dynamic ai = grandpa ? h.Grandpa : h.Granny;
+            System.Func<bool> killed = () => grandpa ? h.EC.GrandpaKilled : h.EC.GrannyKilled;
             House.Box("Wall", new Vector3(4.5f, 1.5f, 3), new Vector3(0.5f, 3, 6));
-            h.Granny.Waypoints = new List<Transform> { House.Point("SaunaBench", House.At(0, 10)) };
+            ai.Waypoints = new List<Transform> { House.Point("SaunaBench", House.At(0, 10)) };
             var door = House.Box("BastuDoor", House.At(0, 7), new Vector3(2, 2, 0.2f), House.DoorLayer);
             var sauna = door.AddComponent<Sauna>();
             sauna.Door = door; sauna.Closed = false;
@@ -191,7 +195,7 @@ namespace Game.Tests
             Clips(sauna.Switch, "BastuSpakOn", "BastuSpakOff");
             var death = House.Box("SaunaInside", House.At(0, 10), new Vector3(4, 2, 5.6f), House.IgnoreRaycast, true).AddComponent<SaunaDeath>();
             death.Sauna = sauna; death.Granny = h.Granny; death.Grandpa = h.GrandpaEyes.AI;
-            sauna.Sdeath = h.Granny.Sdeath = h.EC.SDeath = death;
+            sauna.Sdeath = ai.Sdeath = h.EC.SDeath = death;
             var hands = h.PlayerCam.AddComponent<DoorRay>();
             hands.Player = h.Player; hands.PlayerStatus = h.Status; hands.PickRay = h.Ray; hands.Sauna = sauna;
             hands.Ring = new GameObject("DoorRing"); hands.WJ = new GameObject("Window").AddComponent<WindowJumping>();
@@ -199,8 +203,8 @@ namespace Game.Tests
 
             h.StartDay();
             Engine.Run(4f);
-            Assert.True(h.Granny.IsInSauna);
-            Assert.False(h.Granny.IsChasing);
+            Assert.True(ai.IsInSauna);
+            Assert.False(ai.IsChasing);
             foreach (var x in new[] { 0f, 1.5f, -1.5f }) // the door, its handle, the steam switch
             {
                 h.Walk(House.At(x, 5));
@@ -208,11 +212,23 @@ namespace Game.Tests
                 Engine.Run(1.2f);
             }
             Assert.True(sauna.Closed && sauna.PutHandle && sauna.SwitchOn);
-            Assert.True(death.GrannyPresence);
-            Assert.True(h.Granny.IsChasing);
-            Assert.True(House.Until(() => h.EC.GrannyKilled, 14f) == dies);
+            Assert.True(grandpa ? death.GrandpaPresence : death.GrannyPresence);
+            Assert.True(ai.IsChasing);
+            if (dies) // the handle taken off and put back after 8 s: a new stay
+            {
+                Assert.False(House.Until(killed, 8f));
+                h.Walk(ai.transform.position + Vector3.back);
+                h.PlayerCam.transform.LookAt(sauna.Handle.transform);
+                Engine.Step();
+                Input.Tap(KeyCode.E); Engine.Run(0.6f);
+                Input.Tap(KeyCode.E); Engine.Run(0.6f);
+                Assert.True(sauna.PutHandle);
+                Assert.False(House.Until(killed, 12.5f));
+                Assert.True(House.Until(killed, 1f));
+            }
+            Assert.True(House.Until(killed, 14f) == dies);
             Assert.Equal(dies, sauna.Closed);
-            if (dies) Assert.Equal("Granny is now gone for 1 minute", h.GrannyGone.text);
+            if (dies) Assert.Equal((grandpa ? "Grandpa" : "Granny") + " is now gone for 1 minute", (grandpa ? h.GrandpaGone : h.GrannyGone).text);
             else Assert.Equal("HandleRemoved", sauna.Handle.name);
             NoErrors();
         }

@@ -300,5 +300,40 @@ namespace Game.Tests
             Assert.False(h.Granny.Agent.enabled);
             NoErrors();
         }
+
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void A_chase_ends_once_the_player_has_run_out_of_sight_range(bool grandpa)
+        {
+            PlayerPrefs.SetInt("Diff", 0);
+            PlayerPrefs.SetInt("Granny", grandpa ? 0 : 1);
+            var h = grandpa ? new House(House.At(0, 20), House.At(-40, -40), House.At(0, 0)) : new House(House.At(0, 20), House.At(0, 0));
+            dynamic ai = grandpa ? h.Grandpa : h.Granny;
+            h.StartDay();
+            Engine.Run(0.2f);
+            Assert.True(ai.IsChasing);
+
+            h.Walk(House.At(0, 48)); // faster than the enemy's 2.5 a second, soon past a sight of about 22 units
+            Assert.True(House.Until(() => !ai.IsChasing, 2f));
+            Assert.False(h.Status.Killed);
+            NoErrors();
+        }
+
+        [Fact]
+        public void A_creaking_floorboard_the_player_steps_on_draws_Granny()
+        {
+            PlayerPrefs.SetInt("Diff", 1);
+            PlayerPrefs.SetInt("Granny", 1);
+            var h = new House(player: House.At(6, 11), granny: House.At(0, 0));
+            House.Box("Wall", new Vector3(4, 1.5f, 10), new Vector3(0.5f, 3, 20));
+            House.Box("Floorboard", new Vector3(6, 0.5f, 9), new Vector3(1, 1, 1), trigger: true).AddComponent<TriggerCreakNoise>().NoiseObj = h.Prefab("NoiseGranny", "noiseobject");
+
+            h.StartDay();
+            h.Walk(House.At(6, 9));
+            Assert.NotNull(GameObject.Find("NoiseGranny(Clone)"));
+            Assert.True(h.Granny.IsFollowingSound);
+            NoErrors();
+        }
     }
 }
