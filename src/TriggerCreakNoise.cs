@@ -34,10 +34,7 @@ public class TriggerCreakNoise : MonoBehaviour
                 source.pitch = 1.05f;
                 break;
         }
-        if (source)
-        {
-            source.Play();
-        }
+        source.Play();
     }
 
     IEnumerator WaitForNextCreak()
