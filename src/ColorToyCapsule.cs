@@ -204,7 +204,6 @@ public class ColorToyCapsule : MonoBehaviour
                                      null;
 
                 ItemText.text = displayType != null ? $"> {tier.name}{displayType}" : $"> {tier.name} {actualType} <";
-                ItemText.gameObject.SetActive(true);
 
                 // A repeat only flags the refund. A new skin is saved locally before it is sent to
                 // the cloud.

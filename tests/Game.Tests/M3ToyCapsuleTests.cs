@@ -35,6 +35,12 @@ namespace Game.Tests
                 else if (f.FieldType == typeof(GameObject) && f.GetValue(c) == null) { var model = Off(f.Name); model.AddComponent<MeshRenderer>(); f.SetValue(c, model); }
             }
             c.ItemText = Make<TextMeshProUGUI>("ItemText");
+            c.ItemText.gameObject.SetActive(false);
+            // The ball clip's third event shows the item text, spins the item and plays the sparkles.
+            var ball = c.gameObject.AddComponent<SoundInitiate>();
+            (ball.Audio, ball.ItemText, ball.P) = (c.gameObject.AddComponent<AudioSource>(), c.ItemText.gameObject, c.gameObject.AddComponent<ParticleSystem>());
+            ball.ItemSpin = Make<Animation>("SpinningItem");
+            ball.ItemSpin.AddClip(new AnimationClip { name = "SpinItem", length = 1f }, "SpinItem");
             c.ColorRarityText = Make<TextMeshProUGUI>("Rarity");
             c.TextNotEnough.AddComponent<TextManager>();
             Frames();
@@ -55,6 +61,8 @@ namespace Game.Tests
             Assert.True(model.activeSelf);
             Assert.Equal(item + "_" + (tier == "Grey" ? "Gray" : tier), model.GetComponent<Renderer>().material.mainTexture.name);
             Assert.StartsWith("> " + tier, c.ItemText.text);
+            c.gameObject.SendMessage("SoundPlay3");
+            Assert.True(c.ItemText.gameObject.activeSelf);
             Assert.False(c.InsertCoin.activeSelf || c.BackB.activeSelf || c.InvB.activeSelf);
             Seconds(7.1f);
             Assert.True(c.InsertCoin.activeSelf && c.BackB.activeSelf && c.InvB.activeSelf);
@@ -63,6 +71,8 @@ namespace Game.Tests
             insert.onClick.Invoke();
             Frames();
             var second = AllSkins.Where(k => PlayerPrefs.GetInt(k) == 1).Except(won).DefaultIfEmpty(won[0]).Single();
+            Assert.False(c.ItemText.gameObject.activeSelf);
+            c.gameObject.SendMessage("SoundPlay3");
             Assert.True(c.ItemText.gameObject.activeSelf);
             Assert.StartsWith("> " + second.Split('_')[0], c.ItemText.text);
 
