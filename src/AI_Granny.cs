@@ -301,9 +301,9 @@ public class AI_Granny : MonoBehaviour
                 {
                     // A bad index or a destroyed waypoint yields an empty name, so the Nav1 test
                     // just fails.
-                    string currentWaypoint = Waypoints != null && CurrentWaypoint >= 0 && CurrentWaypoint < Waypoints.Count && Waypoints[CurrentWaypoint] ? Waypoints[CurrentWaypoint].name : "";
+                    string waypointName = Waypoints != null && CurrentWaypoint >= 0 && CurrentWaypoint < Waypoints.Count && Waypoints[CurrentWaypoint] ? Waypoints[CurrentWaypoint].name : "";
                     IsWalking = false;
-                    if (currentWaypoint == "Nav1" && !IsBlind && SP_Dishes)
+                    if (waypointName == "Nav1" && !IsBlind && SP_Dishes)
                     {
                         TimerWashingDishes = 0f;
                         AtDishes = true;
@@ -404,11 +404,11 @@ public class AI_Granny : MonoBehaviour
         else if (doorName == "BastuDoor")
         {
             Sauna sauna = hit.collider.GetComponent<Sauna>();
-            if (sauna && sauna.Closed && !sauna.PutHandle) { IsOpeningDoor = true; TimerMaxDoor = 2f; LockedDoorAttempts = 0f; TimerDoorOpening += Time.deltaTime; if (TimerDoorOpening >= 2f) { sauna.OpenDoor(); TimerDoorOpening = 0f; } }
+            if (sauna && sauna.Closed && !sauna.PutHandle) { IsOpeningDoor = true; TimerMaxDoor = 2f; LockedDoorAttempts = 0f; TimerDoorOpening += Time.deltaTime; if (TimerDoorOpening >= TimerMaxDoor) { sauna.OpenDoor(); TimerDoorOpening = 0f; } }
             else if (sauna && sauna.PutHandle && IsInSauna && TimerInSauna >= TimerSaunaMax)
             {
                 IsOpeningDoor = true; TimerMaxDoor = 2f; TimerDoorOpening += Time.deltaTime;
-                // Three rattles at 0.4, 0.8 and 1.2 s. Once 2 s have passed after the third, the
+                // Three rattles at 0.4, 0.8 and 1.2 s. Once 2 s have passed with all three used, the
                 // handle is removed.
                 if (DoorAttempt(0.4f)) { Animation doorAnim = hit.collider.GetComponent<Animation>(); if (doorAnim) doorAnim.Play("InnerdoorLocked_0"); AudioSource doorSource = hit.collider.GetComponentInParent<AudioSource>(); if (doorSource) doorSource.PlayOneShot(sauna.DoorLocked); }
                 else if (TimerDoorOpening > 2f && LockedDoorAttempts == 3f) { sauna.RemoveHandle(); LockedDoorAttempts = 0f; }
