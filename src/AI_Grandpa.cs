@@ -198,26 +198,26 @@ public class AI_Grandpa : MonoBehaviour
     {
         // Difficulty is clamped to 0..5 because it indexes the six-entry tables below; an unset
         // key reads as 0.
-        int D = Mathf.Clamp(PlayerPrefs.GetInt("Diff"), 0, 5);
+        int diff = Mathf.Clamp(PlayerPrefs.GetInt("Diff"), 0, 5);
 
-        // Example: D = 2 gives run speed 5, run animation speed 2.5 and a 1.1 s shot interval.
-        Run_Speed = new float[] { 2.5f, 3.8f, 5f, 8.5f, 12f, 14f }[D];
-        Run_Anim = new float[] { 1.25f, 1.9f, 2.5f, 4.25f, 5f, 5.5f }[D];
-        TimerMaxShoot = new float[] { 2.0f, 1.8f, 1.1f, 0.8f, 0.5f, 0.15f }[D];
+        // Example: diff = 2 gives run speed 5, run animation speed 2.5 and a 1.1 s shot interval.
+        Run_Speed = new float[] { 2.5f, 3.8f, 5f, 8.5f, 12f, 14f }[diff];
+        Run_Anim = new float[] { 1.25f, 1.9f, 2.5f, 4.25f, 5f, 5.5f }[diff];
+        TimerMaxShoot = new float[] { 2.0f, 1.8f, 1.1f, 0.8f, 0.5f, 0.15f }[diff];
 
-        if (D >= 4) {
-            DistanceJumpscare = D == 4 ? 3.5f : 4f;
+        if (diff >= 4) {
+            DistanceJumpscare = diff == 4 ? 3.5f : 4f;
             TimerSaunaMax = 5f;
         }
 
-        bool fl = PlayerPrefs.GetInt("FlashLightIsOn") == 1;
+        bool flashlightOn = PlayerPrefs.GetInt("FlashLightIsOn") == 1;
 
         // With the flashlight on, both looks use Standard and the same grey colour, so blindness
         // changes only mesh and sensor.
-        OldShader = Shader.Find(fl ? "Standard" : "Legacy Shaders/Self-Illumin/Bumped Diffuse");
-        BlindShader = Shader.Find(fl ? "Standard" : "Particles/Standard Unlit");
+        OldShader = Shader.Find(flashlightOn ? "Standard" : "Legacy Shaders/Self-Illumin/Bumped Diffuse");
+        BlindShader = Shader.Find(flashlightOn ? "Standard" : "Particles/Standard Unlit");
 
-        if (fl)
+        if (flashlightOn)
         {
             OldColor = BlindColor = new Color(0.462264f, 0.462264f, 0.462264f, 1f);
         }
@@ -225,16 +225,16 @@ public class AI_Grandpa : MonoBehaviour
         // The shot clip speed is fixed here per difficulty; ShotgunFinishShot divides the clip
         // length by it, and the shot call passes it on so PlayClip keeps it.
         if (Anim && Shoot && Anim[Shoot.name] != null) {
-            Anim[Shoot.name].speed = new float[] { 0.8f, 1f, 1.3f, 1.4f, 1.6f, 2f }[D];
+            Anim[Shoot.name].speed = new float[] { 0.8f, 1f, 1.3f, 1.4f, 1.6f, 2f }[diff];
         }
 
         // 1 shows the cane, 2 the shotgun; any other value shows neither.
-        int g = PlayerPrefs.GetInt("Grandpa");
+        int weapon = PlayerPrefs.GetInt("Grandpa");
 
-        if (g == 1 && Cane) {
+        if (weapon == 1 && Cane) {
             Cane.SetActive(true);
         }
-        if (g == 2 && Shotgun) {
+        if (weapon == 2 && Shotgun) {
             Shotgun.SetActive(true);
         }
     }
@@ -250,9 +250,9 @@ public class AI_Grandpa : MonoBehaviour
         if (RayCheckP) {
             RayCheckP.LookAt(PlayerHead ? PlayerHead.position : Player.position);
 
-            RaycastHit h;
-            PlayerTouchedRay = Physics.Raycast(RayCheckP.position, RayCheckP.forward, out h, DistanceRayPL, LayerExP)
-                && h.collider.CompareTag("Player");
+            RaycastHit hit;
+            PlayerTouchedRay = Physics.Raycast(RayCheckP.position, RayCheckP.forward, out hit, DistanceRayPL, LayerExP)
+                && hit.collider.CompareTag("Player");
         }
 
         // Proximity plus a clear ray starts a chase unless EnemyVision reports Entered_SC.
@@ -289,11 +289,11 @@ public class AI_Grandpa : MonoBehaviour
 
         SetNewBoneControllerStare(PlayerHead);
 
-        GameObject n = GameObject.FindGameObjectWithTag(NoiseObjectTag);
+        GameObject noisyPlace = GameObject.FindGameObjectWithTag(NoiseObjectTag);
         // A noise object overrides patrol, idle and search unless chasing, angry or peppered.
         // While it exists this runs every tick and keeps the idle timer at zero.
-        if (n && !IsChasing && !IsAngry && !PepperedEnemy) {
-            NoiseObj = n;
+        if (noisyPlace && !IsChasing && !IsAngry && !PepperedEnemy) {
+            NoiseObj = noisyPlace;
             IsFollowingSound = true;
             IsWalking = IsIdle = IsSearching = false;
             ResetCertainTimer();
@@ -321,10 +321,10 @@ public class AI_Grandpa : MonoBehaviour
             TimerDropTrap += Time.deltaTime;
 
             if (TimerDropTrap >= TimerMaxTrap) {
-                GameObject p = PlayerPrefs.GetInt("Textures") == 1 ? BearTrapNM : BearTrap;
+                GameObject trap = PlayerPrefs.GetInt("Textures") == 1 ? BearTrapNM : BearTrap;
 
-                if (p && PointTrap) {
-                    Instantiate(p, PointTrap.position, PointTrap.rotation);
+                if (trap && PointTrap) {
+                    Instantiate(trap, PointTrap.position, PointTrap.rotation);
                 }
 
                 PlacingTrap = false;
@@ -383,24 +383,24 @@ public class AI_Grandpa : MonoBehaviour
 
             // Skin.material gives this renderer its own material instance; shader and colour are
             // rewritten every tick from IsBlind.
-            Material m = Skin.material;
+            Material material = Skin.material;
 
-            Shader s = IsBlind ? BlindShader : OldShader;
+            Shader shader = IsBlind ? BlindShader : OldShader;
 
-            if (s) {
-                m.shader = s;
+            if (shader) {
+                material.shader = shader;
             }
-            m.color = IsBlind ? BlindColor : OldColor;
+            material.color = IsBlind ? BlindColor : OldColor;
         }
         // A falling or landing player can be neither shot nor caught.
-        FallingHolder FaH = Player.GetComponent<FallingHolder>();
-        bool CF = FaH && (FaH.isLanding || FaH.isFalling);
+        FallingHolder playerFall = Player.GetComponent<FallingHolder>();
+        bool playerFalling = playerFall && (playerFall.isLanding || playerFall.isFalling);
 
         // Shots need a carried shotgun, the player seen while chasing, and the player neither
-        // falling, landing nor hiding under things. At D = 5 the interval is 0.15 s plus the
+        // falling, landing nor hiding under things. At diff = 5 the interval is 0.15 s plus the
         // shot's play time.
         if (Shotgun && Shotgun.activeSelf && !IsShooting
-            && EnemyVision && EnemyVision.Seeing && IsChasing && !CF && !this.PlayerStatus.HidingUnderThings) {
+            && EnemyVision && EnemyVision.Seeing && IsChasing && !playerFalling && !this.PlayerStatus.HidingUnderThings) {
             TimerShoot += Time.deltaTime;
 
             if (TimerShoot >= TimerMaxShoot) {
@@ -438,11 +438,11 @@ public class AI_Grandpa : MonoBehaviour
             // than the live position.
             Agent.SetDestination(this.PlayerStatus.HidingUnderThings ? PlayerPos : CurrentTarget);
 
-            bool stu = Agent.velocity.sqrMagnitude < 1e-10f;
+            bool noVelocity = Agent.velocity.sqrMagnitude < 1e-10f;
 
             // Chasing with sight lost and the agent at rest near its destination (within 4.5 m if
             // stopped, else 2.5 m) sets EnemyVision.TimerStopVision to 100.
-            if (UnSeenPlayer && !IsAngry && EnemyVision && !EnemyVision.PlayerSpotted && stu && !IsOpeningDoor)
+            if (UnSeenPlayer && !IsAngry && EnemyVision && !EnemyVision.PlayerSpotted && noVelocity && !IsOpeningDoor)
             {
                 if (Vector3.Distance(transform.position, Agent.destination) <= (Agent.isStopped ? 4.5f : 2.5f)) {
                     EnemyVision.TimerStopVision = 100f;
@@ -450,7 +450,7 @@ public class AI_Grandpa : MonoBehaviour
             }
             // The hiding check runs only when angry or the player is spotted, the agent is at rest
             // and the player is within 2.5 m; otherwise the bed timer restarts.
-            if ((IsAngry || EnemyVision && EnemyVision.PlayerSpotted) && stu && Vector3.Distance(transform.position, Player.position) <= 2.5f) {
+            if ((IsAngry || EnemyVision && EnemyVision.PlayerSpotted) && noVelocity && Vector3.Distance(transform.position, Player.position) <= 2.5f) {
                 CheckHidingPlayer();
             }
             else
@@ -558,16 +558,16 @@ public class AI_Grandpa : MonoBehaviour
             {
 
                 // Guards the index and null entries; an empty name matches no sleep point.
-                string nm = Waypoints != null && CurrentWaypoint >= 0 && CurrentWaypoint < Waypoints.Count
+                string waypointName = Waypoints != null && CurrentWaypoint >= 0 && CurrentWaypoint < Waypoints.Count
                     && Waypoints[CurrentWaypoint] ? Waypoints[CurrentWaypoint].name : "";
 
                 // Reaching Nav7, Nav17, Nav18 or Nav19 hands over to EC.GrandpaySleep with 1 to 4
                 // and ends the tick, leaving IsWalking set.
-                int se = nm == "Nav7" ? 1 : nm == "Nav17" ? 2
-                    : nm == "Nav18" ? 3 : nm == "Nav19" ? 4 : 0;
+                int sleepSpot = waypointName == "Nav7" ? 1 : waypointName == "Nav17" ? 2
+                    : waypointName == "Nav18" ? 3 : waypointName == "Nav19" ? 4 : 0;
 
-                if (se > 0 && EC) {
-                    EC.GrandpaySleep(se);
+                if (sleepSpot > 0 && EC) {
+                    EC.GrandpaySleep(sleepSpot);
                     return;
                 }
 
@@ -625,7 +625,7 @@ public class AI_Grandpa : MonoBehaviour
         // in sight.
         if (Vector3.Distance(transform.position, Player.position) <= DistanceJumpscare && IsChasing && !AllyCaught && !ProjectileBusy) {
             if (!WJ || !WJ.IsJumping) {
-                if (!CF && !this.PlayerStatus.HidingUnderThings && EnemyVision && EnemyVision.Seeing) {
+                if (!playerFalling && !this.PlayerStatus.HidingUnderThings && EnemyVision && EnemyVision.Seeing) {
                     CatchPlayer();
                 }
             }
