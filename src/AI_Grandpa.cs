@@ -723,14 +723,14 @@ public class AI_Grandpa : MonoBehaviour
             || nm == "OldHouseWoodenDoor" || nm == "OuthouseDoor" || nm == "StealDoor"
             || garDoor && CanOpenClosets;
 
-        bool holderDoor = nm == "Motorhuv2" || nm == "ClosetDoorR2" || nm == "ClosetDoorL2";
+        bool closeDoor = nm == "Motorhuv2" || nm == "ClosetDoorR2" || nm == "ClosetDoorL2";
 
-        if (normalDoor || holderDoor)
+        if (normalDoor || closeDoor)
         {
             IsOpeningDoor = true;
-            // Hold times before acting: 0.1 s for holder doors (which are closed), 1 s for
+            // Hold times before acting: 0.1 s for doors that are closed, 1 s for
             // wardrobes, 2 s for the rest.
-            TimerMaxDoor = holderDoor ? 0.1f : garDoor ? 1 : 2;
+            TimerMaxDoor = closeDoor ? 0.1f : garDoor ? 1 : 2;
 
             LockedDoorAttempts = 0;
 
@@ -748,7 +748,7 @@ public class AI_Grandpa : MonoBehaviour
 
                 if (Animated)
                 {
-                    if (holderDoor) {
+                    if (closeDoor) {
                         Animated.CloseAction();
                     }
                     else {
@@ -764,9 +764,9 @@ public class AI_Grandpa : MonoBehaviour
         }
         else if (nm == "BastuDoor")
         {
-            Sauna Swe = hit.collider.GetComponent<Sauna>();
+            Sauna sauna = hit.collider.GetComponent<Sauna>();
 
-            if (Swe && Swe.Closed && !Swe.PutHandle)
+            if (sauna && sauna.Closed && !sauna.PutHandle)
             {
                 IsOpeningDoor = true;
                 TimerMaxDoor = 2f;
@@ -774,13 +774,13 @@ public class AI_Grandpa : MonoBehaviour
 
                 TimerDoorOpening += Time.deltaTime;
 
-                if (TimerDoorOpening >= 2f)
+                if (TimerDoorOpening >= TimerMaxDoor)
                 {
-                    Swe.OpenDoor();
+                    sauna.OpenDoor();
                     TimerDoorOpening = 0;
                 }
             }
-            else if(Swe && Swe.PutHandle && IsInSauna && TimerInSauna >= TimerSaunaMax)
+            else if(sauna && sauna.PutHandle && IsInSauna && TimerInSauna >= TimerSaunaMax)
             {
                 IsOpeningDoor = true;
                 TimerMaxDoor = 2f;
@@ -799,12 +799,12 @@ public class AI_Grandpa : MonoBehaviour
                     AudioSource Sound = hit.collider.GetComponentInParent<AudioSource>();
 
                     if (Sound) {
-                        Sound.PlayOneShot(Swe.DoorLocked);
+                        Sound.PlayOneShot(sauna.DoorLocked);
                     }
                 }
                 else if (TimerDoorOpening > 2f && LockedDoorAttempts == 3)
                 {
-                    Swe.RemoveHandle();
+                    sauna.RemoveHandle();
                     LockedDoorAttempts = 0;
                 }
             }
@@ -850,29 +850,29 @@ public class AI_Grandpa : MonoBehaviour
             TimerMaxDoor = 2f;
             TimerDoorOpening += Time.deltaTime;
 
-            AtticDoorManage VindD = hit.collider.GetComponent<AtticDoorManage>();
-            BackdoorManage BackD = hit.collider.GetComponent<BackdoorManage>();
+            AtticDoorManage atticDoor = hit.collider.GetComponent<AtticDoorManage>();
+            BackdoorManage backDoor = hit.collider.GetComponent<BackdoorManage>();
 
             // Attempts fire past 0.8, 1.6 and 2.4 s; once all three are spent and the timer passes
             // 4.3 s, the door is forced open.
             if (DoorAttempt(0.8f))
             {
-                if (VindD) {
-                    VindD.LockedAttempt();
+                if (atticDoor) {
+                    atticDoor.LockedAttempt();
                 }
-                if (BackD) {
-                    BackD.LockedAttempt();
+                if (backDoor) {
+                    backDoor.LockedAttempt();
                 }
             }
             else if (TimerDoorOpening > 4.3f && LockedDoorAttempts == 3)
             {
                 LockedDoorAttempts = 0;
 
-                if (VindD) {
-                    VindD.OpenDoor();
+                if (atticDoor) {
+                    atticDoor.OpenDoor();
                 }
-                if (BackD) {
-                    BackD.OpenDoor();
+                if (backDoor) {
+                    backDoor.OpenDoor();
                 }
             }
             Agent.isStopped = true;
