@@ -300,7 +300,6 @@ public class AI_MomSpider : MonoBehaviour
 
                 Chase();
             }
-            //----------------------
             else if (IsIdle)
             {
                 // After TimerMaxNewNav seconds (5 by default) of idling, a new waypoint starts a
@@ -313,7 +312,6 @@ public class AI_MomSpider : MonoBehaviour
                     ChooseWaypoint();
                 }
             }
-            //----------------------
             else if (RunningToPoint)
             {
                 if (!Agent) { return; }
@@ -329,7 +327,6 @@ public class AI_MomSpider : MonoBehaviour
                     IsIdle = true;
                 }
             }
-            //----------------------
             else if (IsWalking)
             {
                 Agent.speed = Walk_Speed;
