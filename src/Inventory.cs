@@ -14,19 +14,19 @@ public class Inventory : MonoBehaviour
 
     public void PickupItem(string itemName)
     {
-        ItemDefs Lit = ItemDefs.Find(d => d.itemName == itemName);
+        ItemDefs itemDef = ItemDefs.Find(d => d.itemName == itemName);
 
         // Whatever is held is dropped before the lookup is checked, so even an unknown name
         // empties the hands.
         DropLogic();
-        if (Lit == null)
+        if (itemDef == null)
             return;
 
-        if (Lit.handObject)
-            Lit.handObject.SetActive(true);
+        if (itemDef.handObject)
+            itemDef.handObject.SetActive(true);
 
-        if (Audio && Lit.pickAudioClip != null)
-            Audio.PlayOneShot(Lit.pickAudioClip);
+        if (Audio && itemDef.pickAudioClip != null)
+            Audio.PlayOneShot(itemDef.pickAudioClip);
     }
 
     public ItemDefs GetItemDefByName(string name)
@@ -48,21 +48,21 @@ public class Inventory : MonoBehaviour
     /// </summary>
     public void DropLogic()
     {
-        foreach (ItemDefs Lit in ItemDefs)
+        foreach (ItemDefs itemDef in ItemDefs)
         {
-            if (Lit.handObject && Lit.handObject.activeSelf)
+            if (itemDef.handObject && itemDef.handObject.activeSelf)
             {
-                Lit.handObject.SetActive(false);
+                itemDef.handObject.SetActive(false);
 
-                if (ItemsPrefab && Lit.dropPoint)
+                if (ItemsPrefab && itemDef.dropPoint)
                 {
                     GameObject newItem = Instantiate(
                         ItemsPrefab,
-                        Lit.dropPoint.position,
-                        Lit.dropPoint.rotation
+                        itemDef.dropPoint.position,
+                        itemDef.dropPoint.rotation
                     );
                     ItemSpawn itemSpawnScript = newItem.GetComponent<ItemSpawn>();
-                    itemSpawnScript.CountItem = Lit.itemInt;
+                    itemSpawnScript.CountItem = itemDef.itemInt;
                 }
             }
         }
