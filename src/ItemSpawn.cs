@@ -31,10 +31,10 @@ public class ItemSpawn : MonoBehaviour
             teddy, text, topp, wp, vas, vas2, vas3, wheel, stick, wrench, rat,
             ornamentfreeze, ornamentbomb
         };
-        int IndexFinder = (int)CountItem;
+        int index = (int)CountItem;
         // CountItem must be a whole number from 1 to the array length. For example, 9 gives
         // carkey, while 0, 2.5 or 99 fall back to fuse.
-        GameObject ChosenItem = (IndexFinder >= 1 && IndexFinder <= ActionItems.Length && IndexFinder == CountItem) ? ActionItems[IndexFinder - 1] : fuse;
+        GameObject ChosenItem = (index >= 1 && index <= ActionItems.Length && index == CountItem) ? ActionItems[index - 1] : fuse;
         ChosenItem.SetActive(true);
         Rigidbody rb = ChosenItem.GetComponent<Rigidbody>();
         if(rb) { rb.AddForce(ChosenItem.transform.forward * DropForceItem, ForceMode.Impulse); }

@@ -23,8 +23,8 @@ public class SoundTrigger : MonoBehaviour
     }
     private void OnTriggerEnter(Collider other)
     {
-        string tag2 = other.gameObject.tag;
-        if (tag2 == "water")
+        string tag = other.gameObject.tag;
+        if (tag == "water")
         {
             // Stopped is never cleared here, so after touching water no later floor hit makes
             // noise.
@@ -32,11 +32,11 @@ public class SoundTrigger : MonoBehaviour
             if (WaterDes) { gameObject.AddComponent<DestroyTimer>(); DestroyTimer DT = GetComponent<DestroyTimer>(); if (DT) { DT.TimeW = 15f; } }
             return;
         }
-        if (tag2 == "golv" || tag2 == "Noice")
+        if (tag == "golv" || tag == "Noice")
         {
             if (Stopped) return;
             // Only "golv" hits spawn the granny noise object; "Noice" hits only play a sound.
-            bool IsGrannyNoise = tag2 == "golv";
+            bool IsGrannyNoise = tag == "golv";
 
             if (IsGrannyNoise)
                 Instantiate(NoiseOBJ_Granny, transform.position, transform.rotation);

@@ -55,10 +55,10 @@ public class TranquilizerDropAll : MonoBehaviour
         }
         // Separately from darts, items with these names start using physics when they touch the
         // trigger.
-        var Board = other.gameObject.GetComponent<ItemSeedData>();
-        if (Board)
+        var seed = other.gameObject.GetComponent<ItemSeedData>();
+        if (seed)
         {
-            if (Board.itemName == "Gas" || Board.itemName == "CarBattery" || Board.itemName == "BirdSeed" || Board.itemName == "Melon")
+            if (seed.itemName == "Gas" || seed.itemName == "CarBattery" || seed.itemName == "BirdSeed" || seed.itemName == "Melon")
             {
                 var rgbd = other.GetComponent<Rigidbody>();
                 if (rgbd)
