@@ -24,14 +24,14 @@ public class Poisoning : MonoBehaviour
         else
 		{
             // This is the entering object's name, used to match spider and Grandpa parents.
-            string parentName = other.GetComponent<Collider>().name;
-            if (parentName == "SpiderAtticParent") other.gameObject.GetComponent<AtticSpider>().Dies();
+            string otherName = other.GetComponent<Collider>().name;
+            if (otherName == "SpiderAtticParent") other.gameObject.GetComponent<AtticSpider>().Dies();
             else if (tag == "granny" && !PlayerCaughtInIt)
 			{
                 EnemyController ec = GameObject.Find("EnemyController").GetComponent<EnemyController>();
                 if (!ec.GrannyKilled && !other.gameObject.GetComponent<AI_Granny>().CaughtPlayer) ec.GrannyDeath(true);
 			}
-            else if (tag == "granpa" || parentName == "GranpaParent")
+            else if (tag == "granpa" || otherName == "GranpaParent")
 			{
                 if (!PlayerCaughtInIt)
 				{
@@ -43,8 +43,8 @@ public class Poisoning : MonoBehaviour
         // Checked after the branches above. The target is looked up by the name "LittleSanta", not
         // taken from the collider.
         if (other.gameObject.tag != "Santa") return;
-        GameObject sg = GameObject.Find("LittleSanta");
-        LittleFucker fucker = sg ? sg.GetComponent<LittleFucker>() : null;
-        if (fucker != null && !fucker.Hurt) fucker.KnockedOut();
+        GameObject santaObject = GameObject.Find("LittleSanta");
+        LittleFucker santa = santaObject ? santaObject.GetComponent<LittleFucker>() : null;
+        if (santa != null && !santa.Hurt) santa.KnockedOut();
 	}
 }
