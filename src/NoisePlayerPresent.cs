@@ -6,16 +6,16 @@ public class NoisePlayerPresent : MonoBehaviour
     /// <summary>
     /// Sets the flag on every physics step while the player is inside; leaving clears it.
     /// </summary>
-    private void OnTriggerStay(Collider Player)
+    private void OnTriggerStay(Collider other)
     {
-        if (Player.gameObject.tag == "Player")
+        if (other.gameObject.tag == "Player")
         {
             DropCheck.CanRepos = true;
         }
     }
-    private void OnTriggerExit(Collider Player)
+    private void OnTriggerExit(Collider other)
     {
-        if (Player.gameObject.tag == "Player")
+        if (other.gameObject.tag == "Player")
         {
             DropCheck.CanRepos = false;
         }

@@ -23,11 +23,11 @@ public class ParentStatusObject : MonoBehaviour
 			o.parent = null;
 			return;
 		}
-		UnityEngine.Animations.ParentConstraint component = o.GetComponent<UnityEngine.Animations.ParentConstraint>();
-		if (component != null)
+		UnityEngine.Animations.ParentConstraint constraint = o.GetComponent<UnityEngine.Animations.ParentConstraint>();
+		if (constraint != null)
 		{
 			// Removing the constraint stops it from driving o's pose after reparenting.
-			Object.Destroy(component);
+			Object.Destroy(constraint);
 		}
 		o.parent = ParentAssign;
 	}

@@ -9,10 +9,10 @@ public class SprayWP : MonoBehaviour
     void OnTriggerEnter(Collider other)
     {
         if (other.gameObject.tag != "Player" || this.PlayerStatus == null) return;
-        PlayerStatus playerBlind = this.PlayerStatus.GetComponent<PlayerStatus>();
-        if (playerBlind != null && playerBlind.ScreenEffects != null)
+        PlayerStatus status = this.PlayerStatus.GetComponent<PlayerStatus>();
+        if (status != null && status.ScreenEffects != null)
         {
-            playerBlind.ScreenEffects.BlindedAction();
+            status.ScreenEffects.BlindedAction();
             // The object is destroyed only after blinding; without PlayerStatus or ScreenEffects
             // it stays in place.
             Destroy(this.gameObject);
