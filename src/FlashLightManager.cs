@@ -52,9 +52,9 @@ public class FlashLightManager : MonoBehaviour
         if (DisReflectProbes)
         {
             // Only probes on active objects are found; inactive ones keep their state.
-            ReflectionProbe[] rp = FindObjectsByType<ReflectionProbe>(FindObjectsSortMode.None);
-            for (int i = 0; i < rp.Length; i++)
-                rp[i].enabled = false;
+            ReflectionProbe[] probes = FindObjectsByType<ReflectionProbe>(FindObjectsSortMode.None);
+            for (int i = 0; i < probes.Length; i++)
+                probes[i].enabled = false;
         }
 
         SetUpFlashLightMode();

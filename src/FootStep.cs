@@ -23,9 +23,9 @@ public class FootStep : MonoBehaviour
     {
         // Holiday 1 swaps outdoor steps for grass and 2 for snow. O5 reuses the first clip, since
         // each set has only four.
-        int hd = PlayerPrefs.GetInt("Holiday", 0);
-        if (hd == 1) { O1 = HGrass1; O2 = HGrass2; O3 = HGrass3; O4 = HGrass4; O5 = HGrass1; }
-        else if (hd == 2) { O1 = Snow1; O2 = Snow2; O3 = Snow3; O4 = Snow4; O5 = Snow1; }
+        int holiday = PlayerPrefs.GetInt("Holiday", 0);
+        if (holiday == 1) { O1 = HGrass1; O2 = HGrass2; O3 = HGrass3; O4 = HGrass4; O5 = HGrass1; }
+        else if (holiday == 2) { O1 = Snow1; O2 = Snow2; O3 = Snow3; O4 = Snow4; O5 = Snow1; }
     }
 
     void Update()
