@@ -109,11 +109,11 @@ public class CrouchHolder : MonoBehaviour
         float r = controller.radius;
         // With r 0.5 and originalHeight 2, the capsule runs from 0.5 to 1.5 above the controller
         // centre. Triggers are ignored.
-        Vector3 feet = transform.position + controller.center;
+        Vector3 center = transform.position + controller.center;
         // Overlap-test the top half of the stand-up capsule
         return !Physics.CheckCapsule(
-                feet + Vector3.up * r,
-                feet + Vector3.up * (originalHeight - r),
+                center + Vector3.up * r,
+                center + Vector3.up * (originalHeight - r),
                 r,
                 MasksCrouch,                     // layer mask for “Environment/Obstacles”
                 QueryTriggerInteraction.Ignore);
@@ -206,7 +206,7 @@ public class CrouchHolder : MonoBehaviour
 
     void OnDisable()
     {
-        if (!Starter)                     // still tweaking the collider? stop it!
+        if (!Starter)                     // still animating up/down? stop it!
         {
             StopAllCoroutines();
             Starter = true;               // reset so the next crouch works
