@@ -93,22 +93,22 @@ public class MobileFPS : MonoBehaviour
 
 
         // Falling freezes horizontal speed. Crouching also slows the head bob to 0.7 of normal.
-        float lerpSpeed;
+        float bobSpeed;
         if (!IsCrouched)
         {
             
              moveSpeed = FallingHolder.isFalling ? 0f : SpeedMove;
-            lerpSpeed = 1f;
+            bobSpeed = 1f;
         }
         else
         {
             moveSpeed = FallingHolder.isFalling ? 0f : SpeedMoveCrouch;
-            lerpSpeed = 0.7f;
+            bobSpeed = 0.7f;
         }
 
-        CameraAnim["HeadBobAnimation"].speed = lerpSpeed;
-        CameraAnim["HeadBobAnimation2"].speed = lerpSpeed;
-        CameraAnim["HeadBobAnimation3"].speed = lerpSpeed;
+        CameraAnim["HeadBobAnimation"].speed = bobSpeed;
+        CameraAnim["HeadBobAnimation2"].speed = bobSpeed;
+        CameraAnim["HeadBobAnimation3"].speed = bobSpeed;
 
 
         // If isAllowedToMove is false, look is blocked too. If only AbleToMove is false, the
@@ -340,7 +340,7 @@ public class MobileFPS : MonoBehaviour
         rotationX = playerCamera.localEulerAngles.x;
         if (rotationX > 180f) rotationX -= 360f;
 
-        // Apply to the camera (no vertical look)
+        // Apply to the camera (pitch only)
         playerCamera.localRotation = Quaternion.Euler(rotationX, 0f, 0f);
 
         // Re-enable the head bob
@@ -351,7 +351,7 @@ public class MobileFPS : MonoBehaviour
         // Temporarily disable camera shake so it doesn't fight the rotation
         CameraAnim.enabled = false;
 
-        // Set horizontal (X-axis) to 0
+        // Level the pitch (X-axis)
         rotationX = 0f;
 
        
@@ -366,14 +366,13 @@ public class MobileFPS : MonoBehaviour
     /// Pushes loose rigidbodies sideways at 3.6 times the move direction. Hits with y below -0.2,
     /// such as standing on them, are ignored.
     /// </summary>
-    public void OnControllerColliderHit(ControllerColliderHit OBJ)
+    public void OnControllerColliderHit(ControllerColliderHit hit)
     {
-        Rigidbody body = OBJ.collider.GetComponent<Rigidbody>();
-;
+        Rigidbody body = hit.collider.GetComponent<Rigidbody>();
 
-        if (body != null && !body.isKinematic &&  OBJ.moveDirection.y >= -0.2f)
+        if (body != null && !body.isKinematic &&  hit.moveDirection.y >= -0.2f)
         {
-            body.linearVelocity = new Vector3(OBJ.moveDirection.x * 3.6f, 0f, OBJ.moveDirection.z * 3.6f);
+            body.linearVelocity = new Vector3(hit.moveDirection.x * 3.6f, 0f, hit.moveDirection.z * 3.6f);
         }
     }
 }
