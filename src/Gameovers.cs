@@ -62,7 +62,7 @@ public class Gameovers : MonoBehaviour { //For gameovers.
 	/// about 0.67 s.
 	/// </summary>
 	void Update () { //Fade in/out: For "JUMPSCARE"
-		if (AbleBlack) { //Do this
+		if (AbleBlack) {
  
 			Black.color = BlackColor;
 			float NewValue = BlackColor.a;
@@ -80,32 +80,32 @@ public class Gameovers : MonoBehaviour { //For gameovers.
 
 	public void GameOverCall(){ //Starts the game over.
 		//Delete ragdolled models, if they do exist.
-		string[] Victims = {"GrannyFreezeDoll(Clone)", "GrandpaFreezeDoll(Clone)", "Shotgun(Clone)", "GrannyRagdoll(Clone)", "GranpaRagdoll(Clone)"}; //Is being clone.
+		string[] Victims = {"GrannyFreezeDoll(Clone)", "GrandpaFreezeDoll(Clone)", "Shotgun(Clone)", "GrannyRagdoll(Clone)", "GranpaRagdoll(Clone)"};
 
 		// Instantiated copies carry the "(Clone)" suffix, so these names only match spawned
 		// copies. Find returns one active object per name, so each pass removes at most one of
 		// each.
-		foreach (string Vc in Victims) //Foreach in these cases - this would avoid doing "find" incorrectly (spaces count)
+		foreach (string victimName in Victims) //Foreach in these cases - this would avoid doing "find" incorrectly (spaces count)
 		{
-			GameObject ObjVictim = GameObject.Find(Vc); //Check per step:
-			if (ObjVictim != null) { Destroy(ObjVictim); } //This item exists. DESTROY.
+			GameObject ObjVictim = GameObject.Find(victimName);
+			if (ObjVictim != null) { Destroy(ObjVictim); }
 		}
 
 		
 
-		GrannyThere.SetActive(false); //Deactivate entirely.
-		Granpa.SetActive(false); //Deactivate entirely.
-		OldB.SetActive(false); //Deactivate entirely.
-		Black.gameObject.SetActive(true); //Activate.
-		BG.SetActive(false); //Deactivate entirely.
-		AbleBlack = true; //Able visual work.
+		GrannyThere.SetActive(false);
+		Granpa.SetActive(false);
+		OldB.SetActive(false);
+		Black.gameObject.SetActive(true);
+		BG.SetActive(false);
+		AbleBlack = true;
 		MomSpiderDeactivate.SetActive(false);
 
 		// The coroutine runs until its first yield and resumes next frame, so the fog and UI
 		// changes below are applied before any scene is staged.
 		StartCoroutine(GameOverStart());
 		RenderSettings.fog = false; //Remove fog as it looks weird over the black bg.
-		MainUIElem.SetActive(false); //Deactivate entirely.
+		MainUIElem.SetActive(false);
 	}
 	
 
@@ -133,15 +133,15 @@ public class Gameovers : MonoBehaviour { //For gameovers.
 	private AI_Granny ShowGranny(Transform at, string clip){
 		// The character is activated before its components are read and placed.
 		GrannyThere.SetActive(true);
-		AI_Granny gp = GrannyThere.GetComponent<AI_Granny>();
-		gp.EnemyVision.enabled = false;
+		AI_Granny granny = GrannyThere.GetComponent<AI_Granny>();
+		granny.EnemyVision.enabled = false;
 		// The agent is disabled before Place, so it cannot move the character off the placed
 		// transform.
-		gp.Agent.enabled = false;
-		if (clip != null) gp.Anim.Play(clip);
-		gp.enabled = false;
+		granny.Agent.enabled = false;
+		if (clip != null) granny.Anim.Play(clip);
+		granny.enabled = false;
 		Place(GrannyThere, at);
-		return gp;
+		return granny;
 	}
 
 	// Mirror of ShowGranny for Grandpa, with the BoneController staring setup.
@@ -167,9 +167,9 @@ public class Gameovers : MonoBehaviour { //For gameovers.
 
 	// Region flags used by the level background logic (attic/cellar/house).
 	private void SetRegion(bool attic, bool house){
-		BGManager B = BGN.GetComponent<BGManager>();
-		B.InAttic = attic; B.InCellar = false; B.InHouse = house; B.InOutside = false;
-		B.CellarMusic.gameObject.SetActive(false);
+		BGManager bg = BGN.GetComponent<BGManager>();
+		bg.InAttic = attic; bg.InCellar = false; bg.InHouse = house; bg.InOutside = false;
+		bg.CellarMusic.gameObject.SetActive(false);
 	}
 
 	// Granny/Grandpa stair-search arrangement (scene 1 and robot-less fallback).
@@ -193,7 +193,7 @@ public class Gameovers : MonoBehaviour { //For gameovers.
 		if (PlayerPrefs.GetInt("Granny") != 1 && Diffic != 3 && Diffic != 4 && Diffic != 5) { //Not even Granny? Then don't we need to be here. (It bugs otherwise)
 			SceneManager.LoadScene("Menu"); //Return to menu.
 		}
-		else { //Continue...
+		else {
 			// The scenes rotate 0 stairs, 1 backyard, 2 garage, 3 attic, 4 robot, then back to 0.
 			// Without extras, 4 falls back to stairs and sets 1. Any value outside 0..4 stages no
 			// scene.
@@ -232,7 +232,7 @@ public class Gameovers : MonoBehaviour { //For gameovers.
 				PlayerPrefs.SetInt("GameOverWhich", 4);
 			}
 			else if (Choice == 4){ //Robot & basement (if robot)
-				if (PlayerPrefs.GetInt("Extras") == 1){ //Robot [STARTED PROCESS]
+				if (PlayerPrefs.GetInt("Extras") == 1){ //Robot
 					RoboAnim.Play("GameOverRobot");
 
 					//Temp background behaviour (attic).
@@ -249,13 +249,13 @@ public class Gameovers : MonoBehaviour { //For gameovers.
 		}
 
 		GameObject Ldetect = GameObject.Find("P_R_D(Clone)");
-		if (Ldetect != null) { Destroy(Ldetect); } //This item exists. DESTROY.
+		if (Ldetect != null) { Destroy(Ldetect); }
 
-		if (SE){ //Check if this works first.
-			if (SE.V && SE.V.intensity != null) //Can be plugged in entirely?
-			{ SE.V.intensity.value = 0f; //Deactivate
-				if (SE.G && SE.G.intensity != null) //Can be plugged in entirely?
-				{ SE.G.intensity.value = 0f; //Deactivate
+		if (SE){
+			if (SE.V && SE.V.intensity != null)
+			{ SE.V.intensity.value = 0f;
+				if (SE.G && SE.G.intensity != null)
+				{ SE.G.intensity.value = 0f;
 				SE.Blinded = false;
 				}
 			}
