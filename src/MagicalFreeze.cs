@@ -4,13 +4,11 @@ public class MagicalFreeze : MonoBehaviour
 {
     public GameObject EnemyStuff;
     public AudioSource FrozeEffect;
-    // Start is called before the first frame update
     void Start()
     {
        EnemyStuff = GameObject.Find("EnemyController");
     }
 
-    // Update is called once per frame
     void Update()
     {
         // The lookup repeats every frame, so EnemyStuff tracks whichever object named
