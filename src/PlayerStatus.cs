@@ -511,12 +511,12 @@ public class PlayerStatus : MonoBehaviour
     }
 
 	/// <summary>
-	/// The full sequence takes Timer + 4.01 s; for example, 1.6 gives 5.61 s.
+	/// The full sequence takes delay + 4.01 s; for example, 1.6 gives 5.61 s.
 	/// </summary>
-	IEnumerator DeathCountBed(float Timer)
+	IEnumerator DeathCountBed(float delay)
 	{
         IsJumpscared = true;
-		yield return new WaitForSeconds(Timer);
+		yield return new WaitForSeconds(delay);
 		if (BlackScreen != null) BlackScreen.CrossFadeAlpha(1, 0.2f, false);
 		yield return new WaitForSeconds(2f);
 		// Player is active only for a 0.01 s wait while DeathAction runs, then is switched off
