@@ -70,18 +70,18 @@ public class Freezing : MonoBehaviour
         else if (tag == "granny")
         {
             Fire(audio);
-            AI_Granny g = ec.Granny.GetComponent<AI_Granny>();
+            AI_Granny granny = ec.Granny.GetComponent<AI_Granny>();
             // The trap is spent even when granny is killed, dying or has caught the player; only
             // the freeze is skipped.
-            if (!ec.GrannyKilled && !g.IsDying && !g.CaughtPlayer)
-                g.FrozenEnemy();
+            if (!ec.GrannyKilled && !granny.IsDying && !granny.CaughtPlayer)
+                granny.FrozenEnemy();
         }
         else if (tag == "granpa" || other.name == "GranpaParent")
         {
             Fire(audio);
-            AI_Grandpa grp = ec.Grandpa.GetComponent<AI_Grandpa>();
-            if (!ec.GrandpaKilled && !grp.IsDying && !grp.CaughtPlayer)
-                grp.FrozenEnemy();
+            AI_Grandpa grandpa = ec.Grandpa.GetComponent<AI_Grandpa>();
+            if (!ec.GrandpaKilled && !grandpa.IsDying && !grandpa.CaughtPlayer)
+                grandpa.FrozenEnemy();
         }
         else if (tag == "mom")
         {
