@@ -17,19 +17,19 @@ public class SnowBall : MonoBehaviour
         // 1.2.
         if(other.gameObject.tag == "Player")
         {
-            SnowManAI SMAI = SnowMan.GetComponent<SnowManAI>();
-            SMAI.ScreenEffects.FreezeVolume += 0.6f;
-            SMAI.HitSnowBall();
+            SnowManAI snowManAI = SnowMan.GetComponent<SnowManAI>();
+            snowManAI.ScreenEffects.FreezeVolume += 0.6f;
+            snowManAI.HitSnowBall();
         }
 
-        int Num = Random.Range(0, Clips.Length);
-        AudioSource A = SnowBallDestructEffect.GetComponent<AudioSource>();
+        int clipIndex = Random.Range(0, Clips.Length);
+        AudioSource effectAudio = SnowBallDestructEffect.GetComponent<AudioSource>();
         // The snowball is only destroyed when the effect has an AudioSource.
-        if(A != null)
+        if(effectAudio != null)
         {
-            A.clip = Clips[Num];
+            effectAudio.clip = Clips[clipIndex];
             SnowBallDestructEffect.SetActive(true);
-            A.Play();
+            effectAudio.Play();
 
             // Unparenting first keeps the effect and its sound alive after the snowball is
             // destroyed.

@@ -18,11 +18,11 @@ public class TeddyHalloween : MonoBehaviour
                 // The parent must have a Renderer. Reading .material gives that renderer its own
                 // material copy.
                 transform.parent.gameObject.GetComponent<Renderer>().material.mainTexture = TeddyHallo;
-                MeshRenderer Onget;
-                Onget = transform.GetComponent<MeshRenderer>();
-                if (Onget != null)
+                MeshRenderer meshRenderer;
+                meshRenderer = transform.GetComponent<MeshRenderer>();
+                if (meshRenderer != null)
                 {
-                    Onget.enabled = false;
+                    meshRenderer.enabled = false;
                 }
                 break;
             case 2:

@@ -38,15 +38,15 @@ public class UndeadBunny : MonoBehaviour
         if (Random.Range(0, 100) < changeEgg)
         {
             // The template egg stays where it is; each copy spawns at its position and rotation.
-            var egg2 = Instantiate(egg, egg.transform.position, egg.transform.rotation);
-            egg2.name = "eggSpawned";
-            egg2.transform.localScale = scale;
-            egg2.SetActive(true);
+            var spawnedEgg = Instantiate(egg, egg.transform.position, egg.transform.rotation);
+            spawnedEgg.name = "eggSpawned";
+            spawnedEgg.transform.localScale = scale;
+            spawnedEgg.SetActive(true);
             AudioSource.PlayClipAtPoint(fart, transform.position);
-            var EasterEgg = egg2.GetComponent<EasterEgg>();
-            if (EasterEgg != null)
+            var easterEgg = spawnedEgg.GetComponent<EasterEgg>();
+            if (easterEgg != null)
             {
-                EasterEgg.StartEggBumping();
+                easterEgg.StartEggBumping();
             }
         }
     }
