@@ -44,10 +44,10 @@ public class CrowManage : MonoBehaviour
         // back only if the crow is still in its nest.
         HurtTemp = true;
         NestBird.Play("BlindedBird");
-        StartCoroutine(WaitAfterAttack2());
+        StartCoroutine(WaitAfterBlinded());
         Audio.PlayOneShot(Crow);
     }
-    IEnumerator WaitAfterAttack2()
+    IEnumerator WaitAfterBlinded()
     {
         yield return new WaitForSeconds(3.5f);
         HurtTemp = false;
@@ -73,12 +73,12 @@ public class CrowManage : MonoBehaviour
         // AudioSource returns before the rename, and the crow does not fly.
         if (DoorBur.name != "OpenedObject")
         {
-            Animation animCrown = DoorBur ? DoorBur.GetComponent<Animation>() : null;
-            if (!animCrown) return;
-            animCrown.Play("BurDoorOpen");
-            AudioSource audioCrown = DoorBur.GetComponent<AudioSource>();
-            if (!audioCrown) return;
-            audioCrown.Play();
+            Animation doorAnim = DoorBur ? DoorBur.GetComponent<Animation>() : null;
+            if (!doorAnim) return;
+            doorAnim.Play("BurDoorOpen");
+            AudioSource doorAudio = DoorBur.GetComponent<AudioSource>();
+            if (!doorAudio) return;
+            doorAudio.Play();
             DoorBur.name = "OpenedObject";
             }
         StartCoroutine(TimerEating());

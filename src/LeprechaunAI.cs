@@ -87,12 +87,12 @@ public class LeprechaunAI : MonoBehaviour
             {
                 // The coin is cloned at the template's own pose. The template object is left as
                 // is.
-                GameObject COk = Instantiate(coin, coin.transform.position, coin.transform.rotation);
-                COk.SetActive(true);
-                Rigidbody CRB = COk.GetComponent<Rigidbody>();
-                if(CRB)
+                GameObject spatCoin = Instantiate(coin, coin.transform.position, coin.transform.rotation);
+                spatCoin.SetActive(true);
+                Rigidbody coinBody = spatCoin.GetComponent<Rigidbody>();
+                if(coinBody)
                 {
-                    CRB.AddForce(COk.transform.forward * forceSpitOut, ForceMode.Impulse);
+                    coinBody.AddForce(spatCoin.transform.forward * forceSpitOut, ForceMode.Impulse);
                     _audio = animLepre ? animLepre.GetComponent<AudioSource>() : null;
                     if(_audio)
                     {

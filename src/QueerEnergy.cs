@@ -30,12 +30,12 @@ public class QueerEnergy : MonoBehaviour
 
     void OnCollisionEnter(Collision collision)
     {
-        float num = Random.Range(4f, 15f);
-        Vector3 vector = Vector3.Reflect(rigid.linearVelocity.normalized, collision.contacts[0].normal);
-        vector = (vector + Random.insideUnitSphere * 0.6f).normalized;
-        vector.y = Mathf.Clamp(vector.y, -0.1f, 0.1f);
-        // Speed is 4 × num, so it lands between 16 and 60.
-        rigid.linearVelocity = vector.normalized * 4f * num;
+        float speedFactor = Random.Range(4f, 15f);
+        Vector3 bounceDir = Vector3.Reflect(rigid.linearVelocity.normalized, collision.contacts[0].normal);
+        bounceDir = (bounceDir + Random.insideUnitSphere * 0.6f).normalized;
+        bounceDir.y = Mathf.Clamp(bounceDir.y, -0.1f, 0.1f);
+        // Speed is 4 × speedFactor, so it lands between 16 and 60.
+        rigid.linearVelocity = bounceDir.normalized * 4f * speedFactor;
         Instantiate(bumpEffect, transform.position, transform.rotation);
         Random.Range(0, 100);
     }
