@@ -30,9 +30,9 @@ public class Freeze_Grandpa : MonoBehaviour
         // instead.
         if (hd == 2) { CaneM.enabled = false; Wings.SetActive(true); Staff.SetActive(true); }
         else if (hd == 1) { CaneM.enabled = false; Bone1.SetActive(true); Bone2.SetActive(true); }
-        int g = PlayerPrefs.GetInt("Grandpa");
-        if (g == 1) Cane.SetActive(true);
-        else if (g == 2 && EC.GetComponent<EnemyController>().ShotgunGrandpa.activeSelf) Shotgun.SetActive(true);
+        int grandpaMode = PlayerPrefs.GetInt("Grandpa");
+        if (grandpaMode == 1) Cane.SetActive(true);
+        else if (grandpaMode == 2 && EC.GetComponent<EnemyController>().ShotgunGrandpa.activeSelf) Shotgun.SetActive(true);
     }
 
     void OnTriggerEnter(Collider other)

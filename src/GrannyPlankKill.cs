@@ -9,13 +9,13 @@ public class GrannyPlankKill:MonoBehaviour{ //As the name says: This is used to 
     private void OnTriggerEnter(Collider other){ //Targeting P1/P2/P3 (depends on which levels)
         //Availability constraints: must be Granny/Grandpa and one of two glitch stages.
         bool Hunter = other.gameObject.CompareTag("granny") || other.gameObject.CompareTag("granpa");
-        int Glitchu = PlayerPrefs.GetInt("GlitchesAndShit");
+        int glitchStage = PlayerPrefs.GetInt("GlitchesAndShit");
         // Only stages 0 and 1 act. At stage 1, the first hunter to enter drops the planks right
         // away.
-        if (!Hunter || (Glitchu != 0 && Glitchu != 1)) return;
+        if (!Hunter || (glitchStage != 0 && glitchStage != 1)) return;
 
         //Stage 0 only acts once any plank in P1/P2/P3 has fallen.
-        if (Glitchu == 0 && !Fallen(P1) && !Fallen(P2) && !Fallen(P3)) return;
+        if (glitchStage == 0 && !Fallen(P1) && !Fallen(P2) && !Fallen(P3)) return;
 
         //Drop every still-intact plank at once.
         PlankFall[] Planks = { P1, P2, P3 };

@@ -23,12 +23,12 @@ public class R_Grandpa : MonoBehaviour
     void Start()
     {
         EC = GameObject.Find("EnemyController");
-        int num = PlayerPrefs.GetInt("Grandpa");
-        if (num == 1)
+        int grandpaMode = PlayerPrefs.GetInt("Grandpa");
+        if (grandpaMode == 1)
         {
             Cane.SetActive(true);
         }
-        else if (num == 2 && EC.GetComponent<EnemyController>().ShotgunGrandpa.activeSelf)
+        else if (grandpaMode == 2 && EC.GetComponent<EnemyController>().ShotgunGrandpa.activeSelf)
         {
             Shotgun.SetActive(true);
         }

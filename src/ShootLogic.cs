@@ -59,7 +59,7 @@ public class ShootLogic : MonoBehaviour
             if(AIGrandpa && AIGrandpa.IsDying) return;
 
             var HitObj = hit.collider.gameObject;
-            var Pursuer = Player ? Player.GetComponent<FallingHolder>() : null;
+            var playerFall = Player ? Player.GetComponent<FallingHolder>() : null;
 
             if(HitObj.CompareTag("Player"))
             {
@@ -68,7 +68,7 @@ public class ShootLogic : MonoBehaviour
                 // below.
                 if(!WJ || !WJ.IsJumping)
                 {
-                    if(!Pursuer || (!Pursuer.isFalling && !Pursuer.isLanding))
+                    if(!playerFall || (!playerFall.isFalling && !playerFall.isLanding))
                     {
                         if(CanPlayerGetShoot)
                         {
