@@ -123,8 +123,8 @@ public class AI_RobotEnemy : MonoBehaviour
         RaycastHit Hit;
         // The first collider on the line must be the player, so any object in between blocks
         // sight.
-        var Raycast = Physics.Linecast(CameraView.transform.position, Player.transform.position, out Hit);
-        if (Raycast && Hit.collider.CompareTag("Player"))
+        var lineHit = Physics.Linecast(CameraView.transform.position, Player.transform.position, out Hit);
+        if (lineHit && Hit.collider.CompareTag("Player"))
         {
             if (SquareMagnitude < ViewRange && OnScreen)
             {

@@ -42,7 +42,7 @@ public class Eyes_Grandpa : MonoBehaviour
         // The clamp keeps both table lookups below in range. A missing pref reads as 0.
         Diff = Mathf.Clamp(Diff, 0, 5);
 
-        bool AIHiding = AI.PlayerStatus != null && AI.PlayerStatus.HidingUnderThings;
+        bool playerHiding = AI.PlayerStatus != null && AI.PlayerStatus.HidingUnderThings;
         bool HidingOnTopOfSmth = HV != null && HV.HidingOnTop;
         
         // Hiding on top of something caps difficulty at 1. At difficulty 0 it also switches to the
@@ -54,7 +54,7 @@ public class Eyes_Grandpa : MonoBehaviour
         
         if (HidingOnTopOfSmth && Diff == 0)
         {
-            AIHiding = true;
+            playerHiding = true;
         }
         
         // ViewRange is compared with the squared distance, so 1500 means about 38.7 units and 500
@@ -64,7 +64,7 @@ public class Eyes_Grandpa : MonoBehaviour
         // Seconds out of sight before giving up, e.g. Diff 3 gives 5.5 s while hiding, otherwise
         // 12 s.
         MaxVisionConvinced = (
-          AIHiding
+          playerHiding
           ? new float[] { 3f, 4f, 5f, 5.5f, 6f, 7.5f }
           : new float[] { 6f, 8f, 10f, 12f, 16f, 20f })[Diff];
 

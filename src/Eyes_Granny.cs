@@ -34,7 +34,7 @@ public class Eyes_Granny : MonoBehaviour
         int Diff = PlayerPrefs.GetInt("Diff");
         Diff = Mathf.Clamp(Diff, 0, 5);
 
-        bool AIHiding = AI.PlayerStatus != null && AI.PlayerStatus.HidingUnderThings;
+        bool playerHiding = AI.PlayerStatus != null && AI.PlayerStatus.HidingUnderThings;
 
         // Hiding on top of something forces difficulty 0, giving the shortest range (500, about
         // 22.4 units). Unlike the grandpa, it does not switch to the hiding timeouts.
@@ -46,7 +46,7 @@ public class Eyes_Granny : MonoBehaviour
         ViewRange = new float[] { 500, 900, 1200, 1500, 1500, 2500 }[Diff];
 
         MaxVisionConvinced = (
-          AIHiding
+          playerHiding
           ? new float[] { 3f, 4f, 5f, 5.5f, 6f, 7.5f }
           : new float[] { 6f, 8f, 10f, 12f, 16f, 20f })[Diff];
 

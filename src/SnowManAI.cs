@@ -32,8 +32,8 @@ public class SnowManAI : MonoBehaviour
             var CurVer = PlayerPrefs.GetInt("CURVERSION");
             // Disabled when Diff is 0..3 or CURVERSION is 0..2. The snowman runs only when both
             // are outside those ranges, or in TestingScene.
-            bool Condition = (CurDif <= 3 && CurDif >= 0) || (CurVer >= 0 && CurVer <= 2);
-            if(Condition)
+            bool switchedOff = (CurDif <= 3 && CurDif >= 0) || (CurVer >= 0 && CurVer <= 2);
+            if(switchedOff)
             {
                 // GetComponent returns this same component, so this disables itself.
                 var SnowMAI = GetComponent<SnowManAI>();
@@ -63,15 +63,15 @@ public class SnowManAI : MonoBehaviour
             // While interested and the player is in the area, it stands still, turns toward them
             // and throws every TimerMaxThrow seconds.
             Agent.speed = 0f;
-            var NewRotation = Quaternion.LookRotation(Player.transform.position - transform.position);
-            transform.rotation = Quaternion.Slerp(transform.rotation, NewRotation, Time.deltaTime * 10f);
+            var lookRotation = Quaternion.LookRotation(Player.transform.position - transform.position);
+            transform.rotation = Quaternion.Slerp(transform.rotation, lookRotation, Time.deltaTime * 10f);
 
             TimerThrow += Time.deltaTime;
             if(TimerThrow < TimerMaxThrow) return;
 
             TimerThrow = 0f;
-            GameObject S = Instantiate(SnowBall, SnowBallThrowPoint.position, SnowBallThrowPoint.rotation);
-            var snowRb = S.GetComponent<Rigidbody>();
+            GameObject ball = Instantiate(SnowBall, SnowBallThrowPoint.position, SnowBallThrowPoint.rotation);
+            var snowRb = ball.GetComponent<Rigidbody>();
             if(!snowRb) return;
 
             // Zeroing velocities leaves the fixed 15 impulse as the only launch force.
