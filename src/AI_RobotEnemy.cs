@@ -20,7 +20,7 @@ public class AI_RobotEnemy : MonoBehaviour
     public float TimerStopVision;
     public float MaxVisionConvinced = 4;
 
-    //NOISE OBJECT
+    //VOICE
     public AudioSource Talk;
     public AudioClip[] YappingClips;
     //-----

@@ -9,7 +9,7 @@ public class GrannyRobot: MonoBehaviour { //Alternate robot design for Granny.
     public GameObject NavGrandpaRename;
     public AudioSource Jump1, ISee1;
 
-    void Start () { //Unity Start
+    void Start () {
         if (PlayerPrefs.GetInt("RoboDesigns") != 1) { return; }; //Robot not active? Then don't.
         // Setting the parent keeps the camera's world position; it only follows NewPos1 from here
         // on.
@@ -20,7 +20,7 @@ public class GrannyRobot: MonoBehaviour { //Alternate robot design for Granny.
         Granny.Search = NewIdle1; Granny.Anim = NewAnim1; //Search clip, new anim component
         
         // A pitch of 2 plays the jump sound an octave higher and at double speed.
-        Jump1.pitch = (2f); ISee1.pitch = (1.8f); //Pitch up.
+        Jump1.pitch = 2f; ISee1.pitch = 1.8f; //Pitch up.
         // Any lookup by the object's former name will no longer find it.
         NavGrandpaRename.name = "NavNoMoreSleep"; //Tell it to be different (as it shouldn't activate here)
     } //End start

@@ -52,7 +52,6 @@ public class Sauna : MonoBehaviour
         }
     }
 
-    // --- helpers (safe) ---
     void PlayOn(GameObject target, string clip)
     {
         if (!target) return;

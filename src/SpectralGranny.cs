@@ -160,7 +160,7 @@ public class SpectralGranny : MonoBehaviour
         // TimerScream seconds.
         Agent.speed = LungeSpeed;
 
-        // 5% roll each lunge: target the GrannyP position while she's active.
+        // 5% roll each lunge: target GrannyPos while GrannyP is active.
         Vector3 target = (Random.Range(0f, 100f) < 5f && GrannyP.activeSelf) ? GrannyPos.transform.position : LungePoint();
         Agent.SetDestination(target);
         // A lunge ended early on the old wander path is taken up again toward the new target.
