@@ -86,15 +86,15 @@ public class KeyBindManage : MonoBehaviour
     private void Update()
     {
         // Tabs
-        GameObject[] Things = { PrimaryB, SecondaryB, DropB, CrouchB, ShootB};
+        GameObject[] tabButtons = { PrimaryB, SecondaryB, DropB, CrouchB, ShootB};
         // The float tab is rounded and clamped to 0..4, so every lookup stays inside the five
         // slots.
-        int ActiveTab = Mathf.Clamp(Mathf.RoundToInt(CurrentKeyBindTab), 0, 4);
-        for(int i = 0; i<Things.Length; i++)
+        int activeTab = Mathf.Clamp(Mathf.RoundToInt(CurrentKeyBindTab), 0, 4);
+        for(int i = 0; i<tabButtons.Length; i++)
         {
             // SetActive is called only when the state differs, so unchanged tabs are not toggled
             // each frame.
-            if(Things[i] != null && Things[i].activeSelf != (i == ActiveTab)) { Things[i].SetActive(i == ActiveTab); }
+            if(tabButtons[i] != null && tabButtons[i].activeSelf != (i == activeTab)) { tabButtons[i].SetActive(i == activeTab); }
         }
         if(WaitingForKey) { DetectKeyPress(); }
     }
@@ -155,8 +155,8 @@ public class KeyBindManage : MonoBehaviour
         return new TMP_Text[] { PrimaryText, SecondaryText, DropText, CrouchText, ShootText };
     }
 
-    private void SetBackButtons(bool enabled)
+    private void SetBackButtons(bool interactable)
     {
-        if(BackButton != null) { foreach(Button b in BackButton) { if(b != null) { b.interactable = enabled; } } }
+        if(BackButton != null) { foreach(Button b in BackButton) { if(b != null) { b.interactable = interactable; } } }
     }
 }
