@@ -165,15 +165,15 @@ public class SpecialEffectsManager : MonoBehaviour
 
     void Update()
     {
-        int animationChoice = PlayerPrefs.GetInt("Holiday");
+        int holiday = PlayerPrefs.GetInt("Holiday");
         // Holiday values 1 to 7 each select one theme; any other value applies none.
-        if (animationChoice == 7)
+        if (holiday == 7)
         {
             RenderSettings.skybox = SkySummer;
             SummerWater.SetActive(true);
             Music(BackyardAtmosphere, BeachBY);
         }
-        else if (animationChoice == 6)
+        else if (holiday == 6)
         {
             // Pride mode: bat materials named ASHSEN_3 are replaced with the pride material.
             foreach (GameObject objBat in Bats)
@@ -196,19 +196,19 @@ public class SpecialEffectsManager : MonoBehaviour
             rendererWaterSewer.sharedMaterial = gayWater;
             rendererWaterSewer2.sharedMaterial = gayWater;
         }
-        else if (animationChoice == 5)
+        else if (holiday == 5)
         {
             if (PlainTextures) SkinGranny(GrannyBunny);
         }
-        else if (animationChoice == 4)
+        else if (holiday == 4)
         {
             if (PlainTextures) SkinGranny(GrannyLepre);
         }
-        else if (animationChoice == 3)
+        else if (holiday == 3)
         {
             Props(false, false, true);
         }
-        else if (animationChoice == 2)
+        else if (holiday == 2)
         {
             // Christmas: canes, Santa skin and music, Krampus eyes for grandpa, Christmas end screen.
             Props(false, true, false);
@@ -232,7 +232,7 @@ public class SpecialEffectsManager : MonoBehaviour
             GrandpaFeetSource.pitch = 0.7f;
             TheEndT.sprite = MerryChristmasText;
         }
-        else if (animationChoice == 1)
+        else if (holiday == 1)
         {
             if (PlainTextures)
             {
