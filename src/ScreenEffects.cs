@@ -110,12 +110,12 @@ public class ScreenEffects : MonoBehaviour
 
 
         //Blindeness
-        var BlindnessValueDOF = DOF.focalLength;
+        var focalLength = DOF.focalLength;
         if (!Blinded)
         {
-            if (BlindnessValueDOF.value >= 1)
+            if (focalLength.value >= 1)
             {
-                BlindnessValueDOF.value -= Time.deltaTime * 1.4f;
+                focalLength.value -= Time.deltaTime * 1.4f;
             }
             if (BlindnessValue > 0)
             {
@@ -136,9 +136,9 @@ public class ScreenEffects : MonoBehaviour
         }
         else
         {
-            if (BlindnessValueDOF.value <= 4f)
+            if (focalLength.value <= 4f)
             {
-                BlindnessValueDOF.value += Time.deltaTime * 1.2f;
+                focalLength.value += Time.deltaTime * 1.2f;
             }
             // At the default speed of 0.05, the overlay reaches 0.3 alpha in about 6 seconds.
             if (BlindnessValue < 0.3f)
