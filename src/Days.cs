@@ -200,7 +200,7 @@ public class Days : MonoBehaviour {
 		}
 		if (diff == 5) {
 			SetActive(HollowFeature, true);
-			GameObject[] hollowled = {
+			GameObject[] hollowHidden = {
 				PepperSpray,
 				ClosetDoor1,
 				ClosetDoor2,
@@ -213,7 +213,7 @@ public class Days : MonoBehaviour {
 				Dart1,
 				Dart2
 			};
-			foreach (GameObject item in hollowled) {
+			foreach (GameObject item in hollowHidden) {
 				SetActive(item, false);
 			}
 			if (BathroomFallHatch != null) {
@@ -682,8 +682,8 @@ public class Days : MonoBehaviour {
 			}
 		}
 
-		GameObject[] shotgunKillsGo2 = GameObject.FindGameObjectsWithTag("Shotgun2");
-		foreach (GameObject gore in shotgunKillsGo2) {
+		GameObject[] shotgunGore = GameObject.FindGameObjectsWithTag("Shotgun2");
+		foreach (GameObject gore in shotgunGore) {
 			Destroy(gore);
 		}
 
@@ -697,12 +697,12 @@ public class Days : MonoBehaviour {
 		// This condition mirrors the Granny spawn check in SpawnEnemies, so the weapon is removed
 		// only when Granny was spawned.
 		if (PlayerPrefs.GetInt("Granny", 1) == 1 || PlayerPrefs.GetInt("Diff", 1) >= 3) {
-			int ws = PlayerPrefs.GetInt("GrannyWP", 0);
-			GameObject spray = ws == 2 ? GameObject.Find("PepperSpray")
-						: ws == 1 ? GameObject.Find("Crossbow")
+			int grannyWeapon = PlayerPrefs.GetInt("GrannyWP", 0);
+			GameObject weapon = grannyWeapon == 2 ? GameObject.Find("PepperSpray")
+						: grannyWeapon == 1 ? GameObject.Find("Crossbow")
 						: null;
-			if (spray != null) {
-				Destroy(spray);
+			if (weapon != null) {
+				Destroy(weapon);
 			}
 		}
 	}
