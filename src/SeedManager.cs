@@ -10,8 +10,6 @@ using System.Linq;
 /// </summary>
 public class SeedManager : MonoBehaviour
 {
-    // ──────────────── списки и поля ────────────────
-
     public List<GameObject> allItems = new List<GameObject>();
     public List<PuzzleDef> puzzleDefs = new List<PuzzleDef>();
     public List<string> requiredEscapeItemNames = new List<string>();
@@ -38,13 +36,9 @@ public class SeedManager : MonoBehaviour
 
     class OriginalState { public Vector3 pos; public Quaternion rot; public bool active; public bool kinematic; }
 
-    // ──────────────── Unity event functions ─────────────
-
     void Awake() { BuildLookup(); }
 
     void Start() { GeneratePlacement(); }
-
-    // ──────────────── публичные методы ─────────────
 
     public void BuildLookup()
     {
@@ -468,11 +462,11 @@ public class SeedManager : MonoBehaviour
                 if (usedPuzzleSpawns.Contains(puzzle.spawnPoint)) continue;
                 GameObject assigned;
                 if (!assignedByPuzzle.TryGetValue(puzzle, out assigned) || assigned == null) continue;
-                var chosen = assigned.GetComponent<ItemSeedData>();
+                var assignedData = assigned.GetComponent<ItemSeedData>();
                 // Skips an assignment whose item was already placed elsewhere in this attempt.
-                if (usedItemNames.Contains(chosen.itemName)) { assignedByPuzzle[puzzle] = null; continue; }
+                if (usedItemNames.Contains(assignedData.itemName)) { assignedByPuzzle[puzzle] = null; continue; }
                 PlaceItemAtTransform(assigned, puzzle.spawnPoint, false);
-                usedPuzzleSpawns.Add(puzzle.spawnPoint); usedItemNames.Add(chosen.itemName); puzzleHasItem[puzzle.puzzleName] = true;
+                usedPuzzleSpawns.Add(puzzle.spawnPoint); usedItemNames.Add(assignedData.itemName); puzzleHasItem[puzzle.puzzleName] = true;
             }
             foreach (var puzzle in puzzles)
             {
