@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class TriggerBackgroundNoise : MonoBehaviour
 {
-	public BGManager BGManager; //BG Manager
+	public BGManager BGManager;
 	public bool Attic; //Attic Trigger
 	public bool Outside; //Outside HOuse Trigger
 	public bool Inside; //Inside HOuse Trigger
@@ -11,25 +11,25 @@ public class TriggerBackgroundNoise : MonoBehaviour
 	/// The flags are exclusive. Each entry sets exactly one area true, and if several flags are
 	/// ticked, Attic wins, then Outside.
 	/// </summary>
-	void OnTriggerEnter(Collider other) //Trigger Entered!
+	void OnTriggerEnter(Collider other)
 	{
-		if(other.gameObject.tag == "Player") //Player?
+		if(other.gameObject.tag == "Player")
 		{
-			if(Attic) //Entered ATTIC!
+			if(Attic)
 			{
-				BGManager.InAttic = true; //BG Changed
+				BGManager.InAttic = true;
 				BGManager.InHouse = false;
 				BGManager.InOutside = false;
 			}
-			else if(Outside) //Entered OUTSIDE!
+			else if(Outside)
 			{
-				BGManager.InAttic = false; //BG Changed
+				BGManager.InAttic = false;
 				BGManager.InHouse = false;
 				BGManager.InOutside = true;
 			}
-			else if(Inside) //Entered INSIDE!
+			else if(Inside)
 			{
-				BGManager.InAttic = false; //BG Changed
+				BGManager.InAttic = false;
 				BGManager.InHouse = true;
 				BGManager.InOutside = false;
 			}
