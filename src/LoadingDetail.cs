@@ -17,8 +17,8 @@ public class LoadingDetail : MonoBehaviour
     /// </summary>
     IEnumerator TimerGo()
     {
-        string[] wow = new string[] { "Loading.", "Loading..", "Loading...","Loading.","Loading..", "Loading..." };
-        foreach (string item in wow)
+        string[] frames = new string[] { "Loading.", "Loading..", "Loading...","Loading.","Loading..", "Loading..." };
+        foreach (string item in frames)
         {
             Text.text = item;
             yield return new WaitForSeconds(0.1f);

@@ -39,9 +39,9 @@ public class NightmareFogFollow : MonoBehaviour
         go.SetActive(true);
 
         // Attach follow script and configure particle system
-        NightmareFogFollow f = go.AddComponent<NightmareFogFollow>();
-        f.Target = player;
-        f.Configure(chosen);
+        NightmareFogFollow follow = go.AddComponent<NightmareFogFollow>();
+        follow.Target = player;
+        follow.Configure(chosen);
     }
 
     void Configure(ParticleSystem system)

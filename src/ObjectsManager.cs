@@ -109,9 +109,9 @@ public class ObjectsManager : MonoBehaviour
 
 	private static void SetAll(GameObject[] objects, bool on)
 	{
-		foreach (GameObject gameObject in objects)
+		foreach (GameObject item in objects)
 		{
-			gameObject.SetActive(on);
+			item.SetActive(on);
 		}
 	}
 
