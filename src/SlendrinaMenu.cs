@@ -12,9 +12,9 @@ public class SlendrinaMenu : MonoBehaviour
         if(TimerTeleport < TimerMaxTeleport) { return; }
 
         // TeleportPositions must be non-empty, or the index fails.
-        int RandomPosition = Random.Range(0, TeleportPositions.Length);
-        transform.position = TeleportPositions[RandomPosition].position;
-        transform.rotation = TeleportPositions[RandomPosition].rotation;
+        int spotIndex = Random.Range(0, TeleportPositions.Length);
+        transform.position = TeleportPositions[spotIndex].position;
+        transform.rotation = TeleportPositions[spotIndex].rotation;
 
         TimerTeleport = 0f;
         // The next wait is random between 4 and 8.5 seconds.
