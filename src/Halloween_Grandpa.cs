@@ -21,12 +21,12 @@ public class Halloween_Grandpa : MonoBehaviour {
         int Holiday = PlayerPrefs.GetInt("Holiday");
         bool lava    = PlayerPrefs.GetInt("LavaFrance") == 1;
         // Summer (7), no holiday and any other code use Default.
-        Texture2D T  = ( Holiday == 6 ? Pride : Holiday == 5 ? EasterTexture : Holiday == 4 ? MarchTexture : Holiday == 3 ? ValentinesTexture : Holiday == 2 ? ChristmasTexture : Holiday == 1 ? SkullTexture : Default );
+        Texture2D texture = ( Holiday == 6 ? Pride : Holiday == 5 ? EasterTexture : Holiday == 4 ? MarchTexture : Holiday == 3 ? ValentinesTexture : Holiday == 2 ? ChristmasTexture : Holiday == 1 ? SkullTexture : Default );
 
         //Skip if dealing with lava
         if (PlayerPrefs.GetInt("LavaFrance") == 0){
             foreach (Texture_Changing TC in Ts){
-                TC.Default = T;
+                TC.Default = texture;
             }
         }
         

@@ -17,9 +17,9 @@ public class Halloween_Granny : MonoBehaviour {
     void Update(){
         int Holiday = PlayerPrefs.GetInt("Holiday");
         // Summer (7), no holiday and any other code fall back to the plain Granny texture.
-        Texture2D T  = ( Holiday == 6 ? LGBTTexture : Holiday == 5 ? BunnyTexture : Holiday == 4 ? LeprechaunTexture : Holiday == 3 ? ValentineTexture : Holiday == 2 ? ChristmasTexture : Holiday == 1 ? WitchTexture : Granny );
+        Texture2D texture = ( Holiday == 6 ? LGBTTexture : Holiday == 5 ? BunnyTexture : Holiday == 4 ? LeprechaunTexture : Holiday == 3 ? ValentineTexture : Holiday == 2 ? ChristmasTexture : Holiday == 1 ? WitchTexture : Granny );
         foreach (Texture_Changing TC in Ts){
-            TC.Default = T;
+            TC.Default = texture;
         }
         // The bat hides only on Halloween, Christmas and Valentine's, which show the broom, candy
         // or arrow instead.
