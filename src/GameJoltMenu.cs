@@ -62,8 +62,8 @@ public class GameJoltMenu : MonoBehaviour
                     {
                         if (trophy != null && trophy.Unlocked)
                         {
-                            // An ID with no case in KeyGrabTrophyID maps to null and is skipped.
-                            string achievementKey = KeyGrabTrophyID(trophy.ID);
+                            // An ID with no case in AchievementKey maps to null and is skipped.
+                            string achievementKey = AchievementKey(trophy.ID);
 
                             if (!string.IsNullOrEmpty(achievementKey) && PlayerPrefs.GetInt(achievementKey) != 1)
                             {
@@ -88,7 +88,7 @@ public class GameJoltMenu : MonoBehaviour
         if (!AvailableToTrophy) return;
 
         // While the trophy window is open, unlock trophies for achievements stored in PlayerPrefs.
-        (string key, int id)[] breakSpotTrophies = new[]
+        (string key, int id)[] localTrophies = new[]
         {
             ("NoDie",                         283418),
             ("EX_Robo",                      283415),
@@ -119,9 +119,9 @@ public class GameJoltMenu : MonoBehaviour
             ("HOL_Both",                     283705),
         };
 
-        // Each key/ID pair here must match KeyGrabTrophyID, or that trophy syncs in one direction
+        // Each key/ID pair here must match AchievementKey, or that trophy syncs in one direction
         // only. A missing PlayerPrefs key reads as 0 and counts as not earned.
-        foreach (var (key, id) in breakSpotTrophies)
+        foreach (var (key, id) in localTrophies)
         {
             if (PlayerPrefs.GetInt(key) == 1)
             {
@@ -226,13 +226,12 @@ public class GameJoltMenu : MonoBehaviour
     }
 
     /// <summary>
-    /// Reverse of breakSpotTrophies. Null means the trophy has no local achievement key.
+    /// Reverse of localTrophies. Null means the trophy has no local achievement key.
     /// </summary>
-    private string KeyGrabTrophyID(int id)
+    private string AchievementKey(int id)
     {
         switch (id)
         {
-            // Break spots
             case 283414: return "SlendrinaUnlock";
             case 283415: return "EX_Robo";
             case 283416: return "EX_Both";
@@ -241,7 +240,6 @@ public class GameJoltMenu : MonoBehaviour
             case 283419: return "IM_NoWP";
             case 283420: return "HOL_Esc";
             case 283421: return "HOL_AllRoutesExtrasBoth";
-            // Routes
             case 283687: return "HARD_Pipe";
             case 283688: return "HARD_Car";
             case 283689: return "HARD_BothRobo";
