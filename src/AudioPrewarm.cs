@@ -6,14 +6,14 @@ public class AudioPrewarm : MonoBehaviour
 
     void Start()
     {
-        foreach (AudioClip C in Clip)
+        foreach (AudioClip clip in Clip)
         {
-            if(C == null)
+            if(clip == null)
             {
                 // A null entry is skipped; the clips after it are still preloaded.
                 continue;
             }
-            C.LoadAudioData();
+            clip.LoadAudioData();
         }
         Destroy(GetComponent<AudioPrewarm>());
     }

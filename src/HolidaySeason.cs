@@ -10,10 +10,10 @@ public class HolidaySeason : MonoBehaviour
     {
         // Any nonzero "Holiday" preference shows every decoration. A missing key reads as 0 and
         // hides them.
-        bool Activation = PlayerPrefs.GetInt("Holiday") != 0;
-        foreach (GameObject GO in HolidayStuff)
+        bool showDecorations = PlayerPrefs.GetInt("Holiday") != 0;
+        foreach (GameObject decoration in HolidayStuff)
         {
-            GO.SetActive(Activation);
+            decoration.SetActive(showDecorations);
         }
     }
 }

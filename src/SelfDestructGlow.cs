@@ -17,8 +17,8 @@ public class SelfDestructGlow : MonoBehaviour
                 if(Source != null) { if(Source.gameObject.activeInHierarchy) { return; } }
                 if(Source != null)
                 {
-                    RainbowGlowCheck RGC = Source.gameObject.GetComponent<RainbowGlowCheck>();
-                    if(RGC != null) { RGC.IsActive = false; }
+                    RainbowGlowCheck glowCheck = Source.gameObject.GetComponent<RainbowGlowCheck>();
+                    if(glowCheck != null) { glowCheck.IsActive = false; }
                 }
             }
         }
