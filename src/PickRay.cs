@@ -15,13 +15,10 @@ public class PickRay : MonoBehaviour
     //UI Components
     public GameObject Button;
     
-    //Inventory Components
     public GameObject Ring;
     
-    //Items Inventory 1
     public GameObject Drop1;
     
-    //Items Inventory 2
     public GameObject Player;
     /// <summary>
     /// Length of the interaction ray, cast along this transform's forward against LayersIncluded.
@@ -164,7 +161,6 @@ public class PickRay : MonoBehaviour
     public GameObject AmmoUI1;
     public GameObject AmmoUI2;
 
-    //Items
     [Header("Item Models")]
     public GameObject ItemDrop;
     public GameObject O_FT;
