@@ -395,13 +395,11 @@ public class PickRay : MonoBehaviour
     {
         if (MoreAmmo1 != null) MoreAmmo1.SetActive(true);
 
-        // This local AS is an AudioSource and hides the AtticSpider field of the same name inside
-        // this method.
-        AudioSource AS = GetComponent<AudioSource>();
+        AudioSource audioSource = GetComponent<AudioSource>();
 
         if (LoadedGun == false)
         {
-            if (AS != null && LoadGun != null) AS.PlayOneShot(LoadGun);
+            if (audioSource != null && LoadGun != null) audioSource.PlayOneShot(LoadGun);
             if (H_SG != null)
             {
                 Animation AH = H_SG.GetComponentInChildren<Animation>();
@@ -410,7 +408,7 @@ public class PickRay : MonoBehaviour
         }
         else
         {
-            if (AS != null && LoadPrepareGun != null) AS.PlayOneShot(LoadPrepareGun);
+            if (audioSource != null && LoadPrepareGun != null) audioSource.PlayOneShot(LoadPrepareGun);
             if (H_SG != null)
             {
                 Animation AH = H_SG.GetComponentInChildren<Animation>();
@@ -470,8 +468,8 @@ public class PickRay : MonoBehaviour
         if (Drop1 != null) Drop1.SetActive(true);
         if (Ring != null) Ring.SetActive(false);
 
-        AudioSource AS3 = GetComponent<AudioSource>();
-        if (AS3 != null && PickUp != null) AS3.PlayOneShot(PickUp);
+        AudioSource audioSource = GetComponent<AudioSource>();
+        if (audioSource != null && PickUp != null) audioSource.PlayOneShot(PickUp);
     }
     #endregion
     #region Dropping Actions
@@ -737,10 +735,10 @@ public class PickRay : MonoBehaviour
 
             if (NAME1 == "SpiderAtticButtonClose")
             {
-                AtticSpiderButton AS = HIT3.collider.GetComponent<AtticSpiderButton>();
-                if (AS != null)
+                AtticSpiderButton spiderButton = HIT3.collider.GetComponent<AtticSpiderButton>();
+                if (spiderButton != null)
                 {
-                    AS.StopSpider();
+                    spiderButton.StopSpider();
                 }
             }
 
@@ -1106,10 +1104,10 @@ public class PickRay : MonoBehaviour
 
             if (NAME5 == "SpiderAtticButtonClose")
             {
-                AtticSpiderButton AS = HIT8.collider.GetComponent<AtticSpiderButton>();
-                if (AS != null)
+                AtticSpiderButton spiderButton = HIT8.collider.GetComponent<AtticSpiderButton>();
+                if (spiderButton != null)
                 {
-                    AS.StopSpider();
+                    spiderButton.StopSpider();
                 }
             }
 
@@ -1362,8 +1360,8 @@ public class PickRay : MonoBehaviour
                                     // Cleared before the dart spawns, so the load is used even
                                     // when DartShoot or SpawnDart is unassigned.
                                     IsCharged = false;
-                                    AudioSource AS = GetComponent<AudioSource>();
-                                    if (AS != null && ShootCross != null) AS.PlayOneShot(ShootCross);
+                                    AudioSource audioSource = GetComponent<AudioSource>();
+                                    if (audioSource != null && ShootCross != null) audioSource.PlayOneShot(ShootCross);
                                     if (DartShoot != null && SpawnDart != null)
                                     {
                                         GameObject DT = Instantiate(DartShoot, SpawnDart.position, SpawnDart.rotation);
@@ -1431,10 +1429,10 @@ public class PickRay : MonoBehaviour
 
                                         if (EffectSpray != null) EffectSpray.Play();
 
-                                        UnityEngine.AudioSource AS = GetComponent<UnityEngine.AudioSource>();
+                                        UnityEngine.AudioSource audioSource = GetComponent<UnityEngine.AudioSource>();
                                         // Play uses the clip set on the AudioSource itself, not
                                         // one of the clips on this class.
-                                        if (AS != null) AS.Play();
+                                        if (audioSource != null) audioSource.Play();
                                     }
                                 }
                             }
@@ -1478,8 +1476,8 @@ public class PickRay : MonoBehaviour
                             if (CanDropDis == true)
                             {
                                 if (HP != null) HP.OpenRemote();
-                                UnityEngine.AudioSource AS = GetComponent<UnityEngine.AudioSource>();
-                                if (AS != null && ClickRemote != null) AS.PlayOneShot(ClickRemote);
+                                UnityEngine.AudioSource audioSource = GetComponent<UnityEngine.AudioSource>();
+                                if (audioSource != null && ClickRemote != null) audioSource.PlayOneShot(ClickRemote);
                             }
                         }
                     }
@@ -1493,8 +1491,8 @@ public class PickRay : MonoBehaviour
                 // The out-of-range click skips the falling, window and CanDropDis checks.
                 if (Input.GetKeyDown(ShootKey))
                 {
-                    UnityEngine.AudioSource AS = GetComponent<UnityEngine.AudioSource>();
-                    if (AS != null && ClickRemote != null) AS.PlayOneShot(ClickRemote);
+                    UnityEngine.AudioSource audioSource = GetComponent<UnityEngine.AudioSource>();
+                    if (audioSource != null && ClickRemote != null) audioSource.PlayOneShot(ClickRemote);
                     ShowNeedText("I need to get closer");
                 }
             }
@@ -1538,8 +1536,8 @@ public class PickRay : MonoBehaviour
                     if (ShootB1 != null) ShootB1.SetActive(false);
                     if (Input.GetKeyDown(ShootKey))
                     {
-                        AudioSource AS = GetComponent<AudioSource>();
-                        if (AS != null && EmptyGun != null) AS.PlayOneShot(EmptyGun);
+                        AudioSource audioSource = GetComponent<AudioSource>();
+                        if (audioSource != null && EmptyGun != null) audioSource.PlayOneShot(EmptyGun);
                     }
                 }
             }
@@ -1604,8 +1602,8 @@ public class PickRay : MonoBehaviour
                     // jumping.
                     if (Input.GetKeyDown(ShootKey))
                     {
-                        AudioSource AS = GetComponent<AudioSource>();
-                        if (AS != null && EmptyGun != null) AS.PlayOneShot(EmptyGun);
+                        AudioSource audioSource = GetComponent<AudioSource>();
+                        if (audioSource != null && EmptyGun != null) audioSource.PlayOneShot(EmptyGun);
                     }
                 }
             }
@@ -2252,8 +2250,8 @@ public class PickRay : MonoBehaviour
                         {
                             ChargePoints = 2;
                             if (ElectricEffectBaton != null) ElectricEffectBaton.Play();
-                            UnityEngine.AudioSource AS2 = GetComponent<UnityEngine.AudioSource>();
-                            if (AS2 != null) AS2.Play();
+                            UnityEngine.AudioSource audioSource = GetComponent<UnityEngine.AudioSource>();
+                            if (audioSource != null) audioSource.Play();
 
                             StopSetOfTexts();
                             if (Ring != null) Ring.SetActive(false);
