@@ -522,11 +522,11 @@ public class PickRay : MonoBehaviour
             {
                 if (DropP != null && ItemDrop != null)
                 {
-                    GameObject DCH = Instantiate(ItemDrop, DropP.position, DropP.rotation);
-                    if (DCH != null)
+                    GameObject dartDrop = Instantiate(ItemDrop, DropP.position, DropP.rotation);
+                    if (dartDrop != null)
                     {
-                        ItemSpawn I = DCH.GetComponent<ItemSpawn>();
-                        if (I != null) I.CountItem = 37f;
+                        ItemSpawn spawn = dartDrop.GetComponent<ItemSpawn>();
+                        if (spawn != null) spawn.CountItem = 37f;
                     }
                 }
 
@@ -537,11 +537,11 @@ public class PickRay : MonoBehaviour
             if (Drop1 != null) Drop1.SetActive(false);
             if (DropP != null && ItemDrop != null)
             {
-                GameObject DCJ = Instantiate(ItemDrop, DropP.position, DropP.rotation);
-                if (DCJ != null)
+                GameObject crossbowDrop = Instantiate(ItemDrop, DropP.position, DropP.rotation);
+                if (crossbowDrop != null)
                 {
-                    ItemSpawn I = DCJ.GetComponent<ItemSpawn>();
-                    if (I != null) I.CountItem = 1f;
+                    ItemSpawn spawn = crossbowDrop.GetComponent<ItemSpawn>();
+                    if (spawn != null) spawn.CountItem = 1f;
                 }
             }
         }
@@ -554,13 +554,13 @@ public class PickRay : MonoBehaviour
             if (Drop1 != null) Drop1.SetActive(false);
             if (DropP != null && ItemDrop != null)
             {
-                GameObject DCK = Instantiate(ItemDrop, DropP.position, DropP.rotation);
-                if (DCK != null)
+                GameObject shotgunDrop = Instantiate(ItemDrop, DropP.position, DropP.rotation);
+                if (shotgunDrop != null)
                 {
-                    ItemSpawn I = DCK.GetComponent<ItemSpawn>();
-                    if (I != null)
+                    ItemSpawn spawn = shotgunDrop.GetComponent<ItemSpawn>();
+                    if (spawn != null)
                     {
-                        I.CountItem = 30f;
+                        spawn.CountItem = 30f;
                         // The hand pose is reset only when the spawned drop has an ItemSpawn. The
                         // pipe pitch returns to 9.6 degrees and keeps its y and z.
                         if (ShotgunHandMain != null)
@@ -570,8 +570,8 @@ public class PickRay : MonoBehaviour
                         }
                         if (ShotgunHandPipes != null)
                         {
-                            Vector3 SRP = ShotgunHandPipes.localEulerAngles;
-                            ShotgunHandPipes.localEulerAngles = new Vector3(9.6f, SRP.y, SRP.z);
+                            Vector3 pipesRot = ShotgunHandPipes.localEulerAngles;
+                            ShotgunHandPipes.localEulerAngles = new Vector3(9.6f, pipesRot.y, pipesRot.z);
                         }
                     }
                 }
@@ -587,11 +587,11 @@ public class PickRay : MonoBehaviour
             // are not ItemDrop objects, so no CountItem is set.
             if (DropPFreezeTrap != null && O_FT != null)
             {
-                GameObject DCL = Instantiate(O_FT, DropPFreezeTrap.position, DropPFreezeTrap.rotation);
-                if (DCL != null)
+                GameObject trapDrop = Instantiate(O_FT, DropPFreezeTrap.position, DropPFreezeTrap.rotation);
+                if (trapDrop != null)
                 {
-                    Rigidbody FT_Rb = DCL.GetComponent<Rigidbody>();
-                    if (FT_Rb != null) FT_Rb.AddForce(Vector3.forward * DropForceItem, ForceMode.Impulse);
+                    Rigidbody trapRb = trapDrop.GetComponent<Rigidbody>();
+                    if (trapRb != null) trapRb.AddForce(Vector3.forward * DropForceItem, ForceMode.Impulse);
                 }
             }
         }
@@ -603,11 +603,11 @@ public class PickRay : MonoBehaviour
             if (Drop1 != null) Drop1.SetActive(false);
             if (DropPFreezeTrap != null && O_PTRAP != null)
             {
-                GameObject DCL = Instantiate(O_PTRAP, DropPFreezeTrap.position, DropPFreezeTrap.rotation);
-                if (DCL != null)
+                GameObject trapDrop = Instantiate(O_PTRAP, DropPFreezeTrap.position, DropPFreezeTrap.rotation);
+                if (trapDrop != null)
                 {
-                    Rigidbody FT_Rb = DCL.GetComponent<Rigidbody>();
-                    if (FT_Rb != null) FT_Rb.AddForce(Vector3.forward * DropForceItem, ForceMode.Impulse);
+                    Rigidbody trapRb = trapDrop.GetComponent<Rigidbody>();
+                    if (trapRb != null) trapRb.AddForce(Vector3.forward * DropForceItem, ForceMode.Impulse);
                 }
             }
         }
@@ -631,7 +631,7 @@ public class PickRay : MonoBehaviour
     public void ShootGun1()
     {
         if (RayShoot1 == null) return;
-        Vector3 D1 = RayShoot1.TransformDirection(Vector3.forward);
+        Vector3 shotDirection = RayShoot1.TransformDirection(Vector3.forward);
         if (ShootHead != null) ShootHead.Play("shootGun");
         if (MuzzleFront != null && DropP != null) Instantiate(MuzzleFront, DropP.position, DropP.rotation);
 
@@ -644,7 +644,7 @@ public class PickRay : MonoBehaviour
         string TAG1;
 
         // Only GunLayers are hit; on a miss nothing below runs.
-        if (Physics.Raycast(RayShoot1.position, D1, out HIT3, Gun1RayDistance, GunLayers))
+        if (Physics.Raycast(RayShoot1.position, shotDirection, out HIT3, Gun1RayDistance, GunLayers))
         {
             if (IsPOWER == true)
 			{
@@ -658,10 +658,10 @@ public class PickRay : MonoBehaviour
             // move them in the same shot, because force has no effect on a kinematic body.
             if (NAME1 == "CandleStick" || NAME1 == "CandleStick2" || NAME1 == "CandleStickCellar")
             {
-                Rigidbody C11 = HIT3.collider.GetComponent<Rigidbody>();
-                if (C11 != null)
+                Rigidbody candleRb = HIT3.collider.GetComponent<Rigidbody>();
+                if (candleRb != null)
                 {
-                    C11.isKinematic = false;
+                    candleRb.isKinematic = false;
                 }
             }
 
@@ -718,10 +718,10 @@ public class PickRay : MonoBehaviour
 
             if (NAME1 == "PlankAttic" || NAME1 == "PlankaOH")
             {
-                Rigidbody P1 = HIT3.collider.GetComponent<Rigidbody>();
-                if (P1 != null)
+                Rigidbody plankRb = HIT3.collider.GetComponent<Rigidbody>();
+                if (plankRb != null)
                 {
-                    P1.isKinematic = false;
+                    plankRb.isKinematic = false;
                 }
 
                 // The rename stops later shots and the interaction ray from matching this plank
@@ -958,10 +958,10 @@ public class PickRay : MonoBehaviour
             }
 
             // Pushes any hit Rigidbody along the shot direction, scaled by ImpactS1.
-            Rigidbody Rb3 = HIT3.collider.GetComponent<Rigidbody>();
-            if (Rb3 != null)
+            Rigidbody hitRb = HIT3.collider.GetComponent<Rigidbody>();
+            if (hitRb != null)
             {
-                Rb3.AddForce(D1 * ImpactS1, ForceMode.Impulse);
+                hitRb.AddForce(shotDirection * ImpactS1, ForceMode.Impulse);
             }
         }
     }
@@ -973,7 +973,7 @@ public class PickRay : MonoBehaviour
     public void ShootGun2()
     {
         if (RayShoot2 == null) return;
-        Vector3 D2 = RayShoot2.TransformDirection(Vector3.forward);
+        Vector3 shotDirection = RayShoot2.TransformDirection(Vector3.forward);
         if (ShootHead != null) ShootHead.Play("shootGun");
         if (MuzzleFront != null && DropP != null) Instantiate(MuzzleFront, DropP.position, DropP.rotation);
 
@@ -984,7 +984,7 @@ public class PickRay : MonoBehaviour
         string NAME5;
         string TAG5;
 
-        if (Physics.Raycast(RayShoot2.position, D2, out HIT8, Gun2RayDistance, GunLayers))
+        if (Physics.Raycast(RayShoot2.position, shotDirection, out HIT8, Gun2RayDistance, GunLayers))
         {
             if (IsPOWER == true)
 			{
@@ -1003,10 +1003,10 @@ public class PickRay : MonoBehaviour
 
             if (NAME5 == "CandleStick" || NAME5 == "CandleStick2" || NAME5 == "CandleStickCellar")
             {
-                Rigidbody C11 = HIT8.collider.GetComponent<Rigidbody>();
-                if (C11 != null)
+                Rigidbody candleRb = HIT8.collider.GetComponent<Rigidbody>();
+                if (candleRb != null)
                 {
-                    C11.isKinematic = false;
+                    candleRb.isKinematic = false;
                 }
             }
 
@@ -1089,10 +1089,10 @@ public class PickRay : MonoBehaviour
 
             if (NAME5 == "PlankAttic" || NAME5 == "PlankaOH")
             {
-                Rigidbody P1 = HIT8.collider.GetComponent<Rigidbody>();
-                if (P1 != null)
+                Rigidbody plankRb = HIT8.collider.GetComponent<Rigidbody>();
+                if (plankRb != null)
                 {
-                    P1.isKinematic = false;
+                    plankRb.isKinematic = false;
                 }
 
                 // Renamed so this plank is knocked only once; it then becomes a pickable "Plank".
@@ -1284,11 +1284,11 @@ public class PickRay : MonoBehaviour
                 if (SW != null) SW.DeathInitiates();
             }
 
-            Rigidbody Rb3 = HIT8.collider.GetComponent<Rigidbody>();
-            if (Rb3 != null)
+            Rigidbody hitRb = HIT8.collider.GetComponent<Rigidbody>();
+            if (hitRb != null)
             {
                 // Pushes any hit Rigidbody along the shot direction, scaled by ImpactS2.
-                Rb3.AddForce(D2 * ImpactS2, ForceMode.Impulse);
+                hitRb.AddForce(shotDirection * ImpactS2, ForceMode.Impulse);
             }
         }
     }
