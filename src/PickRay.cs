@@ -1364,18 +1364,18 @@ public class PickRay : MonoBehaviour
                                     if (audioSource != null && ShootCross != null) audioSource.PlayOneShot(ShootCross);
                                     if (DartShoot != null && SpawnDart != null)
                                     {
-                                        GameObject DT = Instantiate(DartShoot, SpawnDart.position, SpawnDart.rotation);
-                                        if (DT != null)
+                                        GameObject dartObject = Instantiate(DartShoot, SpawnDart.position, SpawnDart.rotation);
+                                        if (dartObject != null)
                                         {
-                                            Rigidbody DT_Rb = DT.GetComponent<Rigidbody>();
+                                            Rigidbody dartRb = dartObject.GetComponent<Rigidbody>();
                                             // Pushed along the dart's own forward, which comes
                                             // from SpawnDart's rotation.
-                                            if (DT_Rb != null) DT_Rb.AddForce(DT.transform.forward * ShootSpeed, ForceMode.Impulse);
+                                            if (dartRb != null) dartRb.AddForce(dartObject.transform.forward * ShootSpeed, ForceMode.Impulse);
                                             // The energy goes to this one dart only.
                                             if (DartHasEnergy == true)
                                             {
-                                                Dart D8 = DT.GetComponent<Dart>();
-                                                if (D8 != null) D8.EnergyFilled = true;
+                                                Dart dart = dartObject.GetComponent<Dart>();
+                                                if (dart != null) dart.EnergyFilled = true;
                                                 DartHasEnergy = false;
                                             }
 
@@ -1678,13 +1678,13 @@ public class PickRay : MonoBehaviour
         if (Use != null) Use.enabled = ElementsEnabled;
         if (AmmoUI2 != null) 
         {
-            Image IMG = AmmoUI2.GetComponent<Image>();
-            if (IMG != null) IMG.enabled = ElementsEnabled;
+            Image ammoImage2 = AmmoUI2.GetComponent<Image>();
+            if (ammoImage2 != null) ammoImage2.enabled = ElementsEnabled;
         }
         if (AmmoUI1 != null)
         {
-            Image IMG3 = AmmoUI1.GetComponent<Image>();
-            if (IMG3 != null) IMG3.enabled = ElementsEnabled;
+            Image ammoImage1 = AmmoUI1.GetComponent<Image>();
+            if (ammoImage1 != null) ammoImage1.enabled = ElementsEnabled;
         }
         if (Crosshair != null)
         {
@@ -1707,12 +1707,12 @@ public class PickRay : MonoBehaviour
             }
         }
 
-        Vector3 DR1 = transform.TransformDirection(Vector3.forward);
+        Vector3 lookDirection = transform.TransformDirection(Vector3.forward);
         // Nothing in range on GunLayers, or a HoleGrid, allows dropping and firing. Any other hit
         // within RaycastCheckItemDis blocks them.
-        if (Physics.Raycast(transform.position, DR1, out RaycastHit HIT6, RaycastCheckItemDis, GunLayers))
+        if (Physics.Raycast(transform.position, lookDirection, out RaycastHit dropCheckHit, RaycastCheckItemDis, GunLayers))
         {
-            if (HIT6.collider != null && HIT6.collider.gameObject.name == "HoleGrid")
+            if (dropCheckHit.collider != null && dropCheckHit.collider.gameObject.name == "HoleGrid")
             {
                 CanDropDis = true;
             }
@@ -1729,9 +1729,9 @@ public class PickRay : MonoBehaviour
         // Uses the layers Physics.Raycast hits by default. Worked: a HoleGrid 0.5 units ahead
         // moves DropP to DropPointGridsPos; at 0.7 units, beyond the 0.6 range, DropP goes back to
         // DropPointNormalPos.
-        if (Physics.Raycast(transform.position, DR1, out RaycastHit HIT7, 0.6f))
+        if (Physics.Raycast(transform.position, lookDirection, out RaycastHit gridHit, 0.6f))
         {
-            if (HIT7.collider != null && HIT7.collider.gameObject.name == "HoleGrid")
+            if (gridHit.collider != null && gridHit.collider.gameObject.name == "HoleGrid")
             {
                 if (DropPointGridsPos != null && DropP != null) DropP.position = DropPointGridsPos.position;
             }
@@ -1746,11 +1746,11 @@ public class PickRay : MonoBehaviour
         }
 
         // Drawn only in the Scene view or with gizmos on; it has no effect on play.
-        Debug.DrawRay(transform.position, DR1 * RaycastDis, Color.white);
+        Debug.DrawRay(transform.position, lookDirection * RaycastDis, Color.white);
 
         // On a miss, every prompt and continuous action is reset and Update ends, so the pickup
         // hints at the end are not checked this frame.
-        if (!Physics.Raycast(transform.position, DR1, out RaycastHit HIT5, RaycastDis, LayersIncluded))
+        if (!Physics.Raycast(transform.position, lookDirection, out RaycastHit HIT5, RaycastDis, LayersIncluded))
         {
             TurnOffItemTexts();
             buttonClicked = false;
@@ -1903,8 +1903,8 @@ public class PickRay : MonoBehaviour
                     H_WH.SetActive(false);
 
                     if (Drop1 != null) Drop1.SetActive(false);
-                    BoxCollider BC3 = HIT5.collider.GetComponent<BoxCollider>();
-                    if (BC3 != null) Destroy(BC3);
+                    BoxCollider spotCollider = HIT5.collider.GetComponent<BoxCollider>();
+                    if (spotCollider != null) Destroy(spotCollider);
                     if (HP != null && HP.WinchHandleThere != null) HP.WinchHandleThere.SetActive(true);
                     StopSetOfTexts();
                     if (Ring != null) Ring.SetActive(false);
@@ -2124,8 +2124,8 @@ public class PickRay : MonoBehaviour
                     StopSetOfTexts();
                     if (Ring != null) Ring.SetActive(false);
 
-                    UnityEngine.AudioSource Loc1 = GetComponent<UnityEngine.AudioSource>();
-                    if (Loc1 != null && UsedKey != null) Loc1.PlayOneShot(UsedKey);
+                    UnityEngine.AudioSource Loc = GetComponent<UnityEngine.AudioSource>();
+                    if (Loc != null && UsedKey != null) Loc.PlayOneShot(UsedKey);
                 }
                 else
                 {
@@ -2214,8 +2214,8 @@ public class PickRay : MonoBehaviour
                         ChargePoints--;
                         if (HP != null) HP.RechargedSites++;
 
-                        ChargeBulb CB3 = HIT5.collider.GetComponent<ChargeBulb>();
-                        if (CB3 != null) CB3.ZapIT();
+                        ChargeBulb bulb = HIT5.collider.GetComponent<ChargeBulb>();
+                        if (bulb != null) bulb.ZapIT();
                         // Renamed so a bulb adds to RechargedSites only once.
                         HIT5.collider.gameObject.name = "ChargedBulbYes";
                         StopSetOfTexts();
@@ -2601,8 +2601,8 @@ public class PickRay : MonoBehaviour
         {
             if (HP != null && HP.IsRecharging == false)
             {
-                UnityEngine.AudioSource PB0 = HIT5.collider.GetComponent<UnityEngine.AudioSource>();
-                if (PB0 == null || PB0.isPlaying == false)
+                UnityEngine.AudioSource buttonAudio = HIT5.collider.GetComponent<UnityEngine.AudioSource>();
+                if (buttonAudio == null || buttonAudio.isPlaying == false)
                 {
                     TurnOffItemTexts();
                     if (Ring != null) Ring.SetActive(true);
@@ -2613,9 +2613,9 @@ public class PickRay : MonoBehaviour
                         // The button animation and sound play on every click. When the USB is not
                         // placed or RechargedSites is not exactly 4, nothing else happens and no
                         // message shows.
-                        Animation AN2 = HIT5.collider.GetComponent<Animation>();
-                        if (AN2 != null) AN2.Play("PressButton");
-                        if (PB0 != null) PB0.Play();
+                        Animation buttonAnim = HIT5.collider.GetComponent<Animation>();
+                        if (buttonAnim != null) buttonAnim.Play("PressButton");
+                        if (buttonAudio != null) buttonAudio.Play();
 
                         if (HP != null && HP.PlacedUSB == true && HP.RechargedSites == 4f)
                         {
