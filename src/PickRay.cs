@@ -489,17 +489,17 @@ public class PickRay : MonoBehaviour
             T_NeedShit.SetActive(true);
             TM.Add();
 
-            int setVerFallenIntoBackyard = PlayerPrefs.GetInt("CURVERSION");
-            TMP_Text NSH = T_NeedShit.GetComponent<TMP_Text>();
-            if (NSH != null)
+            int curVersion = PlayerPrefs.GetInt("CURVERSION");
+            TMP_Text needText = T_NeedShit.GetComponent<TMP_Text>();
+            if (needText != null)
             {
-                if (setVerFallenIntoBackyard == 0 || setVerFallenIntoBackyard == 1 || setVerFallenIntoBackyard == 2)
+                if (curVersion == 0 || curVersion == 1 || curVersion == 2)
                 {
-                    NSH.text = "Item fell out of bounds. It has been teleported in a bedroom";
+                    needText.text = "Item fell out of bounds. It has been teleported in a bedroom";
                 }
                 else
                 {
-                    NSH.text = "Item fell out of bounds. It has been teleported in the backyard";
+                    needText.text = "Item fell out of bounds. It has been teleported in the backyard";
                 }
             }
         }
