@@ -1336,10 +1336,10 @@ public class PickRay : MonoBehaviour
             }
         }
 
-        FallingHolder DF = null;
+        FallingHolder fallingHolder = null;
         // Looked up each frame. With no Player or no FallingHolder, the falling and landing checks
         // count as passed.
-        if (Player != null) DF = Player.GetComponent<FallingHolder>();
+        if (Player != null) fallingHolder = Player.GetComponent<FallingHolder>();
 
         if (H_CR != null && H_CR.activeSelf == true && !Paused.IsPaused)
         {
@@ -1351,7 +1351,7 @@ public class PickRay : MonoBehaviour
                 {
                     if (Input.GetKeyDown(ShootKey) && !Paused.IsPaused)
                     {
-                        if (DF == null || (DF.isFalling == false && DF.isLanding == false))
+                        if (fallingHolder == null || (fallingHolder.isFalling == false && fallingHolder.isLanding == false))
                         {
                             if (WJ == null || WJ.IsJumping == false)
                             {
@@ -1417,7 +1417,7 @@ public class PickRay : MonoBehaviour
                     {
                         if (Input.GetKeyDown(ShootKey) && !Paused.IsPaused)
                         {
-                            if (DF == null || (DF.isFalling == false && DF.isLanding == false))
+                            if (fallingHolder == null || (fallingHolder.isFalling == false && fallingHolder.isLanding == false))
                             {
                                 if (WJ == null || WJ.IsJumping == false)
                                 {
@@ -1469,7 +1469,7 @@ public class PickRay : MonoBehaviour
             {
                 if (Input.GetKeyDown(ShootKey) && !Paused.IsPaused)
                 {
-                    if (DF == null || (DF.isFalling == false && DF.isLanding == false))
+                    if (fallingHolder == null || (fallingHolder.isFalling == false && fallingHolder.isLanding == false))
                     {
                         if (WJ == null || WJ.IsJumping == false)
                         {
@@ -1511,7 +1511,7 @@ public class PickRay : MonoBehaviour
                 {
                     if (Input.GetKeyDown(ShootKey) && !Paused.IsPaused)
                     {
-                        if (DF == null || (DF.isFalling == false && DF.isLanding == false))
+                        if (fallingHolder == null || (fallingHolder.isFalling == false && fallingHolder.isLanding == false))
                         {
                             if (WJ == null || WJ.IsJumping == false)
                             {
@@ -1562,7 +1562,7 @@ public class PickRay : MonoBehaviour
                 {
                     if (Input.GetKeyDown(ShootKey) && !Paused.IsPaused)
                     {
-                        if (DF == null || (DF.isFalling == false && DF.isLanding == false))
+                        if (fallingHolder == null || (fallingHolder.isFalling == false && fallingHolder.isLanding == false))
                         {
                             if (WJ == null || WJ.IsJumping == false)
                             {
@@ -1623,7 +1623,7 @@ public class PickRay : MonoBehaviour
         // was in view last frame.
         if (Input.GetKeyDown(MainInteract) && Ring != null && Ring.activeSelf == true && !Paused.IsPaused)
         {
-            if (DF == null || (DF.isFalling == false && DF.isLanding == false))
+            if (fallingHolder == null || (fallingHolder.isFalling == false && fallingHolder.isLanding == false))
             {
                 if (WJ == null || WJ.IsJumping == false)
                 {
@@ -1638,7 +1638,7 @@ public class PickRay : MonoBehaviour
         if (Input.GetKeyDown(DropKey) && Drop1 != null && Drop1.activeSelf == true && !Paused.IsPaused)
         {
             // Only landing blocks a drop; falling does not.
-            if (DF == null || DF.isLanding == false)
+            if (fallingHolder == null || fallingHolder.isLanding == false)
             {
                 if (WJ == null || WJ.IsJumping == false)
                 {
@@ -1659,7 +1659,7 @@ public class PickRay : MonoBehaviour
         bool ElementsEnabled = false;
 
         // Falling is not in this list, so the fire prompts stay visible mid-fall.
-        if (DF == null || DF.isLanding == false)
+        if (fallingHolder == null || fallingHolder.isLanding == false)
         {
             if (WJ == null || WJ.IsJumping == false)
             {
@@ -1763,7 +1763,7 @@ public class PickRay : MonoBehaviour
 
         // The same reset applies while falling, landing, window jumping or jumpscared, so no
         // prompt can be used then.
-        if ((DF != null && (DF.isFalling == true || DF.isLanding == true)) || (WJ != null && (WJ.IsJumping == true)) || (PlayerStatus != null && PlayerStatus.IsJumpscared == true))
+        if ((fallingHolder != null && (fallingHolder.isFalling == true || fallingHolder.isLanding == true)) || (WJ != null && (WJ.IsJumping == true)) || (PlayerStatus != null && PlayerStatus.IsJumpscared == true))
         {
             TurnOffItemTexts();
             buttonClicked = false;
@@ -1787,8 +1787,8 @@ public class PickRay : MonoBehaviour
         {
             if (HP != null && HP.SpiderCellarDone == false)
             {
-                UnityEngine.AudioSource PB = GetComponent<UnityEngine.AudioSource>();
-                if (PB == null || PB.isPlaying == false)
+                UnityEngine.AudioSource audioSource = GetComponent<UnityEngine.AudioSource>();
+                if (audioSource == null || audioSource.isPlaying == false)
                 {
                     TurnOffItemTexts();
                     if (Ring != null) Ring.SetActive(true);
@@ -1798,7 +1798,7 @@ public class PickRay : MonoBehaviour
 
                         if (H_SPIDERK == null || H_SPIDERK.activeSelf == false)
                         {
-                            if (PB != null && LockedSafe != null) PB.PlayOneShot(LockedSafe);
+                            if (audioSource != null && LockedSafe != null) audioSource.PlayOneShot(LockedSafe);
                             ShowNeedText("I need a spider key");
                         }
                         else
@@ -1872,8 +1872,8 @@ public class PickRay : MonoBehaviour
                 {
                     ShowNeedText("I need some sort of padlock key");
 
-                    UnityEngine.AudioSource PB = GetComponent<UnityEngine.AudioSource>();
-                    if (PB != null && LockedSafe != null) PB.PlayOneShot(LockedSafe);
+                    UnityEngine.AudioSource audioSource = GetComponent<UnityEngine.AudioSource>();
+                    if (audioSource != null && LockedSafe != null) audioSource.PlayOneShot(LockedSafe);
                 }
                 else
                 {
@@ -1883,8 +1883,8 @@ public class PickRay : MonoBehaviour
                     StopSetOfTexts();
                     if (Ring != null) Ring.SetActive(false);
 
-                    UnityEngine.AudioSource PB = GetComponent<UnityEngine.AudioSource>();
-                    if (PB != null && UsedKey != null) PB.PlayOneShot(UsedKey);
+                    UnityEngine.AudioSource audioSource = GetComponent<UnityEngine.AudioSource>();
+                    if (audioSource != null && UsedKey != null) audioSource.PlayOneShot(UsedKey);
                 }
             }
         }
