@@ -639,33 +639,33 @@ public class PickRay : MonoBehaviour
         if (Noisy1 != null && Player != null) Instantiate(Noisy1, Player.transform.position, Player.transform.rotation);
         if (Noisy2 != null && Player != null) Instantiate(Noisy2, Player.transform.position, Player.transform.rotation);
 
-        RaycastHit HIT3;
-        string NAME1;
-        string TAG1;
+        RaycastHit hit;
+        string hitName;
+        string hitTag;
 
         // Only GunLayers are hit; on a miss nothing below runs.
-        if (Physics.Raycast(RayShoot1.position, shotDirection, out HIT3, Gun1RayDistance, GunLayers))
+        if (Physics.Raycast(RayShoot1.position, shotDirection, out hit, Gun1RayDistance, GunLayers))
         {
             if (IsPOWER == true)
 			{
-                if (ExplosionGas != null) Instantiate(ExplosionGas, HIT3.point, HIT3.collider.transform.rotation);
+                if (ExplosionGas != null) Instantiate(ExplosionGas, hit.point, hit.collider.transform.rotation);
             }
             
-            NAME1 = HIT3.collider.gameObject.name;
-            TAG1 = HIT3.collider.gameObject.tag;
+            hitName = hit.collider.gameObject.name;
+            hitTag = hit.collider.gameObject.tag;
 
             // Making the candlesticks non-kinematic here lets the push at the end of this method
             // move them in the same shot, because force has no effect on a kinematic body.
-            if (NAME1 == "CandleStick" || NAME1 == "CandleStick2" || NAME1 == "CandleStickCellar")
+            if (hitName == "CandleStick" || hitName == "CandleStick2" || hitName == "CandleStickCellar")
             {
-                Rigidbody candleRb = HIT3.collider.GetComponent<Rigidbody>();
+                Rigidbody candleRb = hit.collider.GetComponent<Rigidbody>();
                 if (candleRb != null)
                 {
                     candleRb.isKinematic = false;
                 }
             }
 
-            if (NAME1 == "WaterWheelMovable")
+            if (hitName == "WaterWheelMovable")
             {
                 // Looked up by name on each such hit. GameObject.Find skips inactive objects, so
                 // nothing happens while the trigger is inactive or missing.
@@ -680,45 +680,45 @@ public class PickRay : MonoBehaviour
                 }
             }
 
-            if (NAME1 == "Cowleg")
+            if (hitName == "Cowleg")
             {
-                CowlegRuin CO = HIT3.collider.GetComponent<CowlegRuin>();
+                CowlegRuin CO = hit.collider.GetComponent<CowlegRuin>();
                 if (CO != null)
                 {
                     CO.RuinMeat();
                 }
             }
 
-            if (NAME1 == "ShootableTargetCollider")
+            if (hitName == "ShootableTargetCollider")
             {
-                StealDoorHit Target = HIT3.collider.GetComponent<StealDoorHit>();
+                StealDoorHit Target = hit.collider.GetComponent<StealDoorHit>();
                 if (Target != null)
                 {
                     Target.OpenIt();
                 }
             }
 
-            if (NAME1 == "SpiderAtticParent")
+            if (hitName == "SpiderAtticParent")
             {
-                AtticSpider AT = HIT3.collider.GetComponent<AtticSpider>();
+                AtticSpider AT = hit.collider.GetComponent<AtticSpider>();
                 if (AT != null)
                 {
                     AT.Dies();
                 }
             }
 
-            if (NAME1 == "RobotProtect")
+            if (hitName == "RobotProtect")
             {
-                AI_RobotEnemy AR = HIT3.collider.GetComponent<AI_RobotEnemy>();
+                AI_RobotEnemy AR = hit.collider.GetComponent<AI_RobotEnemy>();
                 if (AR != null)
                 {
                     AR.KillRobot();
                 }
             }
 
-            if (NAME1 == "PlankAttic" || NAME1 == "PlankaOH")
+            if (hitName == "PlankAttic" || hitName == "PlankaOH")
             {
-                Rigidbody plankRb = HIT3.collider.GetComponent<Rigidbody>();
+                Rigidbody plankRb = hit.collider.GetComponent<Rigidbody>();
                 if (plankRb != null)
                 {
                     plankRb.isKinematic = false;
@@ -727,51 +727,51 @@ public class PickRay : MonoBehaviour
                 // The rename stops later shots and the interaction ray from matching this plank
                 // again. With ItemSeedData "Plank", the ray's ItemSeedData branch then makes it
                 // pickable.
-                HIT3.collider.gameObject.AddComponent<ItemSeedData>().itemName = "Plank";
-                HIT3.collider.gameObject.name = "PlankaKnocked";
-                HIT3.collider.gameObject.AddComponent<OutlineCheck>();
+                hit.collider.gameObject.AddComponent<ItemSeedData>().itemName = "Plank";
+                hit.collider.gameObject.name = "PlankaKnocked";
+                hit.collider.gameObject.AddComponent<OutlineCheck>();
 
             }
 
-            if (NAME1 == "SpiderAtticButtonClose")
+            if (hitName == "SpiderAtticButtonClose")
             {
-                AtticSpiderButton spiderButton = HIT3.collider.GetComponent<AtticSpiderButton>();
+                AtticSpiderButton spiderButton = hit.collider.GetComponent<AtticSpiderButton>();
                 if (spiderButton != null)
                 {
                     spiderButton.StopSpider();
                 }
             }
 
-            if (NAME1 == "CameraBase")
+            if (hitName == "CameraBase")
             {
-                CameraSmack CO = HIT3.collider.GetComponent<CameraSmack>();
+                CameraSmack CO = hit.collider.GetComponent<CameraSmack>();
                 if (CO != null)
                 {
                     CO.SmackCam();
                 }
             }
 
-            if (TAG1 == "BearTrapActivated")
+            if (hitTag == "BearTrapActivated")
 			{
-                BearTrapLogic BT = HIT3.collider.GetComponent<BearTrapLogic>();
+                BearTrapLogic BT = hit.collider.GetComponent<BearTrapLogic>();
                 if (BT != null)
                 {
                     BT.ShootGun();
                 }
             }
 
-            if (NAME1 == "Rat1" || NAME1 == "Rat2")
+            if (hitName == "Rat1" || hitName == "Rat2")
             {
-                RatEnemy RE = HIT3.collider.GetComponent<RatEnemy>();
+                RatEnemy RE = hit.collider.GetComponent<RatEnemy>();
                 if (RE != null) RE.WaitingTime = 120f;
             }
 
-            if (NAME1 == "CrowNest" || NAME1 == "CrowEat")
+            if (hitName == "CrowNest" || hitName == "CrowEat")
             {
                 if (CM != null) CM.KillAssBird();
             }
 
-            if (TAG1 == "mom")
+            if (hitTag == "mom")
             {
                 // MomShoot runs only while MomKilled is false; the blood effect spawns on every
                 // hit.
@@ -784,20 +784,20 @@ public class PickRay : MonoBehaviour
                 {
                     // RaycastHit.transform is the hit Rigidbody's transform when there is one,
                     // otherwise the collider's, so the effect takes that rotation.
-                    Instantiate(BloodEffect, HIT3.point, HIT3.transform.rotation);
+                    Instantiate(BloodEffect, hit.point, hit.transform.rotation);
                 }
             }
-            if (TAG1 == "bloodshootable")
+            if (hitTag == "bloodshootable")
             {
                 if (BloodEffect != null)
                 {
-                    Instantiate(BloodEffect, HIT3.point, HIT3.transform.rotation);
+                    Instantiate(BloodEffect, hit.point, hit.transform.rotation);
                 }
             }
 
-            if (TAG1 == "spiderMom")
+            if (hitTag == "spiderMom")
             {
-                AI_MomSpider AI_MS = HIT3.collider.GetComponent<AI_MomSpider>();
+                AI_MomSpider AI_MS = hit.collider.GetComponent<AI_MomSpider>();
 
                 if (AI_MS != null)
                 {
@@ -809,11 +809,11 @@ public class PickRay : MonoBehaviour
 
                 if (BloodEffect != null)
                 {
-                    Instantiate(BloodEffect, HIT3.point, HIT3.transform.rotation);
+                    Instantiate(BloodEffect, hit.point, hit.transform.rotation);
                 }
             }
 
-            if (TAG1 == "granpa")
+            if (hitTag == "granpa")
             {
                 AI_Grandpa getGrandpa = null;
                 if (EnemyControl != null && EnemyControl.Grandpa != null) getGrandpa = EnemyControl.Grandpa.GetComponent<AI_Grandpa>();
@@ -827,16 +827,16 @@ public class PickRay : MonoBehaviour
 
                 if (ImpactLord != null)
                 {
-                    Instantiate(ImpactLord, HIT3.point, HIT3.transform.rotation);
+                    Instantiate(ImpactLord, hit.point, hit.transform.rotation);
                 }
 
                 if (BloodEffect != null)
                 {
-                    Instantiate(BloodEffect, HIT3.point, HIT3.transform.rotation);
+                    Instantiate(BloodEffect, hit.point, hit.transform.rotation);
                 }
             }
 
-            if (TAG1 == "granpasoffa")
+            if (hitTag == "granpasoffa")
             {
                 AI_Grandpa getGrandpa = null;
                 if (EnemyControl != null && EnemyControl.Grandpa != null) getGrandpa = EnemyControl.Grandpa.GetComponent<AI_Grandpa>();
@@ -846,16 +846,16 @@ public class PickRay : MonoBehaviour
                 }
                 if (ImpactLord != null)
                 {
-                    Instantiate(ImpactLord, HIT3.point, HIT3.transform.rotation);
+                    Instantiate(ImpactLord, hit.point, hit.transform.rotation);
                 }
 
                 if (BloodEffect != null)
                 {
-                    Instantiate(BloodEffect, HIT3.point, HIT3.transform.rotation);
+                    Instantiate(BloodEffect, hit.point, hit.transform.rotation);
                 }
             }
 
-            if (TAG1 == "granny")
+            if (hitTag == "granny")
             {
                 AI_Granny getGranny = null;
                 if (EnemyControl != null && EnemyControl.Granny != null) getGranny = EnemyControl.Granny.GetComponent<AI_Granny>();
@@ -866,19 +866,19 @@ public class PickRay : MonoBehaviour
 
                 if (ImpactLord != null)
                 {
-                    Instantiate(ImpactLord, HIT3.point, HIT3.transform.rotation);
+                    Instantiate(ImpactLord, hit.point, hit.transform.rotation);
                 }
 
 
                 if (BloodEffect != null)
                 {
-                    Instantiate(BloodEffect, HIT3.point, HIT3.transform.rotation);
+                    Instantiate(BloodEffect, hit.point, hit.transform.rotation);
                 }
             }
 
             // Gas and melon are recognised by ItemSeedData, not by name. Destroy is deferred to
             // the end of the frame, so the collider stays usable for the checks below.
-            ItemSeedData getItemSeedData = HIT3.collider.gameObject.GetComponent<ItemSeedData>();
+            ItemSeedData getItemSeedData = hit.collider.gameObject.GetComponent<ItemSeedData>();
             if (getItemSeedData != null)
             {
                 if (getItemSeedData.itemName == "Gas")
@@ -888,27 +888,27 @@ public class PickRay : MonoBehaviour
                         // Gas explodes at the object's own position, in addition to any IsPOWER
                         // explosion at the hit point.
                         Instantiate(ExplosionGas,
-                            HIT3.collider.transform.position,
-                            HIT3.collider.transform.rotation);
+                            hit.collider.transform.position,
+                            hit.collider.transform.rotation);
                     }
 
-                    Destroy(HIT3.collider.gameObject);
+                    Destroy(hit.collider.gameObject);
                 }
                 else if (getItemSeedData.itemName == "Melon")
                 {
 
                     if (MelonBlown != null)
                     {
-                        MelonBlown.transform.position = HIT3.collider.transform.position;
-                        MelonBlown.transform.rotation = HIT3.collider.transform.rotation;
+                        MelonBlown.transform.position = hit.collider.transform.position;
+                        MelonBlown.transform.rotation = hit.collider.transform.rotation;
                         MelonBlown.SetActive(true);
                     }
 
-                    Destroy(HIT3.collider.gameObject);
+                    Destroy(hit.collider.gameObject);
                 }
             }
 
-            if (TAG1 == "Santa")
+            if (hitTag == "Santa")
             {
                 if (LF != null)
                 {
@@ -919,18 +919,18 @@ public class PickRay : MonoBehaviour
                 }
             }
 
-            if (NAME1 == "Screwdriver")
+            if (hitName == "Screwdriver")
             {
 				{
                     // A shot screwdriver moves to the "Item" layer. A shot can drops to "Default"
                     // and hands the "Item" layer to ScrewdriverStanding.
-                    HIT3.collider.gameObject.layer = LayerMask.NameToLayer("Item");
+                    hit.collider.gameObject.layer = LayerMask.NameToLayer("Item");
                 }
             }
-            if (NAME1 == "CanScrewDriver")
+            if (hitName == "CanScrewDriver")
 			{
 				{
-                    HIT3.collider.gameObject.layer = LayerMask.NameToLayer("Default");
+                    hit.collider.gameObject.layer = LayerMask.NameToLayer("Default");
 				
 				}
 
@@ -943,22 +943,22 @@ public class PickRay : MonoBehaviour
 			}
 			
 
-            if (NAME1 == "RemoteControlRat")
+            if (hitName == "RemoteControlRat")
             {
-                RemoteRat RM = HIT3.collider.gameObject.GetComponent<RemoteRat>();
+                RemoteRat RM = hit.collider.gameObject.GetComponent<RemoteRat>();
                 if (RM != null) RM.Impact();
             }
 
-            if (NAME1 == "SpiderWall")
+            if (hitName == "SpiderWall")
 			{
                 // Looked up in parents, since the hit collider can sit below the SpiderWall
                 // component.
-                SpiderWall SW = HIT3.collider.gameObject.GetComponentInParent<SpiderWall>();
+                SpiderWall SW = hit.collider.gameObject.GetComponentInParent<SpiderWall>();
                 if (SW != null) SW.DeathInitiates();
             }
 
             // Pushes any hit Rigidbody along the shot direction, scaled by ImpactS1.
-            Rigidbody hitRb = HIT3.collider.GetComponent<Rigidbody>();
+            Rigidbody hitRb = hit.collider.GetComponent<Rigidbody>();
             if (hitRb != null)
             {
                 hitRb.AddForce(shotDirection * ImpactS1, ForceMode.Impulse);
@@ -980,37 +980,37 @@ public class PickRay : MonoBehaviour
         if (Noisy1 != null && Player != null) Instantiate(Noisy1, Player.transform.position, Player.transform.rotation);
         if (Noisy2 != null && Player != null) Instantiate(Noisy2, Player.transform.position, Player.transform.rotation);
 
-        RaycastHit HIT8;
-        string NAME5;
-        string TAG5;
+        RaycastHit hit;
+        string hitName;
+        string hitTag;
 
-        if (Physics.Raycast(RayShoot2.position, shotDirection, out HIT8, Gun2RayDistance, GunLayers))
+        if (Physics.Raycast(RayShoot2.position, shotDirection, out hit, Gun2RayDistance, GunLayers))
         {
             if (IsPOWER == true)
 			{
-                if (ExplosionGas != null) Instantiate(ExplosionGas, HIT8.point, HIT8.collider.transform.rotation);
+                if (ExplosionGas != null) Instantiate(ExplosionGas, hit.point, hit.collider.transform.rotation);
             }
 
             if (ImpactSound != null)
 			{
                 // PlayClipAtPoint makes a temporary audio object at the hit, so the sound is
                 // placed there in 3D.
-                AudioSource.PlayClipAtPoint(ImpactSound, HIT8.point);
+                AudioSource.PlayClipAtPoint(ImpactSound, hit.point);
 			}
             
-            NAME5 = HIT8.collider.gameObject.name;
-            TAG5 = HIT8.collider.gameObject.tag;
+            hitName = hit.collider.gameObject.name;
+            hitTag = hit.collider.gameObject.tag;
 
-            if (NAME5 == "CandleStick" || NAME5 == "CandleStick2" || NAME5 == "CandleStickCellar")
+            if (hitName == "CandleStick" || hitName == "CandleStick2" || hitName == "CandleStickCellar")
             {
-                Rigidbody candleRb = HIT8.collider.GetComponent<Rigidbody>();
+                Rigidbody candleRb = hit.collider.GetComponent<Rigidbody>();
                 if (candleRb != null)
                 {
                     candleRb.isKinematic = false;
                 }
             }
 
-            if (NAME5 == "WaterWheelMovable")
+            if (hitName == "WaterWheelMovable")
             {
                 GameObject WheelTrigger = GameObject.Find("WaterWheelJumpscareTrigger");
                 if (WheelTrigger != null)
@@ -1023,106 +1023,106 @@ public class PickRay : MonoBehaviour
                 }
             }
 
-            if (NAME5 == "Cowleg")
+            if (hitName == "Cowleg")
             {
-                CowlegRuin CO = HIT8.collider.GetComponent<CowlegRuin>();
+                CowlegRuin CO = hit.collider.GetComponent<CowlegRuin>();
                 if (CO != null)
                 {
                     CO.RuinMeat();
                 }
             }
 
-            if (NAME5 == "ShootableTargetCollider")
+            if (hitName == "ShootableTargetCollider")
             {
-                StealDoorHit Target = HIT8.collider.GetComponent<StealDoorHit>();
+                StealDoorHit Target = hit.collider.GetComponent<StealDoorHit>();
                 if (Target != null)
                 {
                     Target.OpenIt();
                 }
             }
 
-            if (TAG5 == "BearTrapActivated")
+            if (hitTag == "BearTrapActivated")
             {
-                BearTrapLogic BT = HIT8.collider.GetComponent<BearTrapLogic>();
+                BearTrapLogic BT = hit.collider.GetComponent<BearTrapLogic>();
                 if (BT != null)
                 {
                     BT.ShootGun();
                 }
             }
 
-            if (NAME5 == "Rat1" || NAME5 == "Rat2")
+            if (hitName == "Rat1" || hitName == "Rat2")
             {
-                RatEnemy RE = HIT8.collider.GetComponent<RatEnemy>();
+                RatEnemy RE = hit.collider.GetComponent<RatEnemy>();
                 if (RE != null) RE.WaitingTime = 120f;
             }
 
-            if (TAG5 == "bloodshootable")
+            if (hitTag == "bloodshootable")
             {
                 if (BloodEffect != null)
                 {
-                    Instantiate(BloodEffect, HIT8.point, HIT8.transform.rotation);
+                    Instantiate(BloodEffect, hit.point, hit.transform.rotation);
                 }
             }
 
-            if (NAME5 == "SpiderAtticParent")
+            if (hitName == "SpiderAtticParent")
             {
-                AtticSpider AT = HIT8.collider.GetComponent<AtticSpider>();
+                AtticSpider AT = hit.collider.GetComponent<AtticSpider>();
                 if (AT != null)
                 {
                     AT.Dies();
                 }
             }
 
-            if (NAME5 == "RobotProtect")
+            if (hitName == "RobotProtect")
             {
-                AI_RobotEnemy AR = HIT8.collider.GetComponent<AI_RobotEnemy>();
+                AI_RobotEnemy AR = hit.collider.GetComponent<AI_RobotEnemy>();
                 if (AR != null)
                 {
                     AR.KillRobot();
                 }
             }
 
-            if (NAME5 == "CrowNest" || NAME5 == "CrowEat")
+            if (hitName == "CrowNest" || hitName == "CrowEat")
             {
                 if (CM != null) CM.KillAssBird();
             }
 
-            if (NAME5 == "PlankAttic" || NAME5 == "PlankaOH")
+            if (hitName == "PlankAttic" || hitName == "PlankaOH")
             {
-                Rigidbody plankRb = HIT8.collider.GetComponent<Rigidbody>();
+                Rigidbody plankRb = hit.collider.GetComponent<Rigidbody>();
                 if (plankRb != null)
                 {
                     plankRb.isKinematic = false;
                 }
 
                 // Renamed so this plank is knocked only once; it then becomes a pickable "Plank".
-                HIT8.collider.gameObject.AddComponent<ItemSeedData>().itemName = "Plank";
-                HIT8.collider.gameObject.name = "PlankaKnocked";
-                HIT8.collider.gameObject.AddComponent<OutlineCheck>();
+                hit.collider.gameObject.AddComponent<ItemSeedData>().itemName = "Plank";
+                hit.collider.gameObject.name = "PlankaKnocked";
+                hit.collider.gameObject.AddComponent<OutlineCheck>();
 
             }
 
-            if (NAME5 == "SpiderAtticButtonClose")
+            if (hitName == "SpiderAtticButtonClose")
             {
-                AtticSpiderButton spiderButton = HIT8.collider.GetComponent<AtticSpiderButton>();
+                AtticSpiderButton spiderButton = hit.collider.GetComponent<AtticSpiderButton>();
                 if (spiderButton != null)
                 {
                     spiderButton.StopSpider();
                 }
             }
 
-            if (NAME5 == "CameraBase")
+            if (hitName == "CameraBase")
             {
-                CameraSmack CO = HIT8.collider.GetComponent<CameraSmack>();
+                CameraSmack CO = hit.collider.GetComponent<CameraSmack>();
                 if (CO != null)
                 {
                     CO.SmackCam();
                 }
             }
 
-            if (TAG5 == "spiderMom")
+            if (hitTag == "spiderMom")
             {
-                AI_MomSpider AI_MS = HIT8.collider.GetComponent<AI_MomSpider>();
+                AI_MomSpider AI_MS = hit.collider.GetComponent<AI_MomSpider>();
 
                 if (AI_MS != null)
                 {
@@ -1134,11 +1134,11 @@ public class PickRay : MonoBehaviour
 
                 if (BloodEffect != null)
                 {
-                    Instantiate(BloodEffect, HIT8.point, HIT8.transform.rotation);
+                    Instantiate(BloodEffect, hit.point, hit.transform.rotation);
                 }
             }
 
-            if (TAG5 == "granpasoffa")
+            if (hitTag == "granpasoffa")
             {
                 AI_Grandpa getGrandpa = null;
                 if (EnemyControl != null && EnemyControl.Grandpa != null) getGrandpa = EnemyControl.Grandpa.GetComponent<AI_Grandpa>();
@@ -1148,16 +1148,16 @@ public class PickRay : MonoBehaviour
                 }
                 if (ImpactLord != null)
                 {
-                    Instantiate(ImpactLord, HIT8.point, HIT8.transform.rotation);
+                    Instantiate(ImpactLord, hit.point, hit.transform.rotation);
                 }
 
                 if (BloodEffect != null)
                 {
-                    Instantiate(BloodEffect, HIT8.point, HIT8.transform.rotation);
+                    Instantiate(BloodEffect, hit.point, hit.transform.rotation);
                 }
             }
 
-            if (TAG5 == "granpa")
+            if (hitTag == "granpa")
             {
                 AI_Grandpa getGrandpa = null;
                 if (EnemyControl != null && EnemyControl.Grandpa != null) getGrandpa = EnemyControl.Grandpa.GetComponent<AI_Grandpa>();
@@ -1169,16 +1169,16 @@ public class PickRay : MonoBehaviour
 
                 if (ImpactLord != null)
                 {
-                    Instantiate(ImpactLord, HIT8.point, HIT8.transform.rotation);
+                    Instantiate(ImpactLord, hit.point, hit.transform.rotation);
                 }
 
                 if (BloodEffect != null)
                 {
-                    Instantiate(BloodEffect, HIT8.point, HIT8.transform.rotation);
+                    Instantiate(BloodEffect, hit.point, hit.transform.rotation);
                 }
             }
 
-            if (TAG5 == "granny")
+            if (hitTag == "granny")
             {
                 AI_Granny getGranny = null;
                 if (EnemyControl != null && EnemyControl.Granny != null) getGranny = EnemyControl.Granny.GetComponent<AI_Granny>();
@@ -1189,17 +1189,17 @@ public class PickRay : MonoBehaviour
 
                 if (ImpactLord != null)
                 {
-                    Instantiate(ImpactLord, HIT8.point, HIT8.transform.rotation);
+                    Instantiate(ImpactLord, hit.point, hit.transform.rotation);
                 }
 
 
                 if (BloodEffect != null)
                 {
-                    Instantiate(BloodEffect, HIT8.point, HIT8.transform.rotation);
+                    Instantiate(BloodEffect, hit.point, hit.transform.rotation);
                 }
             }
 
-            if (TAG5 == "Santa")
+            if (hitTag == "Santa")
             {
                 if (LF != null)
                 {
@@ -1210,16 +1210,16 @@ public class PickRay : MonoBehaviour
                 }
             }
 
-			if (NAME5 == "Screwdriver")
+			if (hitName == "Screwdriver")
 			{
 				{
-					HIT8.collider.gameObject.layer = LayerMask.NameToLayer("Item");
+					hit.collider.gameObject.layer = LayerMask.NameToLayer("Item");
 				}
 			}
-			if (NAME5 == "CanScrewDriver")
+			if (hitName == "CanScrewDriver")
 			{
 				{
-					HIT8.collider.gameObject.layer = LayerMask.NameToLayer("Default");
+					hit.collider.gameObject.layer = LayerMask.NameToLayer("Default");
 				}
 
                 if (ScrewdriverStanding != null)
@@ -1230,7 +1230,7 @@ public class PickRay : MonoBehaviour
                 }
             }
 
-            if (TAG5 == "mom")
+            if (hitTag == "mom")
             {
                 if (EnemyControl != null && EnemyControl.MomKilled == false)
                 {
@@ -1239,11 +1239,11 @@ public class PickRay : MonoBehaviour
 
                 if (BloodEffect != null)
                 {
-                    Instantiate(BloodEffect, HIT8.point, HIT8.transform.rotation);
+                    Instantiate(BloodEffect, hit.point, hit.transform.rotation);
                 }
             }
 
-            ItemSeedData getItemSeedData = HIT8.collider.gameObject.GetComponent<ItemSeedData>();
+            ItemSeedData getItemSeedData = hit.collider.gameObject.GetComponent<ItemSeedData>();
             if (getItemSeedData != null)
             {
                 if (getItemSeedData.itemName == "Gas")
@@ -1251,40 +1251,40 @@ public class PickRay : MonoBehaviour
                     if (ExplosionGas != null)
                     {
                         Instantiate(ExplosionGas,
-                            HIT8.collider.transform.position,
-                            HIT8.collider.transform.rotation);
+                            hit.collider.transform.position,
+                            hit.collider.transform.rotation);
                     }
 
-                    Destroy(HIT8.collider.gameObject);
+                    Destroy(hit.collider.gameObject);
                 }
                 else if (getItemSeedData.itemName == "Melon")
                 {
 
                     if (MelonBlown != null)
                     {
-                        MelonBlown.transform.position = HIT8.collider.transform.position;
-                        MelonBlown.transform.rotation = HIT8.collider.transform.rotation;
+                        MelonBlown.transform.position = hit.collider.transform.position;
+                        MelonBlown.transform.rotation = hit.collider.transform.rotation;
                         MelonBlown.SetActive(true);
                     }
 
-                    Destroy(HIT8.collider.gameObject);
+                    Destroy(hit.collider.gameObject);
                 }
             }
 
 
-            if (NAME5 == "RemoteControlRat")
+            if (hitName == "RemoteControlRat")
             {
-                RemoteRat RM = HIT8.collider.gameObject.GetComponent<RemoteRat>();
+                RemoteRat RM = hit.collider.gameObject.GetComponent<RemoteRat>();
                 if (RM != null) RM.Impact();
             }
 
-            if (NAME5 == "SpiderWall")
+            if (hitName == "SpiderWall")
             {
-                SpiderWall SW = HIT8.collider.gameObject.GetComponentInParent<SpiderWall>();
+                SpiderWall SW = hit.collider.gameObject.GetComponentInParent<SpiderWall>();
                 if (SW != null) SW.DeathInitiates();
             }
 
-            Rigidbody hitRb = HIT8.collider.GetComponent<Rigidbody>();
+            Rigidbody hitRb = hit.collider.GetComponent<Rigidbody>();
             if (hitRb != null)
             {
                 // Pushes any hit Rigidbody along the shot direction, scaled by ImpactS2.
