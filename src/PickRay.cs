@@ -744,10 +744,10 @@ public class PickRay : MonoBehaviour
 
             if (hitName == "CameraBase")
             {
-                CameraSmack CO = hit.collider.GetComponent<CameraSmack>();
-                if (CO != null)
+                CameraSmack cameraSmack = hit.collider.GetComponent<CameraSmack>();
+                if (cameraSmack != null)
                 {
-                    CO.SmackCam();
+                    cameraSmack.SmackCam();
                 }
             }
 
@@ -1113,10 +1113,10 @@ public class PickRay : MonoBehaviour
 
             if (hitName == "CameraBase")
             {
-                CameraSmack CO = hit.collider.GetComponent<CameraSmack>();
-                if (CO != null)
+                CameraSmack cameraSmack = hit.collider.GetComponent<CameraSmack>();
+                if (cameraSmack != null)
                 {
-                    CO.SmackCam();
+                    cameraSmack.SmackCam();
                 }
             }
 
