@@ -15,13 +15,10 @@ public class PickRay : MonoBehaviour
     //UI Components
     public GameObject Button;
     
-    //Inventory Components
     public GameObject Ring;
     
-    //Items Inventory 1
     public GameObject Drop1;
     
-    //Items Inventory 2
     public GameObject Player;
     /// <summary>
     /// Length of the interaction ray, cast along this transform's forward against LayersIncluded.
@@ -164,7 +161,6 @@ public class PickRay : MonoBehaviour
     public GameObject AmmoUI1;
     public GameObject AmmoUI2;
 
-    //Items
     [Header("Item Models")]
     public GameObject ItemDrop;
     public GameObject O_FT;
@@ -399,13 +395,11 @@ public class PickRay : MonoBehaviour
     {
         if (MoreAmmo1 != null) MoreAmmo1.SetActive(true);
 
-        // This local AS is an AudioSource and hides the AtticSpider field of the same name inside
-        // this method.
-        AudioSource AS = GetComponent<AudioSource>();
+        AudioSource audioSource = GetComponent<AudioSource>();
 
         if (LoadedGun == false)
         {
-            if (AS != null && LoadGun != null) AS.PlayOneShot(LoadGun);
+            if (audioSource != null && LoadGun != null) audioSource.PlayOneShot(LoadGun);
             if (H_SG != null)
             {
                 Animation AH = H_SG.GetComponentInChildren<Animation>();
@@ -414,7 +408,7 @@ public class PickRay : MonoBehaviour
         }
         else
         {
-            if (AS != null && LoadPrepareGun != null) AS.PlayOneShot(LoadPrepareGun);
+            if (audioSource != null && LoadPrepareGun != null) audioSource.PlayOneShot(LoadPrepareGun);
             if (H_SG != null)
             {
                 Animation AH = H_SG.GetComponentInChildren<Animation>();
@@ -474,8 +468,8 @@ public class PickRay : MonoBehaviour
         if (Drop1 != null) Drop1.SetActive(true);
         if (Ring != null) Ring.SetActive(false);
 
-        AudioSource AS3 = GetComponent<AudioSource>();
-        if (AS3 != null && PickUp != null) AS3.PlayOneShot(PickUp);
+        AudioSource audioSource = GetComponent<AudioSource>();
+        if (audioSource != null && PickUp != null) audioSource.PlayOneShot(PickUp);
     }
     #endregion
     #region Dropping Actions
@@ -495,17 +489,17 @@ public class PickRay : MonoBehaviour
             T_NeedShit.SetActive(true);
             TM.Add();
 
-            int setVerFallenIntoBackyard = PlayerPrefs.GetInt("CURVERSION");
-            TMP_Text NSH = T_NeedShit.GetComponent<TMP_Text>();
-            if (NSH != null)
+            int curVersion = PlayerPrefs.GetInt("CURVERSION");
+            TMP_Text needText = T_NeedShit.GetComponent<TMP_Text>();
+            if (needText != null)
             {
-                if (setVerFallenIntoBackyard == 0 || setVerFallenIntoBackyard == 1 || setVerFallenIntoBackyard == 2)
+                if (curVersion == 0 || curVersion == 1 || curVersion == 2)
                 {
-                    NSH.text = "Item fell out of bounds. It has been teleported in a bedroom";
+                    needText.text = "Item fell out of bounds. It has been teleported in a bedroom";
                 }
                 else
                 {
-                    NSH.text = "Item fell out of bounds. It has been teleported in the backyard";
+                    needText.text = "Item fell out of bounds. It has been teleported in the backyard";
                 }
             }
         }
@@ -528,11 +522,11 @@ public class PickRay : MonoBehaviour
             {
                 if (DropP != null && ItemDrop != null)
                 {
-                    GameObject DCH = Instantiate(ItemDrop, DropP.position, DropP.rotation);
-                    if (DCH != null)
+                    GameObject dartDrop = Instantiate(ItemDrop, DropP.position, DropP.rotation);
+                    if (dartDrop != null)
                     {
-                        ItemSpawn I = DCH.GetComponent<ItemSpawn>();
-                        if (I != null) I.CountItem = 37f;
+                        ItemSpawn spawn = dartDrop.GetComponent<ItemSpawn>();
+                        if (spawn != null) spawn.CountItem = 37f;
                     }
                 }
 
@@ -543,11 +537,11 @@ public class PickRay : MonoBehaviour
             if (Drop1 != null) Drop1.SetActive(false);
             if (DropP != null && ItemDrop != null)
             {
-                GameObject DCJ = Instantiate(ItemDrop, DropP.position, DropP.rotation);
-                if (DCJ != null)
+                GameObject crossbowDrop = Instantiate(ItemDrop, DropP.position, DropP.rotation);
+                if (crossbowDrop != null)
                 {
-                    ItemSpawn I = DCJ.GetComponent<ItemSpawn>();
-                    if (I != null) I.CountItem = 1f;
+                    ItemSpawn spawn = crossbowDrop.GetComponent<ItemSpawn>();
+                    if (spawn != null) spawn.CountItem = 1f;
                 }
             }
         }
@@ -560,13 +554,13 @@ public class PickRay : MonoBehaviour
             if (Drop1 != null) Drop1.SetActive(false);
             if (DropP != null && ItemDrop != null)
             {
-                GameObject DCK = Instantiate(ItemDrop, DropP.position, DropP.rotation);
-                if (DCK != null)
+                GameObject shotgunDrop = Instantiate(ItemDrop, DropP.position, DropP.rotation);
+                if (shotgunDrop != null)
                 {
-                    ItemSpawn I = DCK.GetComponent<ItemSpawn>();
-                    if (I != null)
+                    ItemSpawn spawn = shotgunDrop.GetComponent<ItemSpawn>();
+                    if (spawn != null)
                     {
-                        I.CountItem = 30f;
+                        spawn.CountItem = 30f;
                         // The hand pose is reset only when the spawned drop has an ItemSpawn. The
                         // pipe pitch returns to 9.6 degrees and keeps its y and z.
                         if (ShotgunHandMain != null)
@@ -576,8 +570,8 @@ public class PickRay : MonoBehaviour
                         }
                         if (ShotgunHandPipes != null)
                         {
-                            Vector3 SRP = ShotgunHandPipes.localEulerAngles;
-                            ShotgunHandPipes.localEulerAngles = new Vector3(9.6f, SRP.y, SRP.z);
+                            Vector3 pipesRot = ShotgunHandPipes.localEulerAngles;
+                            ShotgunHandPipes.localEulerAngles = new Vector3(9.6f, pipesRot.y, pipesRot.z);
                         }
                     }
                 }
@@ -593,11 +587,11 @@ public class PickRay : MonoBehaviour
             // are not ItemDrop objects, so no CountItem is set.
             if (DropPFreezeTrap != null && O_FT != null)
             {
-                GameObject DCL = Instantiate(O_FT, DropPFreezeTrap.position, DropPFreezeTrap.rotation);
-                if (DCL != null)
+                GameObject trapDrop = Instantiate(O_FT, DropPFreezeTrap.position, DropPFreezeTrap.rotation);
+                if (trapDrop != null)
                 {
-                    Rigidbody FT_Rb = DCL.GetComponent<Rigidbody>();
-                    if (FT_Rb != null) FT_Rb.AddForce(Vector3.forward * DropForceItem, ForceMode.Impulse);
+                    Rigidbody trapRb = trapDrop.GetComponent<Rigidbody>();
+                    if (trapRb != null) trapRb.AddForce(Vector3.forward * DropForceItem, ForceMode.Impulse);
                 }
             }
         }
@@ -609,11 +603,11 @@ public class PickRay : MonoBehaviour
             if (Drop1 != null) Drop1.SetActive(false);
             if (DropPFreezeTrap != null && O_PTRAP != null)
             {
-                GameObject DCL = Instantiate(O_PTRAP, DropPFreezeTrap.position, DropPFreezeTrap.rotation);
-                if (DCL != null)
+                GameObject trapDrop = Instantiate(O_PTRAP, DropPFreezeTrap.position, DropPFreezeTrap.rotation);
+                if (trapDrop != null)
                 {
-                    Rigidbody FT_Rb = DCL.GetComponent<Rigidbody>();
-                    if (FT_Rb != null) FT_Rb.AddForce(Vector3.forward * DropForceItem, ForceMode.Impulse);
+                    Rigidbody trapRb = trapDrop.GetComponent<Rigidbody>();
+                    if (trapRb != null) trapRb.AddForce(Vector3.forward * DropForceItem, ForceMode.Impulse);
                 }
             }
         }
@@ -637,7 +631,7 @@ public class PickRay : MonoBehaviour
     public void ShootGun1()
     {
         if (RayShoot1 == null) return;
-        Vector3 D1 = RayShoot1.TransformDirection(Vector3.forward);
+        Vector3 shotDirection = RayShoot1.TransformDirection(Vector3.forward);
         if (ShootHead != null) ShootHead.Play("shootGun");
         if (MuzzleFront != null && DropP != null) Instantiate(MuzzleFront, DropP.position, DropP.rotation);
 
@@ -645,33 +639,33 @@ public class PickRay : MonoBehaviour
         if (Noisy1 != null && Player != null) Instantiate(Noisy1, Player.transform.position, Player.transform.rotation);
         if (Noisy2 != null && Player != null) Instantiate(Noisy2, Player.transform.position, Player.transform.rotation);
 
-        RaycastHit HIT3;
-        string NAME1;
-        string TAG1;
+        RaycastHit hit;
+        string hitName;
+        string hitTag;
 
         // Only GunLayers are hit; on a miss nothing below runs.
-        if (Physics.Raycast(RayShoot1.position, D1, out HIT3, Gun1RayDistance, GunLayers))
+        if (Physics.Raycast(RayShoot1.position, shotDirection, out hit, Gun1RayDistance, GunLayers))
         {
             if (IsPOWER == true)
 			{
-                if (ExplosionGas != null) Instantiate(ExplosionGas, HIT3.point, HIT3.collider.transform.rotation);
+                if (ExplosionGas != null) Instantiate(ExplosionGas, hit.point, hit.collider.transform.rotation);
             }
             
-            NAME1 = HIT3.collider.gameObject.name;
-            TAG1 = HIT3.collider.gameObject.tag;
+            hitName = hit.collider.gameObject.name;
+            hitTag = hit.collider.gameObject.tag;
 
             // Making the candlesticks non-kinematic here lets the push at the end of this method
             // move them in the same shot, because force has no effect on a kinematic body.
-            if (NAME1 == "CandleStick" || NAME1 == "CandleStick2" || NAME1 == "CandleStickCellar")
+            if (hitName == "CandleStick" || hitName == "CandleStick2" || hitName == "CandleStickCellar")
             {
-                Rigidbody C11 = HIT3.collider.GetComponent<Rigidbody>();
-                if (C11 != null)
+                Rigidbody candleRb = hit.collider.GetComponent<Rigidbody>();
+                if (candleRb != null)
                 {
-                    C11.isKinematic = false;
+                    candleRb.isKinematic = false;
                 }
             }
 
-            if (NAME1 == "WaterWheelMovable")
+            if (hitName == "WaterWheelMovable")
             {
                 // Looked up by name on each such hit. GameObject.Find skips inactive objects, so
                 // nothing happens while the trigger is inactive or missing.
@@ -686,98 +680,98 @@ public class PickRay : MonoBehaviour
                 }
             }
 
-            if (NAME1 == "Cowleg")
+            if (hitName == "Cowleg")
             {
-                CowlegRuin CO = HIT3.collider.GetComponent<CowlegRuin>();
+                CowlegRuin CO = hit.collider.GetComponent<CowlegRuin>();
                 if (CO != null)
                 {
                     CO.RuinMeat();
                 }
             }
 
-            if (NAME1 == "ShootableTargetCollider")
+            if (hitName == "ShootableTargetCollider")
             {
-                StealDoorHit Target = HIT3.collider.GetComponent<StealDoorHit>();
+                StealDoorHit Target = hit.collider.GetComponent<StealDoorHit>();
                 if (Target != null)
                 {
                     Target.OpenIt();
                 }
             }
 
-            if (NAME1 == "SpiderAtticParent")
+            if (hitName == "SpiderAtticParent")
             {
-                AtticSpider AT = HIT3.collider.GetComponent<AtticSpider>();
+                AtticSpider AT = hit.collider.GetComponent<AtticSpider>();
                 if (AT != null)
                 {
                     AT.Dies();
                 }
             }
 
-            if (NAME1 == "RobotProtect")
+            if (hitName == "RobotProtect")
             {
-                AI_RobotEnemy AR = HIT3.collider.GetComponent<AI_RobotEnemy>();
+                AI_RobotEnemy AR = hit.collider.GetComponent<AI_RobotEnemy>();
                 if (AR != null)
                 {
                     AR.KillRobot();
                 }
             }
 
-            if (NAME1 == "PlankAttic" || NAME1 == "PlankaOH")
+            if (hitName == "PlankAttic" || hitName == "PlankaOH")
             {
-                Rigidbody P1 = HIT3.collider.GetComponent<Rigidbody>();
-                if (P1 != null)
+                Rigidbody plankRb = hit.collider.GetComponent<Rigidbody>();
+                if (plankRb != null)
                 {
-                    P1.isKinematic = false;
+                    plankRb.isKinematic = false;
                 }
 
                 // The rename stops later shots and the interaction ray from matching this plank
                 // again. With ItemSeedData "Plank", the ray's ItemSeedData branch then makes it
                 // pickable.
-                HIT3.collider.gameObject.AddComponent<ItemSeedData>().itemName = "Plank";
-                HIT3.collider.gameObject.name = "PlankaKnocked";
-                HIT3.collider.gameObject.AddComponent<OutlineCheck>();
+                hit.collider.gameObject.AddComponent<ItemSeedData>().itemName = "Plank";
+                hit.collider.gameObject.name = "PlankaKnocked";
+                hit.collider.gameObject.AddComponent<OutlineCheck>();
 
             }
 
-            if (NAME1 == "SpiderAtticButtonClose")
+            if (hitName == "SpiderAtticButtonClose")
             {
-                AtticSpiderButton AS = HIT3.collider.GetComponent<AtticSpiderButton>();
-                if (AS != null)
+                AtticSpiderButton spiderButton = hit.collider.GetComponent<AtticSpiderButton>();
+                if (spiderButton != null)
                 {
-                    AS.StopSpider();
+                    spiderButton.StopSpider();
                 }
             }
 
-            if (NAME1 == "CameraBase")
+            if (hitName == "CameraBase")
             {
-                CameraSmack CO = HIT3.collider.GetComponent<CameraSmack>();
-                if (CO != null)
+                CameraSmack cameraSmack = hit.collider.GetComponent<CameraSmack>();
+                if (cameraSmack != null)
                 {
-                    CO.SmackCam();
+                    cameraSmack.SmackCam();
                 }
             }
 
-            if (TAG1 == "BearTrapActivated")
+            if (hitTag == "BearTrapActivated")
 			{
-                BearTrapLogic BT = HIT3.collider.GetComponent<BearTrapLogic>();
+                BearTrapLogic BT = hit.collider.GetComponent<BearTrapLogic>();
                 if (BT != null)
                 {
                     BT.ShootGun();
                 }
             }
 
-            if (NAME1 == "Rat1" || NAME1 == "Rat2")
+            if (hitName == "Rat1" || hitName == "Rat2")
             {
-                RatEnemy RE = HIT3.collider.GetComponent<RatEnemy>();
+                RatEnemy RE = hit.collider.GetComponent<RatEnemy>();
                 if (RE != null) RE.WaitingTime = 120f;
             }
 
-            if (NAME1 == "CrowNest" || NAME1 == "CrowEat")
+            if (hitName == "CrowNest" || hitName == "CrowEat")
             {
                 if (CM != null) CM.KillAssBird();
             }
 
-            if (TAG1 == "mom")
+            if (hitTag == "mom")
             {
                 // MomShoot runs only while MomKilled is false; the blood effect spawns on every
                 // hit.
@@ -790,20 +784,20 @@ public class PickRay : MonoBehaviour
                 {
                     // RaycastHit.transform is the hit Rigidbody's transform when there is one,
                     // otherwise the collider's, so the effect takes that rotation.
-                    Instantiate(BloodEffect, HIT3.point, HIT3.transform.rotation);
+                    Instantiate(BloodEffect, hit.point, hit.transform.rotation);
                 }
             }
-            if (TAG1 == "bloodshootable")
+            if (hitTag == "bloodshootable")
             {
                 if (BloodEffect != null)
                 {
-                    Instantiate(BloodEffect, HIT3.point, HIT3.transform.rotation);
+                    Instantiate(BloodEffect, hit.point, hit.transform.rotation);
                 }
             }
 
-            if (TAG1 == "spiderMom")
+            if (hitTag == "spiderMom")
             {
-                AI_MomSpider AI_MS = HIT3.collider.GetComponent<AI_MomSpider>();
+                AI_MomSpider AI_MS = hit.collider.GetComponent<AI_MomSpider>();
 
                 if (AI_MS != null)
                 {
@@ -815,11 +809,11 @@ public class PickRay : MonoBehaviour
 
                 if (BloodEffect != null)
                 {
-                    Instantiate(BloodEffect, HIT3.point, HIT3.transform.rotation);
+                    Instantiate(BloodEffect, hit.point, hit.transform.rotation);
                 }
             }
 
-            if (TAG1 == "granpa")
+            if (hitTag == "granpa")
             {
                 AI_Grandpa getGrandpa = null;
                 if (EnemyControl != null && EnemyControl.Grandpa != null) getGrandpa = EnemyControl.Grandpa.GetComponent<AI_Grandpa>();
@@ -833,16 +827,16 @@ public class PickRay : MonoBehaviour
 
                 if (ImpactLord != null)
                 {
-                    Instantiate(ImpactLord, HIT3.point, HIT3.transform.rotation);
+                    Instantiate(ImpactLord, hit.point, hit.transform.rotation);
                 }
 
                 if (BloodEffect != null)
                 {
-                    Instantiate(BloodEffect, HIT3.point, HIT3.transform.rotation);
+                    Instantiate(BloodEffect, hit.point, hit.transform.rotation);
                 }
             }
 
-            if (TAG1 == "granpasoffa")
+            if (hitTag == "granpasoffa")
             {
                 AI_Grandpa getGrandpa = null;
                 if (EnemyControl != null && EnemyControl.Grandpa != null) getGrandpa = EnemyControl.Grandpa.GetComponent<AI_Grandpa>();
@@ -852,16 +846,16 @@ public class PickRay : MonoBehaviour
                 }
                 if (ImpactLord != null)
                 {
-                    Instantiate(ImpactLord, HIT3.point, HIT3.transform.rotation);
+                    Instantiate(ImpactLord, hit.point, hit.transform.rotation);
                 }
 
                 if (BloodEffect != null)
                 {
-                    Instantiate(BloodEffect, HIT3.point, HIT3.transform.rotation);
+                    Instantiate(BloodEffect, hit.point, hit.transform.rotation);
                 }
             }
 
-            if (TAG1 == "granny")
+            if (hitTag == "granny")
             {
                 AI_Granny getGranny = null;
                 if (EnemyControl != null && EnemyControl.Granny != null) getGranny = EnemyControl.Granny.GetComponent<AI_Granny>();
@@ -872,19 +866,19 @@ public class PickRay : MonoBehaviour
 
                 if (ImpactLord != null)
                 {
-                    Instantiate(ImpactLord, HIT3.point, HIT3.transform.rotation);
+                    Instantiate(ImpactLord, hit.point, hit.transform.rotation);
                 }
 
 
                 if (BloodEffect != null)
                 {
-                    Instantiate(BloodEffect, HIT3.point, HIT3.transform.rotation);
+                    Instantiate(BloodEffect, hit.point, hit.transform.rotation);
                 }
             }
 
             // Gas and melon are recognised by ItemSeedData, not by name. Destroy is deferred to
             // the end of the frame, so the collider stays usable for the checks below.
-            ItemSeedData getItemSeedData = HIT3.collider.gameObject.GetComponent<ItemSeedData>();
+            ItemSeedData getItemSeedData = hit.collider.gameObject.GetComponent<ItemSeedData>();
             if (getItemSeedData != null)
             {
                 if (getItemSeedData.itemName == "Gas")
@@ -894,27 +888,27 @@ public class PickRay : MonoBehaviour
                         // Gas explodes at the object's own position, in addition to any IsPOWER
                         // explosion at the hit point.
                         Instantiate(ExplosionGas,
-                            HIT3.collider.transform.position,
-                            HIT3.collider.transform.rotation);
+                            hit.collider.transform.position,
+                            hit.collider.transform.rotation);
                     }
 
-                    Destroy(HIT3.collider.gameObject);
+                    Destroy(hit.collider.gameObject);
                 }
                 else if (getItemSeedData.itemName == "Melon")
                 {
 
                     if (MelonBlown != null)
                     {
-                        MelonBlown.transform.position = HIT3.collider.transform.position;
-                        MelonBlown.transform.rotation = HIT3.collider.transform.rotation;
+                        MelonBlown.transform.position = hit.collider.transform.position;
+                        MelonBlown.transform.rotation = hit.collider.transform.rotation;
                         MelonBlown.SetActive(true);
                     }
 
-                    Destroy(HIT3.collider.gameObject);
+                    Destroy(hit.collider.gameObject);
                 }
             }
 
-            if (TAG1 == "Santa")
+            if (hitTag == "Santa")
             {
                 if (LF != null)
                 {
@@ -925,18 +919,18 @@ public class PickRay : MonoBehaviour
                 }
             }
 
-            if (NAME1 == "Screwdriver")
+            if (hitName == "Screwdriver")
             {
 				{
                     // A shot screwdriver moves to the "Item" layer. A shot can drops to "Default"
                     // and hands the "Item" layer to ScrewdriverStanding.
-                    HIT3.collider.gameObject.layer = LayerMask.NameToLayer("Item");
+                    hit.collider.gameObject.layer = LayerMask.NameToLayer("Item");
                 }
             }
-            if (NAME1 == "CanScrewDriver")
+            if (hitName == "CanScrewDriver")
 			{
 				{
-                    HIT3.collider.gameObject.layer = LayerMask.NameToLayer("Default");
+                    hit.collider.gameObject.layer = LayerMask.NameToLayer("Default");
 				
 				}
 
@@ -949,25 +943,25 @@ public class PickRay : MonoBehaviour
 			}
 			
 
-            if (NAME1 == "RemoteControlRat")
+            if (hitName == "RemoteControlRat")
             {
-                RemoteRat RM = HIT3.collider.gameObject.GetComponent<RemoteRat>();
+                RemoteRat RM = hit.collider.gameObject.GetComponent<RemoteRat>();
                 if (RM != null) RM.Impact();
             }
 
-            if (NAME1 == "SpiderWall")
+            if (hitName == "SpiderWall")
 			{
                 // Looked up in parents, since the hit collider can sit below the SpiderWall
                 // component.
-                SpiderWall SW = HIT3.collider.gameObject.GetComponentInParent<SpiderWall>();
+                SpiderWall SW = hit.collider.gameObject.GetComponentInParent<SpiderWall>();
                 if (SW != null) SW.DeathInitiates();
             }
 
             // Pushes any hit Rigidbody along the shot direction, scaled by ImpactS1.
-            Rigidbody Rb3 = HIT3.collider.GetComponent<Rigidbody>();
-            if (Rb3 != null)
+            Rigidbody hitRb = hit.collider.GetComponent<Rigidbody>();
+            if (hitRb != null)
             {
-                Rb3.AddForce(D1 * ImpactS1, ForceMode.Impulse);
+                hitRb.AddForce(shotDirection * ImpactS1, ForceMode.Impulse);
             }
         }
     }
@@ -979,44 +973,44 @@ public class PickRay : MonoBehaviour
     public void ShootGun2()
     {
         if (RayShoot2 == null) return;
-        Vector3 D2 = RayShoot2.TransformDirection(Vector3.forward);
+        Vector3 shotDirection = RayShoot2.TransformDirection(Vector3.forward);
         if (ShootHead != null) ShootHead.Play("shootGun");
         if (MuzzleFront != null && DropP != null) Instantiate(MuzzleFront, DropP.position, DropP.rotation);
 
         if (Noisy1 != null && Player != null) Instantiate(Noisy1, Player.transform.position, Player.transform.rotation);
         if (Noisy2 != null && Player != null) Instantiate(Noisy2, Player.transform.position, Player.transform.rotation);
 
-        RaycastHit HIT8;
-        string NAME5;
-        string TAG5;
+        RaycastHit hit;
+        string hitName;
+        string hitTag;
 
-        if (Physics.Raycast(RayShoot2.position, D2, out HIT8, Gun2RayDistance, GunLayers))
+        if (Physics.Raycast(RayShoot2.position, shotDirection, out hit, Gun2RayDistance, GunLayers))
         {
             if (IsPOWER == true)
 			{
-                if (ExplosionGas != null) Instantiate(ExplosionGas, HIT8.point, HIT8.collider.transform.rotation);
+                if (ExplosionGas != null) Instantiate(ExplosionGas, hit.point, hit.collider.transform.rotation);
             }
 
             if (ImpactSound != null)
 			{
                 // PlayClipAtPoint makes a temporary audio object at the hit, so the sound is
                 // placed there in 3D.
-                AudioSource.PlayClipAtPoint(ImpactSound, HIT8.point);
+                AudioSource.PlayClipAtPoint(ImpactSound, hit.point);
 			}
             
-            NAME5 = HIT8.collider.gameObject.name;
-            TAG5 = HIT8.collider.gameObject.tag;
+            hitName = hit.collider.gameObject.name;
+            hitTag = hit.collider.gameObject.tag;
 
-            if (NAME5 == "CandleStick" || NAME5 == "CandleStick2" || NAME5 == "CandleStickCellar")
+            if (hitName == "CandleStick" || hitName == "CandleStick2" || hitName == "CandleStickCellar")
             {
-                Rigidbody C11 = HIT8.collider.GetComponent<Rigidbody>();
-                if (C11 != null)
+                Rigidbody candleRb = hit.collider.GetComponent<Rigidbody>();
+                if (candleRb != null)
                 {
-                    C11.isKinematic = false;
+                    candleRb.isKinematic = false;
                 }
             }
 
-            if (NAME5 == "WaterWheelMovable")
+            if (hitName == "WaterWheelMovable")
             {
                 GameObject WheelTrigger = GameObject.Find("WaterWheelJumpscareTrigger");
                 if (WheelTrigger != null)
@@ -1029,106 +1023,106 @@ public class PickRay : MonoBehaviour
                 }
             }
 
-            if (NAME5 == "Cowleg")
+            if (hitName == "Cowleg")
             {
-                CowlegRuin CO = HIT8.collider.GetComponent<CowlegRuin>();
+                CowlegRuin CO = hit.collider.GetComponent<CowlegRuin>();
                 if (CO != null)
                 {
                     CO.RuinMeat();
                 }
             }
 
-            if (NAME5 == "ShootableTargetCollider")
+            if (hitName == "ShootableTargetCollider")
             {
-                StealDoorHit Target = HIT8.collider.GetComponent<StealDoorHit>();
+                StealDoorHit Target = hit.collider.GetComponent<StealDoorHit>();
                 if (Target != null)
                 {
                     Target.OpenIt();
                 }
             }
 
-            if (TAG5 == "BearTrapActivated")
+            if (hitTag == "BearTrapActivated")
             {
-                BearTrapLogic BT = HIT8.collider.GetComponent<BearTrapLogic>();
+                BearTrapLogic BT = hit.collider.GetComponent<BearTrapLogic>();
                 if (BT != null)
                 {
                     BT.ShootGun();
                 }
             }
 
-            if (NAME5 == "Rat1" || NAME5 == "Rat2")
+            if (hitName == "Rat1" || hitName == "Rat2")
             {
-                RatEnemy RE = HIT8.collider.GetComponent<RatEnemy>();
+                RatEnemy RE = hit.collider.GetComponent<RatEnemy>();
                 if (RE != null) RE.WaitingTime = 120f;
             }
 
-            if (TAG5 == "bloodshootable")
+            if (hitTag == "bloodshootable")
             {
                 if (BloodEffect != null)
                 {
-                    Instantiate(BloodEffect, HIT8.point, HIT8.transform.rotation);
+                    Instantiate(BloodEffect, hit.point, hit.transform.rotation);
                 }
             }
 
-            if (NAME5 == "SpiderAtticParent")
+            if (hitName == "SpiderAtticParent")
             {
-                AtticSpider AT = HIT8.collider.GetComponent<AtticSpider>();
+                AtticSpider AT = hit.collider.GetComponent<AtticSpider>();
                 if (AT != null)
                 {
                     AT.Dies();
                 }
             }
 
-            if (NAME5 == "RobotProtect")
+            if (hitName == "RobotProtect")
             {
-                AI_RobotEnemy AR = HIT8.collider.GetComponent<AI_RobotEnemy>();
+                AI_RobotEnemy AR = hit.collider.GetComponent<AI_RobotEnemy>();
                 if (AR != null)
                 {
                     AR.KillRobot();
                 }
             }
 
-            if (NAME5 == "CrowNest" || NAME5 == "CrowEat")
+            if (hitName == "CrowNest" || hitName == "CrowEat")
             {
                 if (CM != null) CM.KillAssBird();
             }
 
-            if (NAME5 == "PlankAttic" || NAME5 == "PlankaOH")
+            if (hitName == "PlankAttic" || hitName == "PlankaOH")
             {
-                Rigidbody P1 = HIT8.collider.GetComponent<Rigidbody>();
-                if (P1 != null)
+                Rigidbody plankRb = hit.collider.GetComponent<Rigidbody>();
+                if (plankRb != null)
                 {
-                    P1.isKinematic = false;
+                    plankRb.isKinematic = false;
                 }
 
                 // Renamed so this plank is knocked only once; it then becomes a pickable "Plank".
-                HIT8.collider.gameObject.AddComponent<ItemSeedData>().itemName = "Plank";
-                HIT8.collider.gameObject.name = "PlankaKnocked";
-                HIT8.collider.gameObject.AddComponent<OutlineCheck>();
+                hit.collider.gameObject.AddComponent<ItemSeedData>().itemName = "Plank";
+                hit.collider.gameObject.name = "PlankaKnocked";
+                hit.collider.gameObject.AddComponent<OutlineCheck>();
 
             }
 
-            if (NAME5 == "SpiderAtticButtonClose")
+            if (hitName == "SpiderAtticButtonClose")
             {
-                AtticSpiderButton AS = HIT8.collider.GetComponent<AtticSpiderButton>();
-                if (AS != null)
+                AtticSpiderButton spiderButton = hit.collider.GetComponent<AtticSpiderButton>();
+                if (spiderButton != null)
                 {
-                    AS.StopSpider();
+                    spiderButton.StopSpider();
                 }
             }
 
-            if (NAME5 == "CameraBase")
+            if (hitName == "CameraBase")
             {
-                CameraSmack CO = HIT8.collider.GetComponent<CameraSmack>();
-                if (CO != null)
+                CameraSmack cameraSmack = hit.collider.GetComponent<CameraSmack>();
+                if (cameraSmack != null)
                 {
-                    CO.SmackCam();
+                    cameraSmack.SmackCam();
                 }
             }
 
-            if (TAG5 == "spiderMom")
+            if (hitTag == "spiderMom")
             {
-                AI_MomSpider AI_MS = HIT8.collider.GetComponent<AI_MomSpider>();
+                AI_MomSpider AI_MS = hit.collider.GetComponent<AI_MomSpider>();
 
                 if (AI_MS != null)
                 {
@@ -1140,11 +1134,11 @@ public class PickRay : MonoBehaviour
 
                 if (BloodEffect != null)
                 {
-                    Instantiate(BloodEffect, HIT8.point, HIT8.transform.rotation);
+                    Instantiate(BloodEffect, hit.point, hit.transform.rotation);
                 }
             }
 
-            if (TAG5 == "granpasoffa")
+            if (hitTag == "granpasoffa")
             {
                 AI_Grandpa getGrandpa = null;
                 if (EnemyControl != null && EnemyControl.Grandpa != null) getGrandpa = EnemyControl.Grandpa.GetComponent<AI_Grandpa>();
@@ -1154,16 +1148,16 @@ public class PickRay : MonoBehaviour
                 }
                 if (ImpactLord != null)
                 {
-                    Instantiate(ImpactLord, HIT8.point, HIT8.transform.rotation);
+                    Instantiate(ImpactLord, hit.point, hit.transform.rotation);
                 }
 
                 if (BloodEffect != null)
                 {
-                    Instantiate(BloodEffect, HIT8.point, HIT8.transform.rotation);
+                    Instantiate(BloodEffect, hit.point, hit.transform.rotation);
                 }
             }
 
-            if (TAG5 == "granpa")
+            if (hitTag == "granpa")
             {
                 AI_Grandpa getGrandpa = null;
                 if (EnemyControl != null && EnemyControl.Grandpa != null) getGrandpa = EnemyControl.Grandpa.GetComponent<AI_Grandpa>();
@@ -1175,16 +1169,16 @@ public class PickRay : MonoBehaviour
 
                 if (ImpactLord != null)
                 {
-                    Instantiate(ImpactLord, HIT8.point, HIT8.transform.rotation);
+                    Instantiate(ImpactLord, hit.point, hit.transform.rotation);
                 }
 
                 if (BloodEffect != null)
                 {
-                    Instantiate(BloodEffect, HIT8.point, HIT8.transform.rotation);
+                    Instantiate(BloodEffect, hit.point, hit.transform.rotation);
                 }
             }
 
-            if (TAG5 == "granny")
+            if (hitTag == "granny")
             {
                 AI_Granny getGranny = null;
                 if (EnemyControl != null && EnemyControl.Granny != null) getGranny = EnemyControl.Granny.GetComponent<AI_Granny>();
@@ -1195,17 +1189,17 @@ public class PickRay : MonoBehaviour
 
                 if (ImpactLord != null)
                 {
-                    Instantiate(ImpactLord, HIT8.point, HIT8.transform.rotation);
+                    Instantiate(ImpactLord, hit.point, hit.transform.rotation);
                 }
 
 
                 if (BloodEffect != null)
                 {
-                    Instantiate(BloodEffect, HIT8.point, HIT8.transform.rotation);
+                    Instantiate(BloodEffect, hit.point, hit.transform.rotation);
                 }
             }
 
-            if (TAG5 == "Santa")
+            if (hitTag == "Santa")
             {
                 if (LF != null)
                 {
@@ -1216,16 +1210,16 @@ public class PickRay : MonoBehaviour
                 }
             }
 
-			if (NAME5 == "Screwdriver")
+			if (hitName == "Screwdriver")
 			{
 				{
-					HIT8.collider.gameObject.layer = LayerMask.NameToLayer("Item");
+					hit.collider.gameObject.layer = LayerMask.NameToLayer("Item");
 				}
 			}
-			if (NAME5 == "CanScrewDriver")
+			if (hitName == "CanScrewDriver")
 			{
 				{
-					HIT8.collider.gameObject.layer = LayerMask.NameToLayer("Default");
+					hit.collider.gameObject.layer = LayerMask.NameToLayer("Default");
 				}
 
                 if (ScrewdriverStanding != null)
@@ -1236,7 +1230,7 @@ public class PickRay : MonoBehaviour
                 }
             }
 
-            if (TAG5 == "mom")
+            if (hitTag == "mom")
             {
                 if (EnemyControl != null && EnemyControl.MomKilled == false)
                 {
@@ -1245,11 +1239,11 @@ public class PickRay : MonoBehaviour
 
                 if (BloodEffect != null)
                 {
-                    Instantiate(BloodEffect, HIT8.point, HIT8.transform.rotation);
+                    Instantiate(BloodEffect, hit.point, hit.transform.rotation);
                 }
             }
 
-            ItemSeedData getItemSeedData = HIT8.collider.gameObject.GetComponent<ItemSeedData>();
+            ItemSeedData getItemSeedData = hit.collider.gameObject.GetComponent<ItemSeedData>();
             if (getItemSeedData != null)
             {
                 if (getItemSeedData.itemName == "Gas")
@@ -1257,44 +1251,44 @@ public class PickRay : MonoBehaviour
                     if (ExplosionGas != null)
                     {
                         Instantiate(ExplosionGas,
-                            HIT8.collider.transform.position,
-                            HIT8.collider.transform.rotation);
+                            hit.collider.transform.position,
+                            hit.collider.transform.rotation);
                     }
 
-                    Destroy(HIT8.collider.gameObject);
+                    Destroy(hit.collider.gameObject);
                 }
                 else if (getItemSeedData.itemName == "Melon")
                 {
 
                     if (MelonBlown != null)
                     {
-                        MelonBlown.transform.position = HIT8.collider.transform.position;
-                        MelonBlown.transform.rotation = HIT8.collider.transform.rotation;
+                        MelonBlown.transform.position = hit.collider.transform.position;
+                        MelonBlown.transform.rotation = hit.collider.transform.rotation;
                         MelonBlown.SetActive(true);
                     }
 
-                    Destroy(HIT8.collider.gameObject);
+                    Destroy(hit.collider.gameObject);
                 }
             }
 
 
-            if (NAME5 == "RemoteControlRat")
+            if (hitName == "RemoteControlRat")
             {
-                RemoteRat RM = HIT8.collider.gameObject.GetComponent<RemoteRat>();
+                RemoteRat RM = hit.collider.gameObject.GetComponent<RemoteRat>();
                 if (RM != null) RM.Impact();
             }
 
-            if (NAME5 == "SpiderWall")
+            if (hitName == "SpiderWall")
             {
-                SpiderWall SW = HIT8.collider.gameObject.GetComponentInParent<SpiderWall>();
+                SpiderWall SW = hit.collider.gameObject.GetComponentInParent<SpiderWall>();
                 if (SW != null) SW.DeathInitiates();
             }
 
-            Rigidbody Rb3 = HIT8.collider.GetComponent<Rigidbody>();
-            if (Rb3 != null)
+            Rigidbody hitRb = hit.collider.GetComponent<Rigidbody>();
+            if (hitRb != null)
             {
                 // Pushes any hit Rigidbody along the shot direction, scaled by ImpactS2.
-                Rb3.AddForce(D2 * ImpactS2, ForceMode.Impulse);
+                hitRb.AddForce(shotDirection * ImpactS2, ForceMode.Impulse);
             }
         }
     }
@@ -1342,10 +1336,10 @@ public class PickRay : MonoBehaviour
             }
         }
 
-        FallingHolder DF = null;
+        FallingHolder fallingHolder = null;
         // Looked up each frame. With no Player or no FallingHolder, the falling and landing checks
         // count as passed.
-        if (Player != null) DF = Player.GetComponent<FallingHolder>();
+        if (Player != null) fallingHolder = Player.GetComponent<FallingHolder>();
 
         if (H_CR != null && H_CR.activeSelf == true && !Paused.IsPaused)
         {
@@ -1357,7 +1351,7 @@ public class PickRay : MonoBehaviour
                 {
                     if (Input.GetKeyDown(ShootKey) && !Paused.IsPaused)
                     {
-                        if (DF == null || (DF.isFalling == false && DF.isLanding == false))
+                        if (fallingHolder == null || (fallingHolder.isFalling == false && fallingHolder.isLanding == false))
                         {
                             if (WJ == null || WJ.IsJumping == false)
                             {
@@ -1366,22 +1360,22 @@ public class PickRay : MonoBehaviour
                                     // Cleared before the dart spawns, so the load is used even
                                     // when DartShoot or SpawnDart is unassigned.
                                     IsCharged = false;
-                                    AudioSource AS = GetComponent<AudioSource>();
-                                    if (AS != null && ShootCross != null) AS.PlayOneShot(ShootCross);
+                                    AudioSource audioSource = GetComponent<AudioSource>();
+                                    if (audioSource != null && ShootCross != null) audioSource.PlayOneShot(ShootCross);
                                     if (DartShoot != null && SpawnDart != null)
                                     {
-                                        GameObject DT = Instantiate(DartShoot, SpawnDart.position, SpawnDart.rotation);
-                                        if (DT != null)
+                                        GameObject dartObject = Instantiate(DartShoot, SpawnDart.position, SpawnDart.rotation);
+                                        if (dartObject != null)
                                         {
-                                            Rigidbody DT_Rb = DT.GetComponent<Rigidbody>();
+                                            Rigidbody dartRb = dartObject.GetComponent<Rigidbody>();
                                             // Pushed along the dart's own forward, which comes
                                             // from SpawnDart's rotation.
-                                            if (DT_Rb != null) DT_Rb.AddForce(DT.transform.forward * ShootSpeed, ForceMode.Impulse);
+                                            if (dartRb != null) dartRb.AddForce(dartObject.transform.forward * ShootSpeed, ForceMode.Impulse);
                                             // The energy goes to this one dart only.
                                             if (DartHasEnergy == true)
                                             {
-                                                Dart D8 = DT.GetComponent<Dart>();
-                                                if (D8 != null) D8.EnergyFilled = true;
+                                                Dart dart = dartObject.GetComponent<Dart>();
+                                                if (dart != null) dart.EnergyFilled = true;
                                                 DartHasEnergy = false;
                                             }
 
@@ -1423,7 +1417,7 @@ public class PickRay : MonoBehaviour
                     {
                         if (Input.GetKeyDown(ShootKey) && !Paused.IsPaused)
                         {
-                            if (DF == null || (DF.isFalling == false && DF.isLanding == false))
+                            if (fallingHolder == null || (fallingHolder.isFalling == false && fallingHolder.isLanding == false))
                             {
                                 if (WJ == null || WJ.IsJumping == false)
                                 {
@@ -1435,10 +1429,10 @@ public class PickRay : MonoBehaviour
 
                                         if (EffectSpray != null) EffectSpray.Play();
 
-                                        UnityEngine.AudioSource AS = GetComponent<UnityEngine.AudioSource>();
+                                        UnityEngine.AudioSource audioSource = GetComponent<UnityEngine.AudioSource>();
                                         // Play uses the clip set on the AudioSource itself, not
                                         // one of the clips on this class.
-                                        if (AS != null) AS.Play();
+                                        if (audioSource != null) audioSource.Play();
                                     }
                                 }
                             }
@@ -1475,15 +1469,15 @@ public class PickRay : MonoBehaviour
             {
                 if (Input.GetKeyDown(ShootKey) && !Paused.IsPaused)
                 {
-                    if (DF == null || (DF.isFalling == false && DF.isLanding == false))
+                    if (fallingHolder == null || (fallingHolder.isFalling == false && fallingHolder.isLanding == false))
                     {
                         if (WJ == null || WJ.IsJumping == false)
                         {
                             if (CanDropDis == true)
                             {
                                 if (HP != null) HP.OpenRemote();
-                                UnityEngine.AudioSource AS = GetComponent<UnityEngine.AudioSource>();
-                                if (AS != null && ClickRemote != null) AS.PlayOneShot(ClickRemote);
+                                UnityEngine.AudioSource audioSource = GetComponent<UnityEngine.AudioSource>();
+                                if (audioSource != null && ClickRemote != null) audioSource.PlayOneShot(ClickRemote);
                             }
                         }
                     }
@@ -1497,8 +1491,8 @@ public class PickRay : MonoBehaviour
                 // The out-of-range click skips the falling, window and CanDropDis checks.
                 if (Input.GetKeyDown(ShootKey))
                 {
-                    UnityEngine.AudioSource AS = GetComponent<UnityEngine.AudioSource>();
-                    if (AS != null && ClickRemote != null) AS.PlayOneShot(ClickRemote);
+                    UnityEngine.AudioSource audioSource = GetComponent<UnityEngine.AudioSource>();
+                    if (audioSource != null && ClickRemote != null) audioSource.PlayOneShot(ClickRemote);
                     ShowNeedText("I need to get closer");
                 }
             }
@@ -1517,7 +1511,7 @@ public class PickRay : MonoBehaviour
                 {
                     if (Input.GetKeyDown(ShootKey) && !Paused.IsPaused)
                     {
-                        if (DF == null || (DF.isFalling == false && DF.isLanding == false))
+                        if (fallingHolder == null || (fallingHolder.isFalling == false && fallingHolder.isLanding == false))
                         {
                             if (WJ == null || WJ.IsJumping == false)
                             {
@@ -1542,8 +1536,8 @@ public class PickRay : MonoBehaviour
                     if (ShootB1 != null) ShootB1.SetActive(false);
                     if (Input.GetKeyDown(ShootKey))
                     {
-                        AudioSource AS = GetComponent<AudioSource>();
-                        if (AS != null && EmptyGun != null) AS.PlayOneShot(EmptyGun);
+                        AudioSource audioSource = GetComponent<AudioSource>();
+                        if (audioSource != null && EmptyGun != null) audioSource.PlayOneShot(EmptyGun);
                     }
                 }
             }
@@ -1568,7 +1562,7 @@ public class PickRay : MonoBehaviour
                 {
                     if (Input.GetKeyDown(ShootKey) && !Paused.IsPaused)
                     {
-                        if (DF == null || (DF.isFalling == false && DF.isLanding == false))
+                        if (fallingHolder == null || (fallingHolder.isFalling == false && fallingHolder.isLanding == false))
                         {
                             if (WJ == null || WJ.IsJumping == false)
                             {
@@ -1608,8 +1602,8 @@ public class PickRay : MonoBehaviour
                     // jumping.
                     if (Input.GetKeyDown(ShootKey))
                     {
-                        AudioSource AS = GetComponent<AudioSource>();
-                        if (AS != null && EmptyGun != null) AS.PlayOneShot(EmptyGun);
+                        AudioSource audioSource = GetComponent<AudioSource>();
+                        if (audioSource != null && EmptyGun != null) audioSource.PlayOneShot(EmptyGun);
                     }
                 }
             }
@@ -1629,7 +1623,7 @@ public class PickRay : MonoBehaviour
         // was in view last frame.
         if (Input.GetKeyDown(MainInteract) && Ring != null && Ring.activeSelf == true && !Paused.IsPaused)
         {
-            if (DF == null || (DF.isFalling == false && DF.isLanding == false))
+            if (fallingHolder == null || (fallingHolder.isFalling == false && fallingHolder.isLanding == false))
             {
                 if (WJ == null || WJ.IsJumping == false)
                 {
@@ -1644,7 +1638,7 @@ public class PickRay : MonoBehaviour
         if (Input.GetKeyDown(DropKey) && Drop1 != null && Drop1.activeSelf == true && !Paused.IsPaused)
         {
             // Only landing blocks a drop; falling does not.
-            if (DF == null || DF.isLanding == false)
+            if (fallingHolder == null || fallingHolder.isLanding == false)
             {
                 if (WJ == null || WJ.IsJumping == false)
                 {
@@ -1665,7 +1659,7 @@ public class PickRay : MonoBehaviour
         bool ElementsEnabled = false;
 
         // Falling is not in this list, so the fire prompts stay visible mid-fall.
-        if (DF == null || DF.isLanding == false)
+        if (fallingHolder == null || fallingHolder.isLanding == false)
         {
             if (WJ == null || WJ.IsJumping == false)
             {
@@ -1684,13 +1678,13 @@ public class PickRay : MonoBehaviour
         if (Use != null) Use.enabled = ElementsEnabled;
         if (AmmoUI2 != null) 
         {
-            Image IMG = AmmoUI2.GetComponent<Image>();
-            if (IMG != null) IMG.enabled = ElementsEnabled;
+            Image ammoImage2 = AmmoUI2.GetComponent<Image>();
+            if (ammoImage2 != null) ammoImage2.enabled = ElementsEnabled;
         }
         if (AmmoUI1 != null)
         {
-            Image IMG3 = AmmoUI1.GetComponent<Image>();
-            if (IMG3 != null) IMG3.enabled = ElementsEnabled;
+            Image ammoImage1 = AmmoUI1.GetComponent<Image>();
+            if (ammoImage1 != null) ammoImage1.enabled = ElementsEnabled;
         }
         if (Crosshair != null)
         {
@@ -1713,12 +1707,12 @@ public class PickRay : MonoBehaviour
             }
         }
 
-        Vector3 DR1 = transform.TransformDirection(Vector3.forward);
+        Vector3 lookDirection = transform.TransformDirection(Vector3.forward);
         // Nothing in range on GunLayers, or a HoleGrid, allows dropping and firing. Any other hit
         // within RaycastCheckItemDis blocks them.
-        if (Physics.Raycast(transform.position, DR1, out RaycastHit HIT6, RaycastCheckItemDis, GunLayers))
+        if (Physics.Raycast(transform.position, lookDirection, out RaycastHit dropCheckHit, RaycastCheckItemDis, GunLayers))
         {
-            if (HIT6.collider != null && HIT6.collider.gameObject.name == "HoleGrid")
+            if (dropCheckHit.collider != null && dropCheckHit.collider.gameObject.name == "HoleGrid")
             {
                 CanDropDis = true;
             }
@@ -1735,9 +1729,9 @@ public class PickRay : MonoBehaviour
         // Uses the layers Physics.Raycast hits by default. Worked: a HoleGrid 0.5 units ahead
         // moves DropP to DropPointGridsPos; at 0.7 units, beyond the 0.6 range, DropP goes back to
         // DropPointNormalPos.
-        if (Physics.Raycast(transform.position, DR1, out RaycastHit HIT7, 0.6f))
+        if (Physics.Raycast(transform.position, lookDirection, out RaycastHit gridHit, 0.6f))
         {
-            if (HIT7.collider != null && HIT7.collider.gameObject.name == "HoleGrid")
+            if (gridHit.collider != null && gridHit.collider.gameObject.name == "HoleGrid")
             {
                 if (DropPointGridsPos != null && DropP != null) DropP.position = DropPointGridsPos.position;
             }
@@ -1752,11 +1746,11 @@ public class PickRay : MonoBehaviour
         }
 
         // Drawn only in the Scene view or with gizmos on; it has no effect on play.
-        Debug.DrawRay(transform.position, DR1 * RaycastDis, Color.white);
+        Debug.DrawRay(transform.position, lookDirection * RaycastDis, Color.white);
 
         // On a miss, every prompt and continuous action is reset and Update ends, so the pickup
         // hints at the end are not checked this frame.
-        if (!Physics.Raycast(transform.position, DR1, out RaycastHit HIT5, RaycastDis, LayersIncluded))
+        if (!Physics.Raycast(transform.position, lookDirection, out RaycastHit HIT5, RaycastDis, LayersIncluded))
         {
             TurnOffItemTexts();
             buttonClicked = false;
@@ -1769,7 +1763,7 @@ public class PickRay : MonoBehaviour
 
         // The same reset applies while falling, landing, window jumping or jumpscared, so no
         // prompt can be used then.
-        if ((DF != null && (DF.isFalling == true || DF.isLanding == true)) || (WJ != null && (WJ.IsJumping == true)) || (PlayerStatus != null && PlayerStatus.IsJumpscared == true))
+        if ((fallingHolder != null && (fallingHolder.isFalling == true || fallingHolder.isLanding == true)) || (WJ != null && (WJ.IsJumping == true)) || (PlayerStatus != null && PlayerStatus.IsJumpscared == true))
         {
             TurnOffItemTexts();
             buttonClicked = false;
@@ -1793,8 +1787,8 @@ public class PickRay : MonoBehaviour
         {
             if (HP != null && HP.SpiderCellarDone == false)
             {
-                UnityEngine.AudioSource PB = GetComponent<UnityEngine.AudioSource>();
-                if (PB == null || PB.isPlaying == false)
+                UnityEngine.AudioSource audioSource = GetComponent<UnityEngine.AudioSource>();
+                if (audioSource == null || audioSource.isPlaying == false)
                 {
                     TurnOffItemTexts();
                     if (Ring != null) Ring.SetActive(true);
@@ -1804,7 +1798,7 @@ public class PickRay : MonoBehaviour
 
                         if (H_SPIDERK == null || H_SPIDERK.activeSelf == false)
                         {
-                            if (PB != null && LockedSafe != null) PB.PlayOneShot(LockedSafe);
+                            if (audioSource != null && LockedSafe != null) audioSource.PlayOneShot(LockedSafe);
                             ShowNeedText("I need a spider key");
                         }
                         else
@@ -1878,8 +1872,8 @@ public class PickRay : MonoBehaviour
                 {
                     ShowNeedText("I need some sort of padlock key");
 
-                    UnityEngine.AudioSource PB = GetComponent<UnityEngine.AudioSource>();
-                    if (PB != null && LockedSafe != null) PB.PlayOneShot(LockedSafe);
+                    UnityEngine.AudioSource audioSource = GetComponent<UnityEngine.AudioSource>();
+                    if (audioSource != null && LockedSafe != null) audioSource.PlayOneShot(LockedSafe);
                 }
                 else
                 {
@@ -1889,8 +1883,8 @@ public class PickRay : MonoBehaviour
                     StopSetOfTexts();
                     if (Ring != null) Ring.SetActive(false);
 
-                    UnityEngine.AudioSource PB = GetComponent<UnityEngine.AudioSource>();
-                    if (PB != null && UsedKey != null) PB.PlayOneShot(UsedKey);
+                    UnityEngine.AudioSource audioSource = GetComponent<UnityEngine.AudioSource>();
+                    if (audioSource != null && UsedKey != null) audioSource.PlayOneShot(UsedKey);
                 }
             }
         }
@@ -1909,8 +1903,8 @@ public class PickRay : MonoBehaviour
                     H_WH.SetActive(false);
 
                     if (Drop1 != null) Drop1.SetActive(false);
-                    BoxCollider BC3 = HIT5.collider.GetComponent<BoxCollider>();
-                    if (BC3 != null) Destroy(BC3);
+                    BoxCollider spotCollider = HIT5.collider.GetComponent<BoxCollider>();
+                    if (spotCollider != null) Destroy(spotCollider);
                     if (HP != null && HP.WinchHandleThere != null) HP.WinchHandleThere.SetActive(true);
                     StopSetOfTexts();
                     if (Ring != null) Ring.SetActive(false);
@@ -2130,8 +2124,8 @@ public class PickRay : MonoBehaviour
                     StopSetOfTexts();
                     if (Ring != null) Ring.SetActive(false);
 
-                    UnityEngine.AudioSource Loc1 = GetComponent<UnityEngine.AudioSource>();
-                    if (Loc1 != null && UsedKey != null) Loc1.PlayOneShot(UsedKey);
+                    UnityEngine.AudioSource Loc = GetComponent<UnityEngine.AudioSource>();
+                    if (Loc != null && UsedKey != null) Loc.PlayOneShot(UsedKey);
                 }
                 else
                 {
@@ -2220,8 +2214,8 @@ public class PickRay : MonoBehaviour
                         ChargePoints--;
                         if (HP != null) HP.RechargedSites++;
 
-                        ChargeBulb CB3 = HIT5.collider.GetComponent<ChargeBulb>();
-                        if (CB3 != null) CB3.ZapIT();
+                        ChargeBulb bulb = HIT5.collider.GetComponent<ChargeBulb>();
+                        if (bulb != null) bulb.ZapIT();
                         // Renamed so a bulb adds to RechargedSites only once.
                         HIT5.collider.gameObject.name = "ChargedBulbYes";
                         StopSetOfTexts();
@@ -2256,8 +2250,8 @@ public class PickRay : MonoBehaviour
                         {
                             ChargePoints = 2;
                             if (ElectricEffectBaton != null) ElectricEffectBaton.Play();
-                            UnityEngine.AudioSource AS2 = GetComponent<UnityEngine.AudioSource>();
-                            if (AS2 != null) AS2.Play();
+                            UnityEngine.AudioSource audioSource = GetComponent<UnityEngine.AudioSource>();
+                            if (audioSource != null) audioSource.Play();
 
                             StopSetOfTexts();
                             if (Ring != null) Ring.SetActive(false);
@@ -2607,8 +2601,8 @@ public class PickRay : MonoBehaviour
         {
             if (HP != null && HP.IsRecharging == false)
             {
-                UnityEngine.AudioSource PB0 = HIT5.collider.GetComponent<UnityEngine.AudioSource>();
-                if (PB0 == null || PB0.isPlaying == false)
+                UnityEngine.AudioSource buttonAudio = HIT5.collider.GetComponent<UnityEngine.AudioSource>();
+                if (buttonAudio == null || buttonAudio.isPlaying == false)
                 {
                     TurnOffItemTexts();
                     if (Ring != null) Ring.SetActive(true);
@@ -2619,9 +2613,9 @@ public class PickRay : MonoBehaviour
                         // The button animation and sound play on every click. When the USB is not
                         // placed or RechargedSites is not exactly 4, nothing else happens and no
                         // message shows.
-                        Animation AN2 = HIT5.collider.GetComponent<Animation>();
-                        if (AN2 != null) AN2.Play("PressButton");
-                        if (PB0 != null) PB0.Play();
+                        Animation buttonAnim = HIT5.collider.GetComponent<Animation>();
+                        if (buttonAnim != null) buttonAnim.Play("PressButton");
+                        if (buttonAudio != null) buttonAudio.Play();
 
                         if (HP != null && HP.PlacedUSB == true && HP.RechargedSites == 4f)
                         {
