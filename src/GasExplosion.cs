@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class GasExplosion : MonoBehaviour { //(Name it: GasExplosion)
+public class GasExplosion : MonoBehaviour {
 	public float RadiusImpact = 20f; //Impact size. (Like Minecraft TNT radius)
 	public float PushImpact = 15f; //Push the item physically?
 	public bool CanKillPlayer = true; //Can you die from this?
@@ -11,161 +11,154 @@ public class GasExplosion : MonoBehaviour { //(Name it: GasExplosion)
 	/// The blast runs once, when the object is created; it is not repeated in later frames.
 	/// </summary>
 	void Start () {
-		CM = GameObject.Find("CrowParent"); //Abstract from variable
-		PlayerStatus = GameObject.Find("PlayerManage"); //Abstract from variable
+		CM = GameObject.Find("CrowParent");
+		PlayerStatus = GameObject.Find("PlayerManage");
 
-		GameObject EnemyController = GameObject.Find("EnemyController"); //Referencing the script now (so the object...)
+		GameObject enemyControllerObject = GameObject.Find("EnemyController");
 
-		//Start calculation.
-		Collider[] colliders = Physics.OverlapSphere(transform.position, RadiusImpact); //Main Unity Code.
-		foreach (Collider nearbyObject in colliders) //Main Unity Code.
+		Collider[] colliders = Physics.OverlapSphere(transform.position, RadiusImpact);
+		foreach (Collider nearbyObject in colliders)
 		{
-			string GetTag = nearbyObject.tag; //The object's tag
-			GameObject AfterCheckNoTag = nearbyObject.gameObject; //The object itself.
+			string objectTag = nearbyObject.tag;
+			GameObject hitObject = nearbyObject.gameObject;
 
-			if (GetTag == "spiderMom") { //Check (tag)
-				AI_MomSpider GetScriptMS = nearbyObject.GetComponent<AI_MomSpider>();
-				if (GetScriptMS != null) { //Attempt to access scripts safe (null check)
+			if (objectTag == "spiderMom") {
+				AI_MomSpider mom = nearbyObject.GetComponent<AI_MomSpider>();
+				if (mom != null) {
 					Debug.Log("Mom pls works yastk");
-					GetScriptMS.HitMom();
+					mom.HitMom();
 				}
 			}
 
 
 			// The controller lookup is repeated for each collider. When it is null, a collider
 			// tagged for Granny, Grandpa or Mom is skipped.
-			global::EnemyController EC = EnemyController ? EnemyController.GetComponent<global::EnemyController>() : null;
-			if (GetTag == "granny")
+			EnemyController EC = enemyControllerObject ? enemyControllerObject.GetComponent<EnemyController>() : null;
+			if (objectTag == "granny")
 			{
-				//Attempt to safe access 'Script to AI_Granny'
-				if (!EC){ continue; } //Not plugged in? Skip it, else check and do execution, if possible.
+				if (!EC){ continue; }
 				AI_Granny AIG = EC.Granny ? EC.Granny.GetComponent<AI_Granny>() : null;
-				if (!EC.GrannyKilled) //Boolean Rule
+				if (!EC.GrannyKilled)
 				{
-					if (!AIG){ continue; } //Not plugged in? Skip it, else check and do execution, if possible.
-					if (!AIG.CaughtPlayer) //Boolean Rule
+					if (!AIG){ continue; }
+					if (!AIG.CaughtPlayer)
 					{
 						EC.GrannyDeathS();
 					}
 				}
 			}
-			if (GetTag == "granpa") //Grandpa? (Copy-paste from granny but using different script.)
+			if (objectTag == "granpa")
 			{
-				//Attempt to safe access 'Script to AI_Grandpa'
-				if (!EC){ continue; } //Not plugged in? Skip it, else check and do execution, if possible.
+				if (!EC){ continue; }
 				AI_Grandpa AIGr = EC.Grandpa ? EC.Grandpa.GetComponent<AI_Grandpa>() : null;
-				if (!EC.GrandpaKilled) //Boolean Rule
+				if (!EC.GrandpaKilled)
 				{
-					if (!AIGr){ continue; } //Not plugged in? Skip it, else check and do execution, if possible.
-					if (!AIGr.CaughtPlayer) //Boolean Rule
+					if (!AIGr){ continue; }
+					if (!AIGr.CaughtPlayer)
 					{
 						EC.GrandpaDeathS();
 					}
 				}
 			}
-			Collider unityColliderCheck = nearbyObject.GetComponent<Collider>(); //Find Collider in Nearby Object (safe mode)
-			if (!unityColliderCheck){ continue; } //Skip if unavailable.
+			Collider unityColliderCheck = nearbyObject.GetComponent<Collider>();
+			if (!unityColliderCheck){ continue; }
 			
 
-			//Attempt hit those.
-			if (unityColliderCheck.name == "SpiderAtticParent") //Check (name)
+			if (unityColliderCheck.name == "SpiderAtticParent")
 			{
-				AtticSpider AParent = unityColliderCheck.GetComponent<AtticSpider>(); //Are you a spider crashed?
-				if (!AParent){ continue; } //Skip if unavailable.
-				AParent.Dies(); //Pull from your script - make them die.
+				AtticSpider spider = unityColliderCheck.GetComponent<AtticSpider>();
+				if (!spider){ continue; }
+				spider.Dies();
 			}
-			if (unityColliderCheck.name == "CrowNest" || unityColliderCheck.name == "CrowEat") //Check (name)
+			if (unityColliderCheck.name == "CrowNest" || unityColliderCheck.name == "CrowEat")
 			{
-				CrowManage ParentCrow = CM.GetComponent<CrowManage>(); //Force hit crows (Safe access)
-				if (!ParentCrow){ continue; } //Skip if unavailable.
-				ParentCrow.KillAssBird(); //Hitted, kill crows.
+				CrowManage ParentCrow = CM.GetComponent<CrowManage>();
+				if (!ParentCrow){ continue; }
+				ParentCrow.KillAssBird();
 			}
 			// Any collider tagged Santa acts on the object named LittleSanta, not on the
 			// collider's own object.
-			if (GetTag == "Santa") //Check (tag)
+			if (objectTag == "Santa")
 			{
-				LittleFucker LSanta = GameObject.Find("LittleSanta").GetComponent<LittleFucker>();  //Force hit runaway Santa GameObject
-				if (!LSanta){ continue; } //Skip if unavailable.
+				LittleFucker LSanta = GameObject.Find("LittleSanta").GetComponent<LittleFucker>();
+				if (!LSanta){ continue; }
 				if (!LSanta.Hurt) //Not previously hurt
 				{
-					LSanta.KnockedOut(); //Hit bool true
+					LSanta.KnockedOut();
 				}
 			} 
 			
 			
 			
-			//Physical things used further below (Unity Code Rules)
 			Rigidbody PhysicsObj = nearbyObject.GetComponent<Rigidbody>();
 			
-			//Check for death stuffs.
-			if (CanKillPlayer && GetTag == "Player") //Check (tag)
-			{ //Check for existing status first.
-				PlayerStatus PS = this.PlayerStatus.GetComponent<PlayerStatus>();
-				if (!PS){ continue; } //Not plugged in? Skip it, else check and do execution, if possible.
-				PS.NormalDeath(); //Die from normal death.
-			}
-			if (GetTag == "granpasoffa") //Grandpa slumber? (Copy-paste from granny but using different script + objects.)
+			if (CanKillPlayer && objectTag == "Player")
 			{
-				//Attempt to safe access 'Script to AI_Grandpa'
-				if (!EC){ continue; } //Not plugged in? Skip it, else check and do execution, if possible.
+				PlayerStatus PS = this.PlayerStatus.GetComponent<PlayerStatus>();
+				if (!PS){ continue; }
+				PS.NormalDeath();
+			}
+			if (objectTag == "granpasoffa")
+			{
+				if (!EC){ continue; }
 				AI_Grandpa AIGr = EC.Grandpa ? EC.Grandpa.GetComponent<AI_Grandpa>() : null;
-				if (!EC.GrandpaKilled) //Boolean Rule
+				if (!EC.GrandpaKilled)
 				{
-					if (!AIGr){ continue; } //Not plugged in? Skip it, else check and do execution, if possible.
-					if (!AIGr.CaughtPlayer) //Boolean Rule
+					if (!AIGr){ continue; }
+					if (!AIGr.CaughtPlayer)
 					{
 						EC.GrandpaDeathSBed();
 					}
 				}
 			}
-			if (GetTag == "mom") //Mom?
+			if (objectTag == "mom")
 			{
-				if (!EC){ continue; } //Not plugged in? Skip it, else check and do execution, if possible.
-				if (!EC.MomKilled) //Boolean Rule
+				if (!EC){ continue; }
+				if (!EC.MomKilled)
 				{
 					EC.MomShoot();
 				}
 			}
-			if (AfterCheckNoTag.name == "PlankAttic" || AfterCheckNoTag.name == "PlankaOH") //Check (name)
+			if (hitObject.name == "PlankAttic" || hitObject.name == "PlankaOH")
 			{
-				Rigidbody RigPlank = unityColliderCheck.GetComponent<Rigidbody>(); //Unity Import 'Rigidbody'
-				if (!RigPlank){ continue; } //Skip if unavailable.
+				Rigidbody RigPlank = unityColliderCheck.GetComponent<Rigidbody>();
+				if (!RigPlank){ continue; }
 				// The plank is made non-kinematic before the force is applied below; a kinematic
 				// body would not be pushed.
 				RigPlank.isKinematic = false; //Let the plank fall.
-				AfterCheckNoTag.AddComponent<ItemSeedData>(); //Make the plank a pickable item.
-				ItemSeedData IAggro = nearbyObject.GetComponent<ItemSeedData>();
-				if (!IAggro){ continue; } //Skip if unavailable.
-				IAggro.itemName = "Plank"; //[Remark: Select 'Plank']
+				hitObject.AddComponent<ItemSeedData>(); //Make the plank a pickable item.
+				ItemSeedData plankItem = nearbyObject.GetComponent<ItemSeedData>();
+				if (!plankItem){ continue; }
+				plankItem.itemName = "Plank";
 				// After the rename, the name check above no longer matches, so a later blast will
 				// not add components a second time.
-				AfterCheckNoTag.name = "PlankaKnocked"; //Rename so it would 100% count as inserted.
-				AfterCheckNoTag.AddComponent<OutlineCheck>(); //Inject with outline (new highlight)
+				hitObject.name = "PlankaKnocked";
+				hitObject.AddComponent<OutlineCheck>(); //Inject with outline (new highlight)
 			}
-			if (AfterCheckNoTag.name == "Screwdriver") //Check (name)
+			if (hitObject.name == "Screwdriver")
 			{
-				AfterCheckNoTag.layer = LayerMask.NameToLayer("Item");
+				hitObject.layer = LayerMask.NameToLayer("Item");
 			}
-			if (AfterCheckNoTag.name == "SpiderWall") //Check (name)
+			if (hitObject.name == "SpiderWall")
 			{
-				SpiderWall MainPanic = AfterCheckNoTag.GetComponentInParent<SpiderWall>();
-				if (!MainPanic){ continue; }
-				MainPanic.DeathInitiates();
+				SpiderWall spiderWall = hitObject.GetComponentInParent<SpiderWall>();
+				if (!spiderWall){ continue; }
+				spiderWall.DeathInitiates();
 			}
-			ScrewDart SD = nearbyObject.GetComponent<ScrewDart>();
-			if (SD)
+			ScrewDart dart = nearbyObject.GetComponent<ScrewDart>();
+			if (dart)
 			{
-				nearbyObject.GetComponent<ScrewDart>().processKnocked();
+				dart.processKnocked();
 			}
 			
 			
 
 
-			if (PhysicsObj != null) //Main rule: Anything phsyics not null - this happens to all targets that are being detected.
+			if (PhysicsObj != null)
 			{
 				// The push fades with distance from the blast centre and is zero at RadiusImpact.
 				// An upward modifier of 1 lifts bodies as they are thrown.
-				PhysicsObj.AddExplosionForce(PushImpact, transform.position, RadiusImpact, 1.0F, ForceMode.Impulse); //In the rules of "Rigidbody": Add pushing effects
+				PhysicsObj.AddExplosionForce(PushImpact, transform.position, RadiusImpact, 1.0F, ForceMode.Impulse);
 			}
 		}
 	}
