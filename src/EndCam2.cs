@@ -10,14 +10,13 @@ public class EndCam2 : MonoBehaviour
     public void GrannyComes() => Granny.CrossFade("GameOver_GuillotineStare");
     public void GuillotineAction()
     {
-        GuillotineAnim g = GAnim;
         // Repeats the guillotine's noise, sound and animation.
-        Instantiate(g.NoiseOBJ, g.CutArea.transform.position, g.CutArea.transform.rotation);
-        AudioSource.PlayClipAtPoint(g.SoundGuillotine, g.Gj.transform.position);
-        g.anim.Play("giljotinOn");
+        Instantiate(GAnim.NoiseOBJ, GAnim.CutArea.transform.position, GAnim.CutArea.transform.rotation);
+        AudioSource.PlayClipAtPoint(GAnim.SoundGuillotine, GAnim.Gj.transform.position);
+        GAnim.anim.Play("giljotinOn");
         // The coroutine runs on GuillotineAnim, so it stops if that object is disabled rather than
         // this camera.
-        g.StartCoroutine(g.WaitForAnimationEnd1());
+        GAnim.StartCoroutine(GAnim.WaitForAnimationEnd1());
     }
     public void GrannyPull() => Granny.CrossFade("GameOver_GuillotinePull");
     public void Send() => GO.EndProcess();
