@@ -84,10 +84,10 @@ public class BedHide : MonoBehaviour
                     RayP.T_HighlightItem.SetActive(false);
                     Player.SetActive(false);
                     // Position, flags, cameras and cooldown change only when MobileFPS is present.
-                    MobileFPS item4 = Player ? Player.GetComponent<MobileFPS>() : null;
-                    if (item4)
+                    MobileFPS mobile = Player ? Player.GetComponent<MobileFPS>() : null;
+                    if (mobile)
                     {
-                        item4.ResetRotation();
+                        mobile.ResetRotation();
                         Player.transform.position = PlayerNewPos.position;
                         Player.transform.rotation = PlayerNewPos.rotation;
                         SetInBed(true);

@@ -172,9 +172,9 @@ public class CribTrigger : MonoBehaviour
         // Only a teddy carrying FlashlightLogic, with the flashlight on, gets TeddyM as its shared
         // material and joins the fade.
         if (PlayerPrefs.GetInt("FlashLightIsOn") != 1) return;
-        FlashlightLogic sc = other.gameObject.GetComponent<FlashlightLogic>();
-        if (!sc) return;
-        sc.enabled = false;
+        FlashlightLogic flashlight = other.gameObject.GetComponent<FlashlightLogic>();
+        if (!flashlight) return;
+        flashlight.enabled = false;
         Renderer rend = other.gameObject.GetComponent<Renderer>();
         if (rend) rend.sharedMaterial = TeddyM;
     }

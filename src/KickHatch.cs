@@ -37,10 +37,10 @@ public class KickHatch : MonoBehaviour
             {
                 if(foundCol.gameObject.name == "HatchSpiderCellar")
                 {
-                    Rigidbody spider_RB = foundCol.gameObject.GetComponent<Rigidbody>();
-                    if(spider_RB == null) { continue; }
-                    spider_RB.isKinematic = false;
-                    spider_RB.AddForce((foundCol.gameObject.transform.position - transform.position).normalized * 3f, ForceMode.Impulse);
+                    Rigidbody hatchBody = foundCol.gameObject.GetComponent<Rigidbody>();
+                    if(hatchBody == null) { continue; }
+                    hatchBody.isKinematic = false;
+                    hatchBody.AddForce((foundCol.gameObject.transform.position - transform.position).normalized * 3f, ForceMode.Impulse);
                 }
             }
             Trigger.SetActive(true);
