@@ -19,9 +19,7 @@ public class TriggerFall : MonoBehaviour
     /// </summary>
     void OnTriggerStay(Collider other)
     {
-        GameObject ot;
-        ot = other.gameObject;
-        if ((ot.tag == "Player" || ot.layer == LayerMask.NameToLayer("Item") || ot.tag == "arrow"))
+        if (other.gameObject.tag == "Player" || other.gameObject.layer == LayerMask.NameToLayer("Item") || other.gameObject.tag == "arrow")
         {
             Fall();
         }
