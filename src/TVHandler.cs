@@ -20,13 +20,13 @@ public class TVHandler : MonoBehaviour
         videop.clip = videos[Random.Range(0, videos.Length)];
         videop.enabled = true;
         videop.Play();
-        GameObject countertvs;
+        GameObject otherTV;
         // Only one TV clone is kept. Find returns at most one match, so a single other clone is
         // removed per call.
-        countertvs = GameObject.Find("TVWatch(Clone)");
-        if (countertvs != null && countertvs != TV.gameObject)
+        otherTV = GameObject.Find("TVWatch(Clone)");
+        if (otherTV != null && otherTV != TV.gameObject)
         {
-            Destroy(countertvs);
+            Destroy(otherTV);
         }
         canEndProcess = true;
     }

@@ -19,14 +19,14 @@ public class TrapTrigger : MonoBehaviour
         {
             return;
         }
-        GameObject traps;
+        GameObject trapPrefab;
         // Textures preference 1 spawns the NM variant.
-        traps = PlayerPrefs.GetInt("Textures") == 1 ? TrapNM : Trap;
+        trapPrefab = PlayerPrefs.GetInt("Textures") == 1 ? TrapNM : Trap;
         // All five spawn points must be assigned; each firing spawns five traps.
-        Transform[] poss = { SP1, SP2, SP3, SP4, SP5 };
-        foreach (Transform pos in poss)
+        Transform[] spawnPoints = { SP1, SP2, SP3, SP4, SP5 };
+        foreach (Transform pos in spawnPoints)
         {
-            Instantiate(traps, pos.position, pos.rotation);
+            Instantiate(trapPrefab, pos.position, pos.rotation);
         }
         // Re-entering during the next 100 seconds spawns nothing more.
         Enabled = false;

@@ -27,22 +27,22 @@ public class TriggerBrokeFloor : MonoBehaviour
         Broken = true;
         CollD.SetActive(false);
         AudioSource.PlayClipAtPoint(Broke, transform.position);
-        GameObject[] Floors = new GameObject[] { Fl1, Fl2, Fl3, Fl4 };
-        foreach (GameObject FLL in Floors)
+        GameObject[] planks = new GameObject[] { Fl1, Fl2, Fl3, Fl4 };
+        foreach (GameObject plank in planks)
         {
-            var rgbd = FLL ? FLL.GetComponent<Rigidbody>() : null;
+            var rb = plank ? plank.GetComponent<Rigidbody>() : null;
             // Returns at the first missing plank or plank without a Rigidbody. Planks before it
             // stay loose, and the layer change and cleanup are skipped.
-            if (!rgbd)
+            if (!rb)
             {
                 return;
             }
-            rgbd.isKinematic = false;
+            rb.isKinematic = false;
         }
-        foreach (GameObject Arr in Floors)
+        foreach (GameObject plank in planks)
         {
             // On the Item layer, the planks count as items for triggers that check that layer.
-            Arr.layer = LayerMask.NameToLayer("Item");
+            plank.layer = LayerMask.NameToLayer("Item");
         }
         StartCoroutine(NatureResponds());
     }
