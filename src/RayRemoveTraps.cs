@@ -31,18 +31,18 @@ public class RayRemoveTraps : MonoBehaviour
             {
                 if (Hit.collider.CompareTag("BearTrapActivated"))
                 {
-                    BearTrapLogic TheTraps = Hit.collider.GetComponent<BearTrapLogic>();
+                    BearTrapLogic trap = Hit.collider.GetComponent<BearTrapLogic>();
 
                     // All three must hold: the trap holds the player, no item was caught, and
                     // Trapped is set here.
-                    if (TheTraps.TrappedPlayer && TheTraps.ItemCaughtIt != true && Trapped == true)
+                    if (trap.TrappedPlayer && trap.ItemCaughtIt != true && Trapped == true)
                     {
                         TrapRemoval.SetActive(true);
                         if (Input.GetKey(KeyInteract))
                         {
                             // Progress scales with the trap's removeSpeed; at 0.5 the key must be
                             // held for two seconds to reach 1.
-                            ValueClock += Time.deltaTime * TheTraps.removeSpeed;
+                            ValueClock += Time.deltaTime * trap.removeSpeed;
 
                             // ValueClock is not zeroed here; the trap is destroyed, so a later
                             // frame's ray lands in a branch that zeroes it.
@@ -80,9 +80,9 @@ public class RayRemoveTraps : MonoBehaviour
                 }
                 else if (Hit.collider.name == "WebTrap")
                 {
-                    WebLogic TrapLogic = Hit.collider.GetComponent<WebLogic>(); 
+                    WebLogic web = Hit.collider.GetComponent<WebLogic>(); 
                     // The prompt shows only while the web's animation is idle.
-                    if(!TrapLogic.Anim.isPlaying)
+                    if(!web.Anim.isPlaying)
                     {
                         TrapRemoval.SetActive(true);
                         // The web uses the fixed F key, not KeyInteract, and its progress lives in
@@ -90,9 +90,9 @@ public class RayRemoveTraps : MonoBehaviour
                         if (Input.GetKey(KeyCode.F))
                         {
                            
-                            if (TrapLogic)
+                            if (web)
                             {
-                                TrapLogic.RemoveAttempt(); 
+                                web.RemoveAttempt(); 
                             }
                         }
                         else
