@@ -115,18 +115,18 @@ public class Lava : MonoBehaviour
             {
                 riseTimer = 0f;
                 risen = true;
-                string[] WarnSpam = { "The <u>lava</u> is <b>rising!</b>", "The <u>lava</u> is <b>rising!</b> +1", "The <u>lava</u> is <b>rising!</b> +2", "The <u>lava</u> is <b>rising!</b> +3", "The <u>lava</u> is <b>rising!</b> +ULTIMATE RISE"};
-                int TextSpamIndex = (int)pointsReached;
+                string[] riseMessages = { "The <u>lava</u> is <b>rising!</b>", "The <u>lava</u> is <b>rising!</b> +1", "The <u>lava</u> is <b>rising!</b> +2", "The <u>lava</u> is <b>rising!</b> +3", "The <u>lava</u> is <b>rising!</b> +ULTIMATE RISE"};
+                int stage = (int)pointsReached;
                 // Stages 0..4 show messages and advance pointsReached to 1..5. At 5 the text is
                 // left unchanged.
-                if(0 <= TextSpamIndex && TextSpamIndex <= 4 && TextSpamIndex == pointsReached)
+                if(0 <= stage && stage <= 4 && stage == pointsReached)
                 {
-                    if(TextSpamIndex == 4)
+                    if(stage == 4)
                     {
                         _audio.PlayOneShot(lavaMaxSound);
                     }
-                    pointsReached = TextSpamIndex + 1;
-                    lavaText.GetComponent<TMP_Text>().text = WarnSpam[TextSpamIndex];
+                    pointsReached = stage + 1;
+                    lavaText.GetComponent<TMP_Text>().text = riseMessages[stage];
                 }
                 lavaText.Add();
                 lavaText.gameObject.SetActive(true);
@@ -190,23 +190,23 @@ public class Lava : MonoBehaviour
             }
         }
         lavaBody.transform.localPosition = new Vector3(0f, lavaVerticalHeight, 0f);
-        Color _imColor = lavaScreen.color;
+        Color screenColor = lavaScreen.color;
         if(!PS.Killed)
         {
-            if(0f < _imColor.a)
+            if(0f < screenColor.a)
             {
-                _imColor.a -= Time.deltaTime;
+                screenColor.a -= Time.deltaTime;
             }
         }
         else
         {
             // Fades the death overlay in at 1.5 per second, reaching full in about 0.7 s.
-            if(_imColor.a < 1.01f)
+            if(screenColor.a < 1.01f)
             {
-                _imColor.a += Time.deltaTime * 1.5f;
+                screenColor.a += Time.deltaTime * 1.5f;
             }
         }
-        lavaScreen.color = _imColor;
+        lavaScreen.color = screenColor;
         Radio(crossbowHand, ref pickedCrossBow);
         Radio(shotgunHand, ref pickedShotgun);
         Radio(pepperHand, ref pickedPepperSpray);
