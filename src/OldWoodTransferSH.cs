@@ -4,12 +4,12 @@ public class OldWoodTransferSH : MonoBehaviour
 {
 	private void Start()
 	{
-		Renderer component = GetComponent<Renderer>();
-		if (!(component == null))
+		Renderer rend = GetComponent<Renderer>();
+		if (rend != null)
 		{
 			// Reading material gives this renderer its own material instance, so other objects
 			// keep their shader.
-			component.material.shader = Shader.Find("Standard");
+			rend.material.shader = Shader.Find("Standard");
 			// Removes itself only after a renderer was found.
 			Object.Destroy(GetComponent<OldWoodTransferSH>());
 		}
