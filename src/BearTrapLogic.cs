@@ -43,8 +43,8 @@ public class BearTrapLogic : MonoBehaviour
         RaycastHit hit;
         // The ray hits everything except the EnemyPass layer. PlayerHit is true only when the
         // first hit within RayDistance is the player.
-        int routingRaycast = ~LayerMask.GetMask("EnemyPass");
-        PlayerHit = Physics.Raycast(RayCaster.position, RayCaster.TransformDirection(Vector3.forward), out hit, RayDistance, routingRaycast) && hit.collider.gameObject.CompareTag("Player");
+        int layerMask = ~LayerMask.GetMask("EnemyPass");
+        PlayerHit = Physics.Raycast(RayCaster.position, RayCaster.TransformDirection(Vector3.forward), out hit, RayDistance, layerMask) && hit.collider.gameObject.CompareTag("Player");
     }
     IEnumerator TimerDes()
     {

@@ -37,9 +37,9 @@ public class ExtraTrapsLogic : MonoBehaviour
 
         PlayerPrefs.GetInt("MoreTraps");
 
-        int CheckGlitch = PlayerPrefs.GetInt("GlitchesAndShit");
+        int glitchMode = PlayerPrefs.GetInt("GlitchesAndShit");
 
-        if (CheckGlitch == 1)
+        if (glitchMode == 1)
         {
             PickRay.RaycastCheckItemDis = 0;
 

@@ -6,8 +6,8 @@ public class GrandpaCutsceneCheck:MonoBehaviour{
 
     private void Start(){ //Show Grandpa's chosen weapon
         // Any other value shows neither weapon.
-        int Pick = PlayerPrefs.GetInt("Grandpa");
-        if (Pick == 1) { Cane.SetActive(true); return; } //Cane
-        if (Pick == 2) { Shooty.SetActive(true); } //Shotgun
+        int weapon = PlayerPrefs.GetInt("Grandpa");
+        if (weapon == 1) { Cane.SetActive(true); return; } //Cane
+        if (weapon == 2) { Shooty.SetActive(true); } //Shotgun
     }
 }

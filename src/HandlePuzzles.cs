@@ -505,8 +505,8 @@ public class HandlePuzzles : MonoBehaviour
 
     public void UsePadlockKey2(){
         usedPadlockForPort = true;
-        var Rigidbody = HangLockPort.GetComponent<Rigidbody>();
-        if (Rigidbody) Rigidbody.isKinematic = false;
+        var rb = HangLockPort.GetComponent<Rigidbody>();
+        if (rb) rb.isKinematic = false;
     }
     public void OpenPort(){
         openedPort = true;
