@@ -10,7 +10,7 @@ public class LightBulbFall : MonoBehaviour
     private void OnTriggerEnter(Collider other)
     {
         // The Fell flag makes the bulb drop only once, on first contact with the named door.
-        if((other.gameObject).name == "GarageDoorDel3" && !Fell)
+        if(other.gameObject.name == "GarageDoorDel3" && !Fell)
         {
             Fell = true;
             AudioSource.PlayClipAtPoint(LightOver, transform.position);
