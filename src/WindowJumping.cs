@@ -64,7 +64,7 @@ public class WindowJumping : MonoBehaviour
         IsJumping = true;
         if (JumpThroughSound) AudioSource.PlayClipAtPoint(JumpThroughSound, Player.position);
         yield return new WaitForSeconds(JumpTime);
-        Player.position = new Vector3(landing.position.x, landing.position.y, landing.position.z);
+        Player.position = landing.position;
         WentOutside = outside;
         IsJumping = false;
     }
@@ -91,14 +91,14 @@ public class WindowJumping : MonoBehaviour
 
                 if (FrontAreaPos != null)
                 {
-                    Player.position = new Vector3(FrontAreaPos.position.x, FrontAreaPos.position.y, FrontAreaPos.position.z);
+                    Player.position = FrontAreaPos.position;
                 }
             }
             else if (Input.GetKeyDown(windowInteractKey) && !IsJumping)
             {
                 if (BackAreaPos != null)
                 {
-                    Player.position = new Vector3(BackAreaPos.position.x, BackAreaPos.position.y, BackAreaPos.position.z);
+                    Player.position = BackAreaPos.position;
                 }
             }
         }
