@@ -60,17 +60,17 @@ public class GasExplosion : MonoBehaviour {
 					}
 				}
 			}
-			Collider unityColliderCheck = nearbyObject.GetComponent<Collider>();
-			if (!unityColliderCheck){ continue; }
+			Collider objectCollider = nearbyObject.GetComponent<Collider>();
+			if (!objectCollider){ continue; }
 			
 
-			if (unityColliderCheck.name == "SpiderAtticParent")
+			if (objectCollider.name == "SpiderAtticParent")
 			{
-				AtticSpider spider = unityColliderCheck.GetComponent<AtticSpider>();
+				AtticSpider spider = objectCollider.GetComponent<AtticSpider>();
 				if (!spider){ continue; }
 				spider.Dies();
 			}
-			if (unityColliderCheck.name == "CrowNest" || unityColliderCheck.name == "CrowEat")
+			if (objectCollider.name == "CrowNest" || objectCollider.name == "CrowEat")
 			{
 				CrowManage ParentCrow = CM.GetComponent<CrowManage>();
 				if (!ParentCrow){ continue; }
@@ -121,7 +121,7 @@ public class GasExplosion : MonoBehaviour {
 			}
 			if (hitObject.name == "PlankAttic" || hitObject.name == "PlankaOH")
 			{
-				Rigidbody RigPlank = unityColliderCheck.GetComponent<Rigidbody>();
+				Rigidbody RigPlank = objectCollider.GetComponent<Rigidbody>();
 				if (!RigPlank){ continue; }
 				// The plank is made non-kinematic before the force is applied below; a kinematic
 				// body would not be pushed.
