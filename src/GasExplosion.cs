@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class GasExplosion : MonoBehaviour {
 	public float RadiusImpact = 20f; //Impact size. (Like Minecraft TNT radius)
-	public float PushImpact = 15f; //Push the item physically?
+	public float PushImpact = 15f; //Push force given to bodies in range.
 	public bool CanKillPlayer = true; //Can you die from this?
 	public GameObject PlayerStatus; //Player's status (dying etc.)
 	public GameObject CM;
