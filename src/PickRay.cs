@@ -1750,7 +1750,7 @@ public class PickRay : MonoBehaviour
 
         // On a miss, every prompt and continuous action is reset and Update ends, so the pickup
         // hints at the end are not checked this frame.
-        if (!Physics.Raycast(transform.position, lookDirection, out RaycastHit HIT5, RaycastDis, LayersIncluded))
+        if (!Physics.Raycast(transform.position, lookDirection, out RaycastHit hit, RaycastDis, LayersIncluded))
         {
             TurnOffItemTexts();
             buttonClicked = false;
@@ -1778,12 +1778,12 @@ public class PickRay : MonoBehaviour
         // wins. Order matters: named branches come before the generic ItemSeedData branch. Objects
         // renamed after use ("InteractedAlready!", "ChargedBulbYes", "ScrewedIt", "Untagged") no
         // longer match and cannot be used twice.
-        string NAME6 = HIT5.collider.gameObject.name;
-        string TAG6 = HIT5.collider.gameObject.tag;
+        string hitName = hit.collider.gameObject.name;
+        string hitTag = hit.collider.gameObject.tag;
 
         // While this AudioSource plays, Ring is left alone and a pending click is kept, so the
         // click is handled once the sound ends.
-        if (NAME6 == "HatchSpiderCellarClosed")
+        if (hitName == "HatchSpiderCellarClosed")
         {
             if (HP != null && HP.SpiderCellarDone == false)
             {
@@ -1814,7 +1814,7 @@ public class PickRay : MonoBehaviour
                 }
             }
         }
-        else if (NAME6 == "WheelCrankCollider")
+        else if (hitName == "WheelCrankCollider")
         {
             TurnOffItemTexts();
             if (Ring != null) Ring.SetActive(true);
@@ -1838,7 +1838,7 @@ public class PickRay : MonoBehaviour
                 }
             }
         }
-        else if (NAME6 == "ironDoorLock")
+        else if (hitName == "ironDoorLock")
         {
             TurnOffItemTexts();
             if (Ring != null) Ring.SetActive(true);
@@ -1860,7 +1860,7 @@ public class PickRay : MonoBehaviour
                 }
             }
         }
-        else if (NAME6 == "PadlockSpiderCellar")
+        else if (hitName == "PadlockSpiderCellar")
         {
             TurnOffItemTexts();
             if (Ring != null) Ring.SetActive(true);
@@ -1888,7 +1888,7 @@ public class PickRay : MonoBehaviour
                 }
             }
         }
-        else if (NAME6 == "PlaceWinchHandleColl")
+        else if (hitName == "PlaceWinchHandleColl")
         {
             TurnOffItemTexts();
             if (Ring != null) Ring.SetActive(true);
@@ -1903,7 +1903,7 @@ public class PickRay : MonoBehaviour
                     H_WH.SetActive(false);
 
                     if (Drop1 != null) Drop1.SetActive(false);
-                    BoxCollider spotCollider = HIT5.collider.GetComponent<BoxCollider>();
+                    BoxCollider spotCollider = hit.collider.GetComponent<BoxCollider>();
                     if (spotCollider != null) Destroy(spotCollider);
                     if (HP != null && HP.WinchHandleThere != null) HP.WinchHandleThere.SetActive(true);
                     StopSetOfTexts();
@@ -1915,7 +1915,7 @@ public class PickRay : MonoBehaviour
                 }
             }
         }
-        else if (NAME6 == "Cable")
+        else if (hitName == "Cable")
         {
             if (HP != null && HP.CutWire1 == false)
             {
@@ -1941,7 +1941,7 @@ public class PickRay : MonoBehaviour
                 }
             }
         }
-        else if (NAME6 == "Cable2")
+        else if (hitName == "Cable2")
         {
             if (HP != null && HP.CutWire2 == false)
             {
@@ -1964,7 +1964,7 @@ public class PickRay : MonoBehaviour
                 }
             }
         }
-        else if (NAME6 == "CableFan")
+        else if (hitName == "CableFan")
         {
             TurnOffItemTexts();
             if (Ring != null) Ring.SetActive(true);
@@ -1984,12 +1984,12 @@ public class PickRay : MonoBehaviour
                 }
             }
         }
-        else if (NAME6 == "WeaponLockerDoor" && (HP == null || HP.UsedWPKey == false))
+        else if (hitName == "WeaponLockerDoor" && (HP == null || HP.UsedWPKey == false))
         {
             // The UsedWPKey check is part of the branch condition, so after use this name falls
             // through to later branches. H_WK stays in hand.
-            UnityEngine.AudioSource Loc = GetComponent<UnityEngine.AudioSource>();
-            if (Loc == null || Loc.isPlaying == false)
+            UnityEngine.AudioSource source = GetComponent<UnityEngine.AudioSource>();
+            if (source == null || source.isPlaying == false)
             {
                 TurnOffItemTexts();
                 if (Ring != null) Ring.SetActive(true);
@@ -1999,7 +1999,7 @@ public class PickRay : MonoBehaviour
 
                     if (H_WK == null || H_WK.activeSelf == false)
                     {
-                        if (Loc != null && LockedSafe != null) Loc.PlayOneShot(LockedSafe);
+                        if (source != null && LockedSafe != null) source.PlayOneShot(LockedSafe);
                         ShowNeedText("I need a weapon key");
                     }
                     else
@@ -2008,12 +2008,12 @@ public class PickRay : MonoBehaviour
                         StopSetOfTexts();
                         if (Ring != null) Ring.SetActive(false);
 
-                        if (Loc != null && UsedKey != null) Loc.PlayOneShot(UsedKey);
+                        if (source != null && UsedKey != null) source.PlayOneShot(UsedKey);
                     }
                 }
             }
         }
-        else if (NAME6 == "BookPlace")
+        else if (hitName == "BookPlace")
         {
             TurnOffItemTexts();
             if (Ring != null) Ring.SetActive(true);
@@ -2027,7 +2027,7 @@ public class PickRay : MonoBehaviour
                     if (Drop1 != null) Drop1.SetActive(false);
                     if (HP != null) HP.PutBook();
                     // Renamed so the book spot is used once.
-                    HIT5.collider.gameObject.name = "InteractedAlready!";
+                    hit.collider.gameObject.name = "InteractedAlready!";
                     StopSetOfTexts();
                     if (Ring != null) Ring.SetActive(false);
                 }
@@ -2037,7 +2037,7 @@ public class PickRay : MonoBehaviour
                 }
             }
         }
-        else if (NAME6 == "MeatPlate" && MeatPlaced == false)
+        else if (hitName == "MeatPlate" && MeatPlaced == false)
         {
             TurnOffItemTexts();
             if (Ring != null) Ring.SetActive(true);
@@ -2063,7 +2063,7 @@ public class PickRay : MonoBehaviour
                 }
             }
         }
-        else if (NAME6 == "BatteryLockFrontDoor")
+        else if (hitName == "BatteryLockFrontDoor")
         {
             TurnOffItemTexts();
             if (Ring != null) Ring.SetActive(true);
@@ -2087,7 +2087,7 @@ public class PickRay : MonoBehaviour
                 }
             }
         }
-        else if (NAME6 == "HangLock")
+        else if (hitName == "HangLock")
         {
             TurnOffItemTexts();
             if (Ring != null) Ring.SetActive(true);
@@ -2104,13 +2104,13 @@ public class PickRay : MonoBehaviour
                 }
                 else
                 {
-                    UnityEngine.AudioSource Loc = GetComponent<UnityEngine.AudioSource>();
-                    if (Loc != null && LockedSafe != null) Loc.PlayOneShot(LockedSafe);
+                    UnityEngine.AudioSource source = GetComponent<UnityEngine.AudioSource>();
+                    if (source != null && LockedSafe != null) source.PlayOneShot(LockedSafe);
                     ShowNeedText("I need a padlock key");
                 }
             }
         }
-        else if (NAME6 == "HangLockGarage")
+        else if (hitName == "HangLockGarage")
         {
             TurnOffItemTexts();
             if (Ring != null) Ring.SetActive(true);
@@ -2124,24 +2124,24 @@ public class PickRay : MonoBehaviour
                     StopSetOfTexts();
                     if (Ring != null) Ring.SetActive(false);
 
-                    UnityEngine.AudioSource Loc = GetComponent<UnityEngine.AudioSource>();
-                    if (Loc != null && UsedKey != null) Loc.PlayOneShot(UsedKey);
+                    UnityEngine.AudioSource source = GetComponent<UnityEngine.AudioSource>();
+                    if (source != null && UsedKey != null) source.PlayOneShot(UsedKey);
                 }
                 else
                 {
-                    UnityEngine.AudioSource Loc = GetComponent<UnityEngine.AudioSource>();
-                    if (Loc != null && LockedSafe != null) Loc.PlayOneShot(LockedSafe);
+                    UnityEngine.AudioSource source = GetComponent<UnityEngine.AudioSource>();
+                    if (source != null && LockedSafe != null) source.PlayOneShot(LockedSafe);
                     ShowNeedText("I need a padlock key");
                 }
             }
         }
-        else if (NAME6 == "GarageportOpen")
+        else if (hitName == "GarageportOpen")
         {
             if (HP != null && HP.openedPort == false)
             {
                 // Uses the door's own AudioSource, which also plays as the locked feedback.
-                UnityEngine.AudioSource Loc = HIT5.collider.GetComponent<UnityEngine.AudioSource>();
-                if (Loc == null || Loc.isPlaying == false)
+                UnityEngine.AudioSource source = hit.collider.GetComponent<UnityEngine.AudioSource>();
+                if (source == null || source.isPlaying == false)
                 {
                     TurnOffItemTexts();
                     if (Ring != null) Ring.SetActive(true);
@@ -2159,19 +2159,19 @@ public class PickRay : MonoBehaviour
                         }
                         else
                         {
-                            if (Loc != null) Loc.Play();
+                            if (source != null) source.Play();
                             ShowNeedText("It's locked");
                         }
                     }
                 }
             }
         }
-        else if (NAME6 == "ElectricCoilDoor")
+        else if (hitName == "ElectricCoilDoor")
         {
             if (HP != null && HP.usedElecKey == false)
             {
-                UnityEngine.AudioSource Loc = GetComponent<UnityEngine.AudioSource>();
-                if (Loc == null || Loc.isPlaying == false)
+                UnityEngine.AudioSource source = GetComponent<UnityEngine.AudioSource>();
+                if (source == null || source.isPlaying == false)
                 {
                     TurnOffItemTexts();
                     if (Ring != null) Ring.SetActive(true);
@@ -2186,18 +2186,18 @@ public class PickRay : MonoBehaviour
                             StopSetOfTexts();
                             if (Ring != null) Ring.SetActive(false);
 
-                            if (Loc != null && UsedKey != null) Loc.PlayOneShot(UsedKey);
+                            if (source != null && UsedKey != null) source.PlayOneShot(UsedKey);
                         }
                         else
                         {
-                            if (Loc != null && LockedSafe != null) Loc.PlayOneShot(LockedSafe);
+                            if (source != null && LockedSafe != null) source.PlayOneShot(LockedSafe);
                             ShowNeedText("I need a cabinet key");
                         }
                     }
                 }
             }
         }
-        else if (NAME6 == "RechargingBulb")
+        else if (hitName == "RechargingBulb")
         {
             TurnOffItemTexts();
             if (Ring != null) Ring.SetActive(true);
@@ -2214,10 +2214,10 @@ public class PickRay : MonoBehaviour
                         ChargePoints--;
                         if (HP != null) HP.RechargedSites++;
 
-                        ChargeBulb bulb = HIT5.collider.GetComponent<ChargeBulb>();
+                        ChargeBulb bulb = hit.collider.GetComponent<ChargeBulb>();
                         if (bulb != null) bulb.ZapIT();
                         // Renamed so a bulb adds to RechargedSites only once.
-                        HIT5.collider.gameObject.name = "ChargedBulbYes";
+                        hit.collider.gameObject.name = "ChargedBulbYes";
                         StopSetOfTexts();
                         if (Ring != null) Ring.SetActive(false);
                     }
@@ -2232,7 +2232,7 @@ public class PickRay : MonoBehaviour
                 }
             }
         }
-        else if (NAME6 == "ColliderChargeBaton")
+        else if (hitName == "ColliderChargeBaton")
         {
             // The coil works only after HP.usedElecKey is set.
             if (HP != null && HP.usedElecKey == true)
@@ -2276,7 +2276,7 @@ public class PickRay : MonoBehaviour
                 }
             }
         }
-        else if (NAME6 == "GrandpaHitBody")
+        else if (hitName == "GrandpaHitBody")
         {
             TurnOffItemTexts();
             if (Ring != null) Ring.SetActive(true);
@@ -2291,8 +2291,8 @@ public class PickRay : MonoBehaviour
                     if (ParticleEffectElectricSpawn != null)
                     {
                         Instantiate(ParticleEffectElectricSpawn,
-                            HIT5.point,
-                            HIT5.collider.transform.rotation);
+                            hit.point,
+                            hit.collider.transform.rotation);
                     }
 
                     if (EnemyControl != null) EnemyControl.GrandpaDeathSBed();
@@ -2305,10 +2305,10 @@ public class PickRay : MonoBehaviour
                 }
             }
         }
-        else if (NAME6 == "BakluckaLocked")
+        else if (hitName == "BakluckaLocked")
         {
-            UnityEngine.AudioSource Loc = GetComponent<UnityEngine.AudioSource>();
-            if (Loc == null || Loc.isPlaying == false)
+            UnityEngine.AudioSource source = GetComponent<UnityEngine.AudioSource>();
+            if (source == null || source.isPlaying == false)
             {
                 TurnOffItemTexts();
                 if (Ring != null) Ring.SetActive(true);
@@ -2323,17 +2323,17 @@ public class PickRay : MonoBehaviour
                         StopSetOfTexts();
                         if (Ring != null) Ring.SetActive(false);
 
-                        if (Loc != null && UsedKey != null) Loc.PlayOneShot(UsedKey);
+                        if (source != null && UsedKey != null) source.PlayOneShot(UsedKey);
                     }
                     else
                     {
-                        if (Loc != null && LockedTrunk != null) Loc.PlayOneShot(LockedTrunk);
+                        if (source != null && LockedTrunk != null) source.PlayOneShot(LockedTrunk);
                         ShowNeedText("I need a car key");
                     }
                 }
             }
         }
-        else if (NAME6 == "CutAreaTriggerText" && (HP == null || HP.PlacedMelon == false))
+        else if (hitName == "CutAreaTriggerText" && (HP == null || HP.PlacedMelon == false))
         {
             TurnOffItemTexts();
             if (Ring != null) Ring.SetActive(true);
@@ -2355,7 +2355,7 @@ public class PickRay : MonoBehaviour
                 }
             }
         }
-        else if (NAME6 == "_Highlight-Plank")
+        else if (hitName == "_Highlight-Plank")
         {
             TurnOffItemTexts();
             if (Ring != null) Ring.SetActive(true);
@@ -2377,7 +2377,7 @@ public class PickRay : MonoBehaviour
                 }
             }
         }
-        else if (NAME6 == "SpecialKeyLock")
+        else if (hitName == "SpecialKeyLock")
         {
             TurnOffItemTexts();
             if (Ring != null) Ring.SetActive(true);
@@ -2399,7 +2399,7 @@ public class PickRay : MonoBehaviour
                 }
             }
         }
-        else if (NAME6 == "CarBatteryCollider")
+        else if (hitName == "CarBatteryCollider")
         {
             TurnOffItemTexts();
             if (Ring != null) Ring.SetActive(true);
@@ -2421,7 +2421,7 @@ public class PickRay : MonoBehaviour
                 }
             }
         }
-        else if (NAME6 == "EnginePartCollider")
+        else if (hitName == "EnginePartCollider")
         {
             TurnOffItemTexts();
             if (Ring != null) Ring.SetActive(true);
@@ -2435,7 +2435,7 @@ public class PickRay : MonoBehaviour
                     if (Drop1 != null) Drop1.SetActive(false);
                     if (HP != null) HP.EnginePlace();
                     // Disabling the collider lets the ray pass through to whatever is behind.
-                    HIT5.collider.enabled = false;
+                    hit.collider.enabled = false;
                     StopSetOfTexts();
                     if (Ring != null) Ring.SetActive(false);
                 }
@@ -2445,7 +2445,7 @@ public class PickRay : MonoBehaviour
                 }
             }
         }
-        else if (NAME6 == "SparkplugCable")
+        else if (hitName == "SparkplugCable")
         {
             TurnOffItemTexts();
             if (Ring != null) Ring.SetActive(true);
@@ -2459,7 +2459,7 @@ public class PickRay : MonoBehaviour
                     if (Drop1 != null) Drop1.SetActive(false);
                     if (HP != null) HP.UseSparkplug();
                     // Destroyed so the cable cannot be used again.
-                    Destroy(HIT5.collider.gameObject);
+                    Destroy(hit.collider.gameObject);
                     StopSetOfTexts();
                     if (Ring != null) Ring.SetActive(false);
                 }
@@ -2469,7 +2469,7 @@ public class PickRay : MonoBehaviour
                 }
             }
         }
-        else if (NAME6 == "PlaceStabilizerFuseCollider")
+        else if (hitName == "PlaceStabilizerFuseCollider")
         {
             TurnOffItemTexts();
             if (Ring != null) Ring.SetActive(true);
@@ -2491,7 +2491,7 @@ public class PickRay : MonoBehaviour
                 }
             }
         }
-        else if (NAME6 == "EngineScrewPoint")
+        else if (hitName == "EngineScrewPoint")
         {
             TurnOffItemTexts();
             if (Ring != null) Ring.SetActive(true);
@@ -2508,10 +2508,10 @@ public class PickRay : MonoBehaviour
                     StopSetOfTexts();
                     if (Ring != null) Ring.SetActive(false);
 
-                    Destroy(HIT5.collider.gameObject);
+                    Destroy(hit.collider.gameObject);
 
-                    UnityEngine.AudioSource Loc = GetComponent<UnityEngine.AudioSource>();
-                    if (Loc != null && Screw != null) Loc.PlayOneShot(Screw);
+                    UnityEngine.AudioSource source = GetComponent<UnityEngine.AudioSource>();
+                    if (source != null && Screw != null) source.PlayOneShot(Screw);
                 }
                 else
                 {
@@ -2519,7 +2519,7 @@ public class PickRay : MonoBehaviour
                 }
             }
         }
-        else if (NAME6 == "CollPlaceData")
+        else if (hitName == "CollPlaceData")
         {
             if (HP != null && HP.PlacedUSB == false)
             {
@@ -2537,8 +2537,8 @@ public class PickRay : MonoBehaviour
                         StopSetOfTexts();
                         if (Ring != null) Ring.SetActive(false);
 
-                        UnityEngine.AudioSource Loc = GetComponent<UnityEngine.AudioSource>();
-                        if (Loc != null && UsedKey != null) Loc.PlayOneShot(UsedKey);
+                        UnityEngine.AudioSource source = GetComponent<UnityEngine.AudioSource>();
+                        if (source != null && UsedKey != null) source.PlayOneShot(UsedKey);
                     }
                     else
                     {
@@ -2547,7 +2547,7 @@ public class PickRay : MonoBehaviour
                 }
             }
         }
-        else if (NAME6 == "PictureOfGranny")
+        else if (hitName == "PictureOfGranny")
         {
             if (HP != null && HP.Days != null && HP.Days.ExtraDay == false)
             {
@@ -2597,11 +2597,11 @@ public class PickRay : MonoBehaviour
                 }
             }
         }
-        else if (NAME6 == "ButtonRoboSparking")
+        else if (hitName == "ButtonRoboSparking")
         {
             if (HP != null && HP.IsRecharging == false)
             {
-                UnityEngine.AudioSource buttonAudio = HIT5.collider.GetComponent<UnityEngine.AudioSource>();
+                UnityEngine.AudioSource buttonAudio = hit.collider.GetComponent<UnityEngine.AudioSource>();
                 if (buttonAudio == null || buttonAudio.isPlaying == false)
                 {
                     TurnOffItemTexts();
@@ -2613,7 +2613,7 @@ public class PickRay : MonoBehaviour
                         // The button animation and sound play on every click. When the USB is not
                         // placed or RechargedSites is not exactly 4, nothing else happens and no
                         // message shows.
-                        Animation buttonAnim = HIT5.collider.GetComponent<Animation>();
+                        Animation buttonAnim = hit.collider.GetComponent<Animation>();
                         if (buttonAnim != null) buttonAnim.Play("PressButton");
                         if (buttonAudio != null) buttonAudio.Play();
 
@@ -2634,7 +2634,7 @@ public class PickRay : MonoBehaviour
                 }
             }
         }
-        else if (NAME6 == "LockedLucka")
+        else if (hitName == "LockedLucka")
         {
             TurnOffItemTexts();
             if (Ring != null) Ring.SetActive(true);
@@ -2644,7 +2644,7 @@ public class PickRay : MonoBehaviour
                 ShowNeedText("Maybe I can put some weight on the weight plate");
             }
         }
-        else if (NAME6 == "ColliderCogwheelPlacement")
+        else if (hitName == "ColliderCogwheelPlacement")
         {
             TurnOffItemTexts();
             if (Ring != null) Ring.SetActive(true);
@@ -2661,8 +2661,8 @@ public class PickRay : MonoBehaviour
                     StopSetOfTexts();
                     if (Ring != null) Ring.SetActive(false);
 
-                    UnityEngine.AudioSource Loc = GetComponent<UnityEngine.AudioSource>();
-                    if (Loc != null && UsedKey != null) Loc.PlayOneShot(UsedKey);
+                    UnityEngine.AudioSource source = GetComponent<UnityEngine.AudioSource>();
+                    if (source != null && UsedKey != null) source.PlayOneShot(UsedKey);
                 }
                 else if (H_CW2 != null && H_CW2.activeSelf == true)
                 {
@@ -2672,8 +2672,8 @@ public class PickRay : MonoBehaviour
                     StopSetOfTexts();
                     if (Ring != null) Ring.SetActive(false);
 
-                    UnityEngine.AudioSource Loc = GetComponent<UnityEngine.AudioSource>();
-                    if (Loc != null && UsedKey != null) Loc.PlayOneShot(UsedKey);
+                    UnityEngine.AudioSource source = GetComponent<UnityEngine.AudioSource>();
+                    if (source != null && UsedKey != null) source.PlayOneShot(UsedKey);
                 }
                 else
                 {
@@ -2681,7 +2681,7 @@ public class PickRay : MonoBehaviour
                 }
             }
         }
-        else if (NAME6 == "ColliderShotgunPieces")
+        else if (hitName == "ColliderShotgunPieces")
         {
             TurnOffItemTexts();
             if (Ring != null) Ring.SetActive(true);
@@ -2720,7 +2720,7 @@ public class PickRay : MonoBehaviour
                 }
             }
         }
-        else if (NAME6 == "PlayHousePadlock")
+        else if (hitName == "PlayHousePadlock")
         {
             TurnOffItemTexts();
             if (Ring != null) Ring.SetActive(true);
@@ -2740,7 +2740,7 @@ public class PickRay : MonoBehaviour
                 }
             }
         }
-        else if (NAME6 == "DigitalPadlock")
+        else if (hitName == "DigitalPadlock")
         {
             TurnOffItemTexts();
             if (Ring != null) Ring.SetActive(true);
@@ -2754,8 +2754,8 @@ public class PickRay : MonoBehaviour
                     StopSetOfTexts();
                     if (Ring != null) Ring.SetActive(false);
 
-                    UnityEngine.AudioSource Loc = GetComponent<UnityEngine.AudioSource>();
-                    if (Loc != null && CodeVerify != null) Loc.PlayOneShot(CodeVerify);
+                    UnityEngine.AudioSource source = GetComponent<UnityEngine.AudioSource>();
+                    if (source != null && CodeVerify != null) source.PlayOneShot(CodeVerify);
                 }
                 else
                 {
@@ -2763,7 +2763,7 @@ public class PickRay : MonoBehaviour
                 }
             }
         }
-        else if (NAME6 == "SwitchExtreme")
+        else if (hitName == "SwitchExtreme")
         {
             // No item is needed; the branch does nothing once HP.OpenedExLock is true.
             if (HP != null && HP.OpenedExLock == false)
@@ -2775,17 +2775,17 @@ public class PickRay : MonoBehaviour
                     buttonClicked = false;
                     HP.ExtremeUnlock();
 
-                    Animation AH = HIT5.collider.GetComponent<Animation>();
+                    Animation AH = hit.collider.GetComponent<Animation>();
                     if (AH != null) AH.Play("Spak");
                     StopSetOfTexts();
                     if (Ring != null) Ring.SetActive(false);
 
-                    UnityEngine.AudioSource Loc = GetComponent<UnityEngine.AudioSource>();
-                    if (Loc != null && DragSwitch != null) Loc.PlayOneShot(DragSwitch);
+                    UnityEngine.AudioSource source = GetComponent<UnityEngine.AudioSource>();
+                    if (source != null && DragSwitch != null) source.PlayOneShot(DragSwitch);
                 }
             }
         }
-        else if (NAME6 == "MomPlaceSwitch")
+        else if (hitName == "MomPlaceSwitch")
         {
             TurnOffItemTexts();
             if (Ring != null) Ring.SetActive(true);
@@ -2793,14 +2793,14 @@ public class PickRay : MonoBehaviour
             {
                 buttonClicked = false;
                 // Renamed before HP.PullBookshelf, so the switch works only once.
-                HIT5.collider.gameObject.name = "InteractedAlready!";
+                hit.collider.gameObject.name = "InteractedAlready!";
 
                 if (HP != null) HP.PullBookshelf();
                 StopSetOfTexts();
                 if (Ring != null) Ring.SetActive(false);
             }
         }
-        else if (NAME6 == "PlankFrontDoor")
+        else if (hitName == "PlankFrontDoor")
         {
             TurnOffItemTexts();
             if (Ring != null) Ring.SetActive(true);
@@ -2821,7 +2821,7 @@ public class PickRay : MonoBehaviour
                 }
             }
         }
-        else if (NAME6 == "PlankaOH")
+        else if (hitName == "PlankaOH")
         {
             TurnOffItemTexts();
             if (Ring != null) Ring.SetActive(true);
@@ -2834,7 +2834,7 @@ public class PickRay : MonoBehaviour
                     StopSetOfTexts();
                     if (Ring != null) Ring.SetActive(false);
                     // Breaking is left to PlankFall; this branch only checks for the hammer.
-                    PlankFall PF = HIT5.collider.GetComponent<PlankFall>();
+                    PlankFall PF = hit.collider.GetComponent<PlankFall>();
                     if (PF != null) PF.BreakPlank();
                 }
                 else
@@ -2843,7 +2843,7 @@ public class PickRay : MonoBehaviour
                 }
             }
         }
-        else if (NAME6 == "CameraBase")
+        else if (hitName == "CameraBase")
         {
             TurnOffItemTexts();
             if (Ring != null) Ring.SetActive(true);
@@ -2853,7 +2853,7 @@ public class PickRay : MonoBehaviour
 
                 if (H_HA != null && H_HA.activeSelf == true)
                 {
-                    CameraSmack CS = HIT5.collider.GetComponent<CameraSmack>();
+                    CameraSmack CS = hit.collider.GetComponent<CameraSmack>();
                     if (CS != null) CS.SmackCam();
 
                     StopSetOfTexts();
@@ -2865,7 +2865,7 @@ public class PickRay : MonoBehaviour
                 }
             }
         }
-        else if (NAME6 == "PlankAttic")
+        else if (hitName == "PlankAttic")
         {
             TurnOffItemTexts();
             if (Ring != null) Ring.SetActive(true);
@@ -2877,7 +2877,7 @@ public class PickRay : MonoBehaviour
                 {
                     StopSetOfTexts();
                     if (Ring != null) Ring.SetActive(false);
-                    PlankFall PF = HIT5.collider.GetComponent<PlankFall>();
+                    PlankFall PF = hit.collider.GetComponent<PlankFall>();
                     if (PF != null) PF.BreakPlank();
                 }
                 else
@@ -2886,10 +2886,10 @@ public class PickRay : MonoBehaviour
                 }
             }
         }
-        else if (NAME6 == "ExitDoorCollEscape")
+        else if (hitName == "ExitDoorCollEscape")
         {
-            UnityEngine.AudioSource Loc = GetComponent<UnityEngine.AudioSource>();
-            if (Loc == null || Loc.isPlaying == false)
+            UnityEngine.AudioSource source = GetComponent<UnityEngine.AudioSource>();
+            if (source == null || source.isPlaying == false)
             {
                 TurnOffItemTexts();
                 if (Ring != null) Ring.SetActive(true);
@@ -2901,7 +2901,7 @@ public class PickRay : MonoBehaviour
                     // stays in hand.
                     if (H_MK == null || H_MK.activeSelf == false)
                     {
-                        if (Loc != null && AttemptOpenDoor != null) Loc.PlayOneShot(AttemptOpenDoor);
+                        if (source != null && AttemptOpenDoor != null) source.PlayOneShot(AttemptOpenDoor);
                         ShowNeedText("I need a master key");
                     }
                     else if (HP != null && HP.IsDoorFree == true)
@@ -2912,18 +2912,18 @@ public class PickRay : MonoBehaviour
                         StopSetOfTexts();
                         if (Ring != null) Ring.SetActive(false);
 
-                        if (Loc != null && UnlockDoor != null) Loc.PlayOneShot(UnlockDoor);
+                        if (source != null && UnlockDoor != null) source.PlayOneShot(UnlockDoor);
                         if (Escapes != null) Escapes.EscapeDoor();
                     }
                     else
                     {
-                        if (Loc != null && AttemptOpenDoor != null) Loc.PlayOneShot(AttemptOpenDoor);
+                        if (source != null && AttemptOpenDoor != null) source.PlayOneShot(AttemptOpenDoor);
                         ShowNeedText("I can't escape yet");
                     }
                 }
             }
         }
-        else if (NAME6 == "CollEnterBody")
+        else if (hitName == "CollEnterBody")
         {
             TurnOffItemTexts();
             if (Ring != null) Ring.SetActive(true);
@@ -2944,7 +2944,7 @@ public class PickRay : MonoBehaviour
                 }
             }
         }
-        else if (NAME6 == "ChainCutCollider")
+        else if (hitName == "ChainCutCollider")
         {
             // Also waits for HP.IronDoors to stop playing, and does nothing when IronDoors is
             // unassigned.
@@ -2969,12 +2969,12 @@ public class PickRay : MonoBehaviour
                 }
             }
         }
-        else if (NAME6 == "SafeDoor")
+        else if (hitName == "SafeDoor")
         {
             if (HP != null && HP.UsedSafeKey == false)
             {
-                UnityEngine.AudioSource Loc = GetComponent<UnityEngine.AudioSource>();
-                if (Loc == null || Loc.isPlaying == false)
+                UnityEngine.AudioSource source = GetComponent<UnityEngine.AudioSource>();
+                if (source == null || source.isPlaying == false)
                 {
                     TurnOffItemTexts();
                     if (Ring != null) Ring.SetActive(true);
@@ -2988,18 +2988,18 @@ public class PickRay : MonoBehaviour
                             StopSetOfTexts();
                             if (Ring != null) Ring.SetActive(false);
 
-                            if (Loc != null && UsedKey != null) Loc.PlayOneShot(UsedKey);
+                            if (source != null && UsedKey != null) source.PlayOneShot(UsedKey);
                         }
                         else
                         {
-                            if (Loc != null && LockedSafe != null) Loc.PlayOneShot(LockedSafe);
+                            if (source != null && LockedSafe != null) source.PlayOneShot(LockedSafe);
                             ShowNeedText("I need a safe key");
                         }
                     }
                 }
             }
         }
-        else if (NAME6 == "LockActive")
+        else if (hitName == "LockActive")
         {
             TurnOffItemTexts();
             if (Ring != null) Ring.SetActive(true);
@@ -3010,7 +3010,7 @@ public class PickRay : MonoBehaviour
                 ShowNeedText("I need to find a switch");
             }
         }
-        else if (NAME6 == "1_IronDoor_L" || NAME6 == "1_IronDoor_R")
+        else if (hitName == "1_IronDoor_L" || hitName == "1_IronDoor_R")
         {
             // No item is needed. Clicks are ignored while the door animation plays.
             if (HP != null && HP.IronDoors != null && HP.IronDoors.isPlaying == false)
@@ -3026,7 +3026,7 @@ public class PickRay : MonoBehaviour
                 }
             }
         }
-        else if (NAME6 == "ScrewsSpiderCellar")
+        else if (hitName == "ScrewsSpiderCellar")
         {
             TurnOffItemTexts();
             if (Ring != null) Ring.SetActive(true);
@@ -3038,16 +3038,16 @@ public class PickRay : MonoBehaviour
                 {
                     // "Untagged" is set as the name, not the tag, and only stops this branch from
                     // matching again. Each screw adds one to HP.ScrewsPLSpiderCellar.
-                    HIT5.collider.gameObject.name = "Untagged";
+                    hit.collider.gameObject.name = "Untagged";
                     if (HP != null) HP.ScrewsPLSpiderCellar++;
 
-                    Animation AE = HIT5.collider.GetComponent<Animation>();
+                    Animation AE = hit.collider.GetComponent<Animation>();
                     if (AE != null) AE.Play("screwAnim");
                     StopSetOfTexts();
                     if (Ring != null) Ring.SetActive(false);
 
-                    UnityEngine.AudioSource Loc = GetComponent<UnityEngine.AudioSource>();
-                    if (Loc != null && Screw != null) Loc.PlayOneShot(Screw);
+                    UnityEngine.AudioSource source = GetComponent<UnityEngine.AudioSource>();
+                    if (source != null && Screw != null) source.PlayOneShot(Screw);
                 }
                 else
                 {
@@ -3055,7 +3055,7 @@ public class PickRay : MonoBehaviour
                 }
             }
         }
-        else if (NAME6 == "ScrewOldHouse")
+        else if (hitName == "ScrewOldHouse")
         {
             TurnOffItemTexts();
             if (Ring != null) Ring.SetActive(true);
@@ -3066,16 +3066,16 @@ public class PickRay : MonoBehaviour
                 if (H_SD != null && H_SD.activeSelf == true)
                 {
                     // Renamed so each screw counts once toward HP.ScrewsOldHouse.
-                    HIT5.collider.gameObject.name = "ScrewedIt";
+                    hit.collider.gameObject.name = "ScrewedIt";
                     if (HP != null) HP.ScrewsOldHouse += 1f;
 
-                    Animation AE = HIT5.collider.GetComponent<Animation>();
+                    Animation AE = hit.collider.GetComponent<Animation>();
                     if (AE != null) AE.Play("Screw1Open");
                     StopSetOfTexts();
                     if (Ring != null) Ring.SetActive(false);
 
-                    UnityEngine.AudioSource Loc = GetComponent<UnityEngine.AudioSource>();
-                    if (Loc != null && Screw != null) Loc.PlayOneShot(Screw);
+                    UnityEngine.AudioSource source = GetComponent<UnityEngine.AudioSource>();
+                    if (source != null && Screw != null) source.PlayOneShot(Screw);
                 }
                 else
                 {
@@ -3083,7 +3083,7 @@ public class PickRay : MonoBehaviour
                 }
             }
         }
-        else if (NAME6 == "ScrewOldHouse2")
+        else if (hitName == "ScrewOldHouse2")
         {
             TurnOffItemTexts();
             if (Ring != null) Ring.SetActive(true);
@@ -3093,16 +3093,16 @@ public class PickRay : MonoBehaviour
 
                 if (H_SD != null && H_SD.activeSelf == true)
                 {
-                    HIT5.collider.gameObject.name = "ScrewedIt";
+                    hit.collider.gameObject.name = "ScrewedIt";
                     if (HP != null) HP.ScrewsOldHouse += 1f;
 
-                    Animation AE = HIT5.collider.GetComponent<Animation>();
+                    Animation AE = hit.collider.GetComponent<Animation>();
                     if (AE != null) AE.Play("Screw2Open");
                     StopSetOfTexts();
                     if (Ring != null) Ring.SetActive(false);
 
-                    UnityEngine.AudioSource Loc = GetComponent<UnityEngine.AudioSource>();
-                    if (Loc != null && Screw != null) Loc.PlayOneShot(Screw);
+                    UnityEngine.AudioSource source = GetComponent<UnityEngine.AudioSource>();
+                    if (source != null && Screw != null) source.PlayOneShot(Screw);
                 }
                 else
                 {
@@ -3110,7 +3110,7 @@ public class PickRay : MonoBehaviour
                 }
             }
         }
-        else if (NAME6 == "SkruvSpakBox")
+        else if (hitName == "SkruvSpakBox")
         {
             TurnOffItemTexts();
             if (Ring != null) Ring.SetActive(true);
@@ -3120,16 +3120,16 @@ public class PickRay : MonoBehaviour
 
                 if (H_SD != null && H_SD.activeSelf == true)
                 {
-                    HIT5.collider.gameObject.name = "Untagged";
+                    hit.collider.gameObject.name = "Untagged";
                     if (HP != null) HP.ScrewsSwitchEX++;
 
-                    Animation AE = HIT5.collider.GetComponent<Animation>();
+                    Animation AE = hit.collider.GetComponent<Animation>();
                     if (AE != null) AE.Play("ELscrew");
                     StopSetOfTexts();
                     if (Ring != null) Ring.SetActive(false);
 
-                    UnityEngine.AudioSource Loc = GetComponent<UnityEngine.AudioSource>();
-                    if (Loc != null && Screw != null) Loc.PlayOneShot(Screw);
+                    UnityEngine.AudioSource source = GetComponent<UnityEngine.AudioSource>();
+                    if (source != null && Screw != null) source.PlayOneShot(Screw);
                 }
                 else
                 {
@@ -3137,7 +3137,7 @@ public class PickRay : MonoBehaviour
                 }
             }
         }
-        else if (NAME6 == "Crossbow" || NAME6 == "CrossbowGrannyWPActive")
+        else if (hitName == "Crossbow" || hitName == "CrossbowGrannyWPActive")
         {
             TurnOffItemTexts();
             if (T_HighlightItem != null)
@@ -3157,12 +3157,12 @@ public class PickRay : MonoBehaviour
                 if (H_CR != null) H_CR.SetActive(true);
                 if (Drop1 != null) Drop1.SetActive(true);
                 if (Ring != null) Ring.SetActive(false);
-                Destroy(HIT5.collider.gameObject);
-                UnityEngine.AudioSource Loc = GetComponent<UnityEngine.AudioSource>();
-                if (Loc != null && PickCross != null) Loc.PlayOneShot(PickCross);
+                Destroy(hit.collider.gameObject);
+                UnityEngine.AudioSource source = GetComponent<UnityEngine.AudioSource>();
+                if (source != null && PickCross != null) source.PlayOneShot(PickCross);
             }
         }
-        else if (NAME6 == "PepperSprayGrannyWPActive")
+        else if (hitName == "PepperSprayGrannyWPActive")
         {
             TurnOffItemTexts();
             if (T_HighlightItem != null)
@@ -3180,12 +3180,12 @@ public class PickRay : MonoBehaviour
                 if (H_SPRAY != null) H_SPRAY.SetActive(true);
                 if (Drop1 != null) Drop1.SetActive(true);
                 if (Ring != null) Ring.SetActive(false);
-                Destroy(HIT5.collider.gameObject);
-                UnityEngine.AudioSource Loc = GetComponent<UnityEngine.AudioSource>();
-                if (Loc != null && PickUpSoft != null) Loc.PlayOneShot(PickUpSoft);
+                Destroy(hit.collider.gameObject);
+                UnityEngine.AudioSource source = GetComponent<UnityEngine.AudioSource>();
+                if (source != null && PickUpSoft != null) source.PlayOneShot(PickUpSoft);
             }
         }
-        else if (NAME6 == "FreezeTrap")
+        else if (hitName == "FreezeTrap")
         {
             TurnOffItemTexts();
             if (T_HighlightItem != null)
@@ -3204,10 +3204,10 @@ public class PickRay : MonoBehaviour
                 if (Drop1 != null) Drop1.SetActive(true);
                 if (Ring != null) Ring.SetActive(false);
                 // Trap pickups play no sound.
-                Destroy(HIT5.collider.gameObject);
+                Destroy(hit.collider.gameObject);
             }
         }
-        else if (NAME6 == "PoisonTrap")
+        else if (hitName == "PoisonTrap")
         {
             TurnOffItemTexts();
             if (T_HighlightItem != null)
@@ -3225,14 +3225,14 @@ public class PickRay : MonoBehaviour
                 if (H_PTRAP != null) H_PTRAP.SetActive(true);
                 if (Drop1 != null) Drop1.SetActive(true);
                 if (Ring != null) Ring.SetActive(false);
-                Destroy(HIT5.collider.gameObject);
+                Destroy(hit.collider.gameObject);
             }
         }
-        else if (HIT5.collider.gameObject.GetComponent<ItemSeedData>() != null)
+        else if (hit.collider.gameObject.GetComponent<ItemSeedData>() != null)
         {
             // Reached only when no named branch above matched, so a named object that also has
             // ItemSeedData is handled by its own branch.
-            ItemSeedData isd = HIT5.collider.gameObject.GetComponent<ItemSeedData>();
+            ItemSeedData isd = hit.collider.gameObject.GetComponent<ItemSeedData>();
             TurnOffItemTexts();
             string itemName = isd.itemName;
             if (Inventory != null)
@@ -3258,13 +3258,13 @@ public class PickRay : MonoBehaviour
                 // A "RegShotgun" picked up through ItemSeedData also gets the shotgun animation.
                 // The named "RegShotgun" branch below only sees objects without ItemSeedData.
                 if (itemName == "RegShotgun") PickShotgun();
-                Destroy(HIT5.collider.gameObject);
+                Destroy(hit.collider.gameObject);
                 TurnOffItemTexts();
                 if (Drop1 != null) Drop1.SetActive(true);
                 if (Ring != null) Ring.SetActive(false);
             }
         }
-        else if (NAME6 == "RegShotgun")
+        else if (hitName == "RegShotgun")
         {
             TurnOffItemTexts();
             if (T_HighlightItem != null)
@@ -3283,10 +3283,10 @@ public class PickRay : MonoBehaviour
                 if (Drop1 != null) Drop1.SetActive(true);
                 PickShotgun();
                 if (Ring != null) Ring.SetActive(false);
-                Destroy(HIT5.collider.gameObject);
+                Destroy(hit.collider.gameObject);
             }
         }
-        else if (NAME6 == "ShotgunParentG" || TAG6 == "Shotgun2")
+        else if (hitName == "ShotgunParentG" || hitTag == "Shotgun2")
         {
             TurnOffItemTexts();
             if (T_HighlightItem != null)
@@ -3307,13 +3307,13 @@ public class PickRay : MonoBehaviour
 
                 // "ShotgunBed" only reaches here through the "Shotgun2" tag. These two objects are
                 // deactivated rather than destroyed.
-                if (NAME6 == "ShotgunParentG" || NAME6 == "ShotgunBed")
+                if (hitName == "ShotgunParentG" || hitName == "ShotgunBed")
                 {
-                    HIT5.collider.gameObject.SetActive(false);
+                    hit.collider.gameObject.SetActive(false);
                 }
                 else
                 {
-                    Destroy(HIT5.collider.gameObject);
+                    Destroy(hit.collider.gameObject);
                 }
 
                 // EnemyControl.ShotgunGrandpa is hidden on every pickup of this shotgun.
@@ -3325,7 +3325,7 @@ public class PickRay : MonoBehaviour
                 if (WC != null) WC.RevSH2();
             }
         }
-        else if (NAME6 == "ammo" || TAG6 == "ammo")
+        else if (hitName == "ammo" || hitTag == "ammo")
         {
             TurnOffItemTexts();
             if (T_HighlightItem != null)
@@ -3347,11 +3347,11 @@ public class PickRay : MonoBehaviour
                     {
                         LoadedGun = true;
 
-                        UnityEngine.AudioSource Loc = GetComponent<UnityEngine.AudioSource>();
-                        if (Loc != null && ReloadGun != null) Loc.PlayOneShot(ReloadGun);
+                        UnityEngine.AudioSource source = GetComponent<UnityEngine.AudioSource>();
+                        if (source != null && ReloadGun != null) source.PlayOneShot(ReloadGun);
                         Animation AN = H_SG.GetComponentInChildren<Animation>();
                         if (AN != null) AN.Play("Load");
-                        Destroy(HIT5.collider.gameObject);
+                        Destroy(hit.collider.gameObject);
                     }
                     else
                     {
@@ -3366,21 +3366,21 @@ public class PickRay : MonoBehaviour
                     {
                         AmmoAmount = 2f;
 
-                        UnityEngine.AudioSource Loc = GetComponent<UnityEngine.AudioSource>();
-                        if (Loc != null && ReloadGun != null) Loc.PlayOneShot(ReloadGun);
+                        UnityEngine.AudioSource source = GetComponent<UnityEngine.AudioSource>();
+                        if (source != null && ReloadGun != null) source.PlayOneShot(ReloadGun);
                         Animation AN = H_DSH.GetComponent<Animation>();
                         if (AN != null) AN.Play("Load_0");
-                        Destroy(HIT5.collider.gameObject);
+                        Destroy(hit.collider.gameObject);
                     }
                     else if (AmmoAmount == 1f)
                     {
                         AmmoAmount = 2f;
 
-                        UnityEngine.AudioSource Loc = GetComponent<UnityEngine.AudioSource>();
-                        if (Loc != null && ReloadGun != null) Loc.PlayOneShot(ReloadGun);
+                        UnityEngine.AudioSource source = GetComponent<UnityEngine.AudioSource>();
+                        if (source != null && ReloadGun != null) source.PlayOneShot(ReloadGun);
                         Animation AN = H_DSH.GetComponent<Animation>();
                         if (AN != null) AN.Play("Reload");
-                        Destroy(HIT5.collider.gameObject);
+                        Destroy(hit.collider.gameObject);
                     }
                     else
                     {
@@ -3393,7 +3393,7 @@ public class PickRay : MonoBehaviour
                 }
             }
         }
-        else if (TAG6 == "arrow")
+        else if (hitTag == "arrow")
         {
             TurnOffItemTexts();
             if (T_HighlightItem != null)
@@ -3414,9 +3414,9 @@ public class PickRay : MonoBehaviour
                     {
                         IsCharged = true;
 
-                        UnityEngine.AudioSource Loc = GetComponent<UnityEngine.AudioSource>();
-                        if (Loc != null && LoadCross != null) Loc.PlayOneShot(LoadCross);
-                        Destroy(HIT5.collider.gameObject);
+                        UnityEngine.AudioSource source = GetComponent<UnityEngine.AudioSource>();
+                        if (source != null && LoadCross != null) source.PlayOneShot(LoadCross);
+                        Destroy(hit.collider.gameObject);
                     }
                     else
                     {
@@ -3429,7 +3429,7 @@ public class PickRay : MonoBehaviour
                 }
             }
         }
-        else if (NAME6 == "WinchHandleRotating")
+        else if (hitName == "WinchHandleRotating")
         {
             // Holding MainInteract drives HP.RotatingWinch every frame, without Ring or
             // buttonClicked. Looking away reaches a reset path that clears it.
@@ -3440,7 +3440,7 @@ public class PickRay : MonoBehaviour
                 if (HP != null) HP.RotatingWinch = Input.GetKey(MainInteract);
             }
         }
-        else if (NAME6 == "FuelTankCollider")
+        else if (hitName == "FuelTankCollider")
         {
             if (HP != null && HP.TankFuelled == false)
             {
@@ -3468,7 +3468,7 @@ public class PickRay : MonoBehaviour
                 }
             }
         }
-        else if (NAME6 == "BirdPlate")
+        else if (hitName == "BirdPlate")
         {
             TurnOffItemTexts();
             if (Ring != null) Ring.SetActive(true);
@@ -3483,8 +3483,8 @@ public class PickRay : MonoBehaviour
                     StopSetOfTexts();
                     if (Ring != null) Ring.SetActive(false);
 
-                    UnityEngine.AudioSource Loc = GetComponent<UnityEngine.AudioSource>();
-                    if (Loc != null && FillSeedy != null) Loc.PlayOneShot(FillSeedy);
+                    UnityEngine.AudioSource source = GetComponent<UnityEngine.AudioSource>();
+                    if (source != null && FillSeedy != null) source.PlayOneShot(FillSeedy);
                 }
                 else
                 {
