@@ -36,7 +36,7 @@ public class HidingCamera : MonoBehaviour
 
         if (!Status.IsJumpscared)
         {
-            GetTouchInput();
+            GetMouseInput();
         }
         else
         {
@@ -59,7 +59,7 @@ public class HidingCamera : MonoBehaviour
         }
     }
 
-    void GetTouchInput()
+    void GetMouseInput()
     {
         rotationY += Input.GetAxis("Mouse X") * cameraRotationSpeed;
         playerCamera.localRotation = Quaternion.Euler(0f, rotationY, 0f);

@@ -128,7 +128,7 @@ public class MobileFPS : MonoBehaviour
                 MoveFromInput();
             }
             if(CamK)
-            GetTouchInput();
+            GetMouseInput();
         }
         // The first frame on the platform only records its position, so the player is not jolted
         // by the whole offset. After that the player moves by the platform's per-frame delta.
@@ -210,7 +210,7 @@ public class MobileFPS : MonoBehaviour
         if (day == 4f || day == 5f) return "HeadBobAnimation3";
         return null;
     }
-    private void GetTouchInput()
+    private void GetMouseInput()
     {
      
 
