@@ -703,9 +703,9 @@ public class AI_Grandpa : MonoBehaviour
         }
         workingDoor = hit.collider;
 
-        string nm = hit.collider.gameObject.name;
+        string doorName = hit.collider.gameObject.name;
 
-        if (nm == "ProcessState" && hit.collider.GetComponent<AnimatedStuff>())
+        if (doorName == "ProcessState" && hit.collider.GetComponent<AnimatedStuff>())
         {
             // A ProcessState door counts as being opened unless this collider was the one moved in
             // the last 3 s.
@@ -717,20 +717,20 @@ public class AI_Grandpa : MonoBehaviour
         }
 
         // Wardrobe and locker doors are opened only when CanOpenClosets is set.
-        bool garDoor = nm == "GarderobDoor" || nm == "MetalLockerDoor";
+        bool closetDoor = doorName == "GarderobDoor" || doorName == "MetalLockerDoor";
 
-        bool normalDoor = nm == "Innerdoor" || nm == "SmallDoor" || nm == "MeatDoor"
-            || nm == "OldHouseWoodenDoor" || nm == "OuthouseDoor" || nm == "StealDoor"
-            || garDoor && CanOpenClosets;
+        bool normalDoor = doorName == "Innerdoor" || doorName == "SmallDoor" || doorName == "MeatDoor"
+            || doorName == "OldHouseWoodenDoor" || doorName == "OuthouseDoor" || doorName == "StealDoor"
+            || closetDoor && CanOpenClosets;
 
-        bool closeDoor = nm == "Motorhuv2" || nm == "ClosetDoorR2" || nm == "ClosetDoorL2";
+        bool closeDoor = doorName == "Motorhuv2" || doorName == "ClosetDoorR2" || doorName == "ClosetDoorL2";
 
         if (normalDoor || closeDoor)
         {
             IsOpeningDoor = true;
             // Hold times before acting: 0.1 s for doors that are closed, 1 s for
             // wardrobes, 2 s for the rest.
-            TimerMaxDoor = closeDoor ? 0.1f : garDoor ? 1 : 2;
+            TimerMaxDoor = closeDoor ? 0.1f : closetDoor ? 1 : 2;
 
             LockedDoorAttempts = 0;
 
@@ -738,7 +738,7 @@ public class AI_Grandpa : MonoBehaviour
 
             // The agent stops at wardrobe doors so it does not walk through them while they
             // animate.
-            if (garDoor) {
+            if (closetDoor) {
                 Agent.isStopped = true;
             }
 
@@ -762,7 +762,7 @@ public class AI_Grandpa : MonoBehaviour
                 TimerDoorOpening = 0;
             }
         }
-        else if (nm == "BastuDoor")
+        else if (doorName == "BastuDoor")
         {
             Sauna sauna = hit.collider.GetComponent<Sauna>();
 
@@ -810,12 +810,12 @@ public class AI_Grandpa : MonoBehaviour
             }
             else
             {
-                Agent.isStopped = garDoor && IsChasing;
+                Agent.isStopped = closetDoor && IsChasing;
                 IsOpeningDoor = false;
                 TimerDoorOpening = 0;
             }
         }
-        else if (nm == "prisonDoor")
+        else if (doorName == "prisonDoor")
         {
             PrisondoorGranny door = hit.collider.GetComponent<PrisondoorGranny>();
 
@@ -839,12 +839,12 @@ public class AI_Grandpa : MonoBehaviour
             }
             else
             {
-                Agent.isStopped = garDoor && IsChasing;
+                Agent.isStopped = closetDoor && IsChasing;
                 IsOpeningDoor = false;
                 TimerDoorOpening = 0;
             }
         }
-        else if (nm == "InnerdoorVind" || nm == "Backdoor")
+        else if (doorName == "InnerdoorVind" || doorName == "Backdoor")
         {
             IsOpeningDoor = true;
             TimerMaxDoor = 2f;
@@ -879,7 +879,7 @@ public class AI_Grandpa : MonoBehaviour
         }
         else
         {
-            Agent.isStopped = garDoor && IsChasing;
+            Agent.isStopped = closetDoor && IsChasing;
             IsOpeningDoor = false;
             TimerDoorOpening = 0;
         }
